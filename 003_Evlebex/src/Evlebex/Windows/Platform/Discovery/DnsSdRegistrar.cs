@@ -1,0 +1,31 @@
+using System.Runtime.CompilerServices;
+using Evlebex.Windows.Platform.Native;
+
+namespace Evlebex.Windows.Platform.Discovery;
+
+/// <summary>
+/// Tells a completion which request finished, since register and deregister report through the same
+/// callback shape.
+/// </summary>
+public enum DnsSdOperation { Register, Deregister }
+public enum DnsSdState { Stopped, Pending, Advertising, Failed }
+
+internal interface IDnsSdRegistration : IDisposable
+{
+    /// <summary>
+    /// Completion arrives through the callback, not on return, so state after this call is still
+    /// pending.
+    /// </summary>
+    void Deregister(Action<IDnsSdRegistration, DnsSdCompletion> completed);
+}
+
+internal interface IDnsSdRegistrar
+{
+    /// <summary>
+    /// The returned handle exists before completion is reported; keep it to deregister or dispose
+    /// even if the callback later reports failure.
+    /// </summary>
+    IDnsSdRegistration Register(
+        DnsSdAdvertisement advertisement,
+        Action<IDnsSdRegistration, DnsSdCompletion> completed);
+}

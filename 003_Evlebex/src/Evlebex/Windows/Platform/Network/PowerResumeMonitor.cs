@@ -1,0 +1,63 @@
+using System.Collections.Concurrent;
+using System.Runtime.InteropServices;
+using Evlebex.Windows.Platform.Support;
+using Windows.Win32;
+using Windows.Win32.System.Power;
+
+namespace Evlebex.Windows.Platform.Network;
+
+/// <summary>Raises after Windows resumes from suspend or hibernate.</summary>
+public sealed unsafe class PowerResumeMonitor : IDisposable {
+    private static readonly TimeSpan QuietPeriod = TimeSpan.FromMilliseconds(500);
+    /// <summary>
+    /// Maps the registration context to its monitor, so the native callback reaches only monitors
+    /// not yet disposed; a callback after Dispose finds nothing and does nothing.
+    /// </summary>
+    private static readonly ConcurrentDictionary<nint, PowerResumeMonitor> Live = new();
+    private static long s_lastId;
+
+    private readonly EventPump<bool> _events;
+    private readonly Debouncer _debouncer;
+    private readonly DEVICE_NOTIFY_SUBSCRIBE_PARAMETERS* _parameters;
+    private readonly nint _id;
+    private void* _registration;
+
+    public event EventHandler? Resumed;
+
+    public void Dispose() {
+        // Dispose runs its teardown only once, guarded by the registration; the entry is removed
+        // before unregistering so a late callback is dropped.
+        if (_registration is not null) {
+            Live.TryRemove(_id, out _);
+            PInvoke.PowerUnregisterSuspendResumeNotification(new HPOWERNOTIFY((nint)_registration));
+            _registration = null;
+            NativeMemory.Free(_parameters);
+            _debouncer.Dispose();
+            _events.Complete();
+        }
+    }
+
+    internal void Handle(uint eventType) {
+        // Only power event types 7 and 18 are treated as resume; bursts are collapsed by the
+        // debouncer.
+        if (eventType is 7 or 18) {
+            _debouncer.Signal();
+        }
+    }
+
+    [UnmanagedCallersOnly(CallConvs = [typeof(System.Runtime.CompilerServices.CallConvStdcall)])]
+    private static uint OnPowerEvent(void* context, uint eventType, void* setting) {
+        if (Live.TryGetValue((nint)context, out var monitor)) {
+            monitor.Handle(eventType);
+        }
+        return 0;
+    }
+
+    private void OnResumed(bool _) {
+        Resumed?.Invoke(this, EventArgs.Empty);
+    }
+
+    private void Post() {
+        _events.Post(true);
+    }
+}

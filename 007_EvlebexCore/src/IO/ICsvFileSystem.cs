@@ -1,0 +1,14 @@
+namespace Evlebex.Core.IO;
+
+/// <summary>What the CSV writer needs from the file system.</summary>
+public interface ICsvFileSystem
+{
+    /// <summary>
+    /// The default folder may be created more freely than a user-chosen one.
+    /// </summary>
+    void EnsureLogFolder(string folder, bool isDefaultFolder);
+
+    /// <summary>Appends <paramref name="data"/> to the file and returns whether it did; a newly
+    /// created file gets <paramref name="prefixIfCreated"/> first.</summary>
+    bool Append(string path, byte[] data, byte[] prefixIfCreated);
+}
