@@ -1,21 +1,5 @@
 namespace Evlebex.Localization;
 
-/// <summary>CLDR plural categories (integer arguments).</summary>
-public enum PluralCategory
-{
-    /// <summary>one.</summary>
-    One,
-
-    /// <summary>few.</summary>
-    Few,
-
-    /// <summary>many.</summary>
-    Many,
-
-    /// <summary>other - the base/fallback form.</summary>
-    Other,
-}
-
 /// <summary>CLDR integer plural rules for the shipped languages.</summary>
 public static class PluralRules
 {
