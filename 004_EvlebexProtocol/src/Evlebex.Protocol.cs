@@ -46,7 +46,7 @@ public static class ProtocolInfo
 	/// <summary>The size of handshake message 1: ephemeral, encrypted static, tag.</summary>
 	public const int HandshakeMessage1Overhead = 96;
 
-	/// <summary>The size of handshake message 2: ephemeral and one tag; the payload is empty.</summary>
+	/// <summary>The size of handshake message 2: ephemeral and one tag, followed by the payload.</summary>
 	public const int HandshakeMessage2Overhead = 48;
 
 	/// <summary>The longest device name either side sends or accepts.</summary>

@@ -1,3 +1,5 @@
+using Evlebex.Protocol.Wire;
+
 namespace Evlebex.Protocol;
 
 /// <summary>

@@ -48,8 +48,8 @@ public static class Symbologies
 
     // Matrix symbologies; the rest (including the linear-bar DataBar ones) are single-axis.
     public static bool IsTwoDimensional(this Symbology symbology) =>
-        symbology is Symbology.QR or Symbology.MicroQR or Symbology.DataMatrix
-            or Symbology.PDF417 or Symbology.MicroPDF417 or Symbology.Aztec;
+        symbology is Symbology.Qr or Symbology.MicroQr or Symbology.DataMatrix
+            or Symbology.Pdf417 or Symbology.MicroPdf417 or Symbology.Aztec;
 
     // Supported decodable formats; excludes UPC-A, Unknown and Manual.
     public static IReadOnlyList<Symbology> Scannable { get; } = All

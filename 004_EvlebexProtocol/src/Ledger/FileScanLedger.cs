@@ -251,6 +251,57 @@ public sealed partial class FileScanLedger : IScanLedger, IDisposable
 
     private readonly record struct LedgerLine(string Device, Guid? ScanId, ScanDecision? Decision, bool Remove);
 
+    /// <summary>One line as one JSON object: a <c>device</c> string, and either <c>remove: true</c>
+    /// or a <c>scan</c> and its <c>decision</c>. A missing scan or decision is left absent; bad
+    /// JSON or a field of the wrong kind makes the line unreadable.</summary>
+    private static bool TryReadLine(ReadOnlyMemory<byte> data, out LedgerLine line)
+    {
+        line = default;
+        try
+        {
+            using var document = JsonDocument.Parse(data);
+            var root = document.RootElement;
+            if (root.ValueKind != JsonValueKind.Object
+                || !root.TryGetProperty("device", out var deviceElement)
+                || deviceElement.ValueKind != JsonValueKind.String)
+            {
+                return false;
+            }
+
+            var remove = false;
+            if (root.TryGetProperty("remove", out var removeElement))
+            {
+                if (removeElement.ValueKind is not (JsonValueKind.True or JsonValueKind.False)) return false;
+                remove = removeElement.GetBoolean();
+            }
+
+            Guid? scanId = null;
+            if (root.TryGetProperty("scan", out var scanElement))
+            {
+                if (scanElement.ValueKind != JsonValueKind.String
+                    || !Guid.TryParseExact(scanElement.GetString(), "D", out var parsed))
+                {
+                    return false;
+                }
+                scanId = parsed;
+            }
+
+            ScanDecision? decision = null;
+            if (root.TryGetProperty("decision", out var decisionElement))
+            {
+                if (!TryReadDecision(decisionElement, out var read)) return false;
+                decision = read;
+            }
+
+            line = new LedgerLine(deviceElement.GetString()!, scanId, decision, remove);
+            return true;
+        }
+        catch (JsonException)
+        {
+            return false;
+        }
+    }
+
     /// <summary>The decision of a ledger line: its <c>result</c>, its <c>reason</c> and its
     /// <c>detail</c>. A missing or null reason or detail is read as absent, and so is a reason
     /// this version does not know; a missing or unknown result, or a field of the wrong kind,

@@ -4,14 +4,6 @@ using Evlebex.Protocol.Addressing;
 
 namespace Evlebex.Protocol.Pairing;
 
-public enum PairingLinkErrorKind
-{
-    NotPairingLink,
-    Invalid,
-    UnsupportedVersion,
-    MissingHosts,
-}
-
 public readonly record struct PairingLinkError(PairingLinkErrorKind Kind, long Version = 0);
 
 /// <summary>The pairing link a computer shows once as a copyable URL and an identical QR code.</summary>

@@ -5,7 +5,6 @@ using System.Text.Json;
 
 using Evlebex.Crypto;
 using Evlebex.Protocol.Addressing;
-using Evlebex.Protocol.Invitations;
 using Evlebex.Protocol.Ledger;
 using Evlebex.Protocol.Limits;
 using Evlebex.Protocol.Pairing;
@@ -549,7 +548,7 @@ public sealed class ReceiverServer : IAsyncDisposable
         // Peers the address type marks as always local skip the interface lookup. The same local
         // flag also picks the source key that throttling and the pending caps are counted by.
         var local = address.IsAlwaysLocalPeer
-            || PeerFilter.IsLocal(address, localProof: null, interfaces: _interfaces());
+            || PeerFilter.IsLocal(address, local: null, interfaces: _interfaces());
 
         if (configuration.AcceptOnlyLocalPeers && !local)
         {
@@ -559,7 +558,7 @@ public sealed class ReceiverServer : IAsyncDisposable
             return;
         }
 
-        var source = address.GetSourceKey(alwaysLocal: local);
+        var source = address.GetSourceKey(onLink: local);
         var connection = new ReceiverConnection(
             this, framed, remote, address, source, configuration.HeartbeatInterval);
 

@@ -127,6 +127,28 @@ public sealed class SecureChannel
         }
     }
 
+    /// <summary>
+    /// Sends the final message and closes the sending side; true when the peer then closed cleanly.
+    /// A message that cannot be encoded or encrypted gives false.
+    /// </summary>
+    public Task<bool> CloseSendingAsync(WireMessage message)
+    {
+        ArgumentNullException.ThrowIfNull(message);
+        try
+        {
+            var plain = WireCodec.Encode(message);
+            // Queued under the send lock, like every other frame, so it follows them in nonce order.
+            lock (_sendGate)
+            {
+                return Connection.FinishAsync(_send.Encrypt(plain));
+            }
+        }
+        catch (Exception error) when (error is WireFormatException or NoiseException)
+        {
+            return Task.FromResult(false);
+        }
+    }
+
     public void Close()
     {
         Connection.Close();
@@ -153,7 +175,7 @@ public static class SecureHandshake
         ArgumentNullException.ThrowIfNull(choosePsk);
         var message1 = await connection.ReceiveFrameAsync().ConfigureAwait(false);
         var noiseState = new ResponderHandshakeState(EvlebexCrypto.Prologue, identity);
-        var (prologue, payload1) = noiseState.ReadMessage1(message1);
+        var (remoteStatic, payload1) = noiseState.ReadMessage1(message1);
         HandshakeRequest request;
         try
         {
@@ -166,7 +188,7 @@ public static class SecureHandshake
 
         // A null PSK means the request does not match any pairing, and the handshake stops before
         // message 2 is sent.
-        var psk = choosePsk(prologue, request)
+        var psk = choosePsk(remoteStatic, request)
             ?? throw new ConnectionException(ConnectionErrorKind.UnauthenticatedFailure);
         var (message2, result) = noiseState.WriteMessage2(WireCodec.Encode(response), psk);
         await connection.SendAsync(message2).ConfigureAwait(false);

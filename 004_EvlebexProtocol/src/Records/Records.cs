@@ -43,6 +43,9 @@ public sealed partial record TrustedDevice
 
     public string Id => ProtocolInfo.Fingerprint(PublicKey);
 
+    /// <summary>A removed device stays as a tombstone until it expires; it can no longer connect.</summary>
+    public bool IsRemoved => RemovedAt is not null;
+
     /// <summary>
     /// The boundary is inclusive: a tombstone exactly TombstoneLifetime old counts as expired. A
     /// device with no RemovedAt never expires.
@@ -80,13 +83,6 @@ public sealed partial record TrustedDevice
         builder.Append(CultureInfo.InvariantCulture, $"Id = {Id}, Name = {Name}, Enabled = {Enabled}, Removed = {IsRemoved}");
         return true;
     }
-}
-
-public interface IDeviceStorage
-{
-    IReadOnlyList<TrustedDevice> Load();
-
-    void Save(IReadOnlyList<TrustedDevice> devices);
 }
 
 public sealed class DeviceStore
@@ -489,13 +485,6 @@ public sealed class StaticIdentity
     }
 
     public override string ToString() => "StaticIdentity (computer " + Fingerprint + ")";
-}
-
-public interface IIdentityStorage
-{
-    byte[] Load();
-
-    bool TryCreate(ReadOnlySpan<byte> privateKey);
 }
 
 public static class IdentityStore

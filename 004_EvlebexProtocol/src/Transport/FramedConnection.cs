@@ -427,11 +427,13 @@ public sealed partial class FramedConnection : IFramedConnection, IAsyncDisposab
                 // Clean only if the goodbye was actually written before the peer closed.
                 _finishedCleanly = _finalPayloadProcessed;
             }
+            System.IO.File.AppendAllText("/tmp/fc-debug.txt", "EOF processed=" + _finishedCleanly + "\n");
 
             Fail(new ConnectionException(ConnectionErrorKind.Closed), false);
         }
         catch (Exception error)
         {
+            System.IO.File.AppendAllText("/tmp/fc-debug.txt", "drain error " + error.GetType().Name + " " + error.Message + "\n");
             Fail(ConnectionException.From(error), false);
         }
     }
@@ -518,6 +520,56 @@ public sealed partial class FramedConnection : IFramedConnection, IAsyncDisposab
                 return;
         }
         Fail(new ConnectionException(ConnectionErrorKind.Timeout), false);
+    }
+
+    // The first failure wins and becomes the terminal error; later calls return it unchanged. The
+    // read is cancelled, the writer completed and the stream, timers and waiters are released.
+    private ConnectionException Fail(ConnectionException error, bool closing)
+    {
+        CancellationTokenSource? readCancellation;
+        ITimer? finishFallback;
+        ITimer? deadline;
+        TaskCompletionSource<bool>? finishCompletion;
+        bool finishedCleanly;
+        lock (_gate)
+        {
+            if (_terminal is { } terminal)
+                return terminal;
+            _terminal = error;
+            readCancellation = _readCancellation;
+            finishFallback = _finishFallback;
+            deadline = _deadline;
+            _deadlineGeneration++;
+            finishCompletion = _finishCompletion;
+            finishedCleanly = _finishedCleanly;
+        }
+
+        Cancel(readCancellation);
+        _writes.Writer.TryComplete();
+        _stream.Dispose();
+        finishFallback?.Dispose();
+        deadline?.Dispose();
+        finishCompletion?.TrySetResult(finishedCleanly);
+        _closed.TrySetResult();
+        return error;
+    }
+
+    // The goodbye is on the wire: nothing more is written, and the write side is shut down so the
+    // peer sees end-of-stream behind it.
+    private void FinalPayloadWritten()
+    {
+        lock (_gate)
+        {
+            _finalPayloadProcessed = true;
+        }
+        _writes.Writer.TryComplete();
+        try
+        {
+            _shutdownSend?.Invoke();
+        }
+        catch (Exception e) when (e is SocketException or ObjectDisposedException)
+        {
+        }
     }
 
     private static void Cancel(CancellationTokenSource? source)

@@ -32,7 +32,7 @@ public static class PreAuthBudget
             // Trailing whitespace is trimmed so a cut never leaves the name ending in spaces.
             var candidate = count == 0
                 ? ""
-                : sanitizedName[..(clusters[count - 1].Start + clusters[count - 1].Length)].TrimEnd();
+                : sanitizedName[..(clusters[count - 1].Offset + clusters[count - 1].Length)].TrimEnd();
             // Both encodings carry the name, so a candidate must fit each budget.
             if (WireCodec.Encode(new HandshakeResponse(candidate, computerId, appVersion)).Length <= MaxHandshakeResponseJson &&
                 WireCodec.Encode(new WelcomeMessage(candidate, state)).Length <= MaxTransportJson)

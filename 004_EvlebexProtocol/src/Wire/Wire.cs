@@ -4,57 +4,6 @@ using System.Collections.Generic;
 
 namespace Evlebex.Protocol.Wire;
 
-/// <summary>How a connection opens.</summary>
-public enum ConnectMode
-{
-	Pair,
-	Resume,
-}
-
-/// <summary>Where accepted codes go.</summary>
-public enum OutputMode
-{
-	Type,
-	Paste,
-	Off,
-}
-
-/// <summary>The outcome the computer records and reports.</summary>
-public enum AckResult
-{
-	Typed,
-	Logged,
-	Duplicate,
-	Rejected,
-}
-
-/// <summary>Why a scan was not conveyed.</summary>
-public enum AckReason
-{
-	Paused,
-	OutputOff,
-	NoAccessibility,
-	SecureInput,
-	BlockedApp,
-	TooLong,
-	Empty,
-	InvalidCharacters,
-	DeviceDisabled,
-	Cancelled,
-	ReceiverError,
-}
-
-/// <summary>Why a connection is closed.</summary>
-public enum ByeReason
-{
-	Declined,
-	Removed,
-	Shutdown,
-	Timeout,
-	UnsupportedVersion,
-	Replaced,
-}
-
 /// <summary>
 /// Writes and reads length-prefixed frames; this type only turns a byte stream into payloads.
 /// </summary>

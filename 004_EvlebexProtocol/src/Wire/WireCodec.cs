@@ -395,7 +395,7 @@ public static class WireCodec
 
             case "bye":
                 // An unrecognised reason on a closing message is just as ignorable as an unknown type.
-                return new ByeMessage(WireNames.TryParse(OptionalString(root, "reason"), out ByeReason reason) ? reason : ByeReason.UserClosed);
+                return new ByeMessage(WireNames.TryParse(OptionalString(root, "reason"), out ByeReason reason) ? reason : ByeReason.Shutdown);
 
             default:
                 return new UnknownMessage(type);

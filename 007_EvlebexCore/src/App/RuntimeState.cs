@@ -45,11 +45,11 @@ public sealed class RuntimeState
         // mid-call.
         var values = Current;
         return new ComputerState(
-            Active: !values.Paused,
+            TypingEnabled: !values.Paused,
             Mode: values.Configuration.Mode,
-            DeviceActive: device.Enabled,
-            QuantityAllowed: values.Configuration.Template.ContainsQuantity,
-            ReceiverIssue: values.ReceiverIssue);
+            DeviceEnabled: device.Enabled,
+            TemplateHasQuantity: values.Configuration.Template.ContainsQuantity,
+            Issue: values.ReceiverIssue);
     }
 
     /// <summary>

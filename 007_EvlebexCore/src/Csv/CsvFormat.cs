@@ -1,5 +1,4 @@
 using System.Text;
-using Evlebex.Core.Diagnostics;
 using Evlebex.Core.Unicode;
 
 namespace Evlebex.Core.Csv;

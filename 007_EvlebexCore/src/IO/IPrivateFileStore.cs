@@ -3,7 +3,8 @@ namespace Evlebex.Core.IO;
 /// <summary>Owner-only file handling.</summary>
 public interface IPrivateFileStore
 {
-    byte[] ReadAll(string path);
+    /// <summary>The file's bytes; <c>null</c> when the file does not exist.</summary>
+    byte[]? ReadAll(string path);
 
     void WriteAtomically(string path, byte[] data);
 
@@ -15,6 +16,9 @@ public interface IPrivateFileStore
 
 public enum UnsafeFileReason
 {
-    SymbolicLink,
+    /// <summary>The path is a symbolic link, junction or other reparse point.</summary>
+    ReparsePoint,
     NotOwned,
+    /// <summary>The path is not a plain file, or its owner cannot be trusted.</summary>
+    NotRegularFile,
 }

@@ -16,7 +16,7 @@ public static class OutputKeys
         // name[0].
         var name = key.ToString();
         var lowered = char.ToLowerInvariant(name[0]);
-        return string.Concat(lowered, name.AsSpan(1));
+        return lowered + name[1..];
     }
 
     /// <summary>The key for a raw value; <c>null</c> when unknown.</summary>

@@ -75,7 +75,7 @@ public static class OutputRenderer
 
         // This checks the whole plan again because template text, the device name, the list name
         // and the date can bring in characters the barcode check never saw.
-        if (options.CharacterSet == CharacterSet.AsciiOnly &&
+        if (options.CharacterSet == OutputCharacterSet.PrintableAscii &&
             builder.Actions.OfType<TextAction>().Any(a => !IsPrintableAscii(a.Value)))
         {
             return OutputRenderResult.Failure(OutputRenderError.InvalidCharacters);
@@ -167,7 +167,7 @@ public static class OutputRenderer
             output = output.Select(FullCaseMapping.ToUpper).ToList();
         }
 
-        if (options.CharacterSet == CharacterSet.AsciiOnly &&
+        if (options.CharacterSet == OutputCharacterSet.PrintableAscii &&
             output.Any(line => !IsPrintableAscii(line)))
         {
             failure = OutputRenderError.InvalidCharacters;

@@ -14,7 +14,7 @@ public interface IFocusProbe
     SecureInputKind? GetSecureInput();
 
     /// <summary>The frontmost app, if it can be read.</summary>
-    AppIdentity GetForegroundApp();
+    AppIdentity? GetForegroundApp();
 
     /// <summary>The process owning the focused control.</summary>
     int? GetFocusOwnerProcessId();

@@ -267,7 +267,7 @@ public sealed class OutputPipeline
 
         if (!_focus.IsInputAllowed())
         {
-            return Logged(AckReason.InputBlocked);
+            return Logged(AckReason.NoAccessibility);
         }
 
         // Nothing is typed, pasted or dwelled while secure input is active
@@ -409,7 +409,7 @@ public sealed class OutputPipeline
         // the dwell never touches the active method.
         var switchedInputMethod = false;
         LogNote? note = null;
-        if (configuration.Mode == OutputMode.Keystrokes)
+        if (configuration.Mode == OutputMode.Type)
         {
             // CancellationToken.None keeps the input method query and switch from being abandoned
             // halfway by shutdown, so a switch that happened is always followed by the restore
@@ -549,7 +549,7 @@ public sealed class OutputPipeline
             // PastedForInputMethod.
             var logNote = note ?? (result.ClipboardNotRestored ? LogNote.ClipboardNotRestored : (LogNote?)null);
             return new PipelineOutcome(
-                new ScanDecision(AckResult.Logged, null, targetName), targetName, logNote, false, typedText);
+                new ScanDecision(AckResult.Typed, null, targetName), targetName, logNote, false, typedText);
         }
 
         // Only a lost target or lost focus ends a batch run. A pause, a cancel or secure input is

@@ -6,21 +6,6 @@ using Evlebex.Core.Targets;
 
 namespace Evlebex.Core.Settings;
 
-/// <summary>Notices about blocked or limited batches. The closing notice and watch failures always show.</summary>
-public enum NoticeMode
-{
-    Off,
-    Batches,
-}
-
-/// <summary>The three enabled-state presets the settings window offers (SETTINGS-SPEC section 5).</summary>
-public enum AfterScanPreset
-{
-    Enter,
-    Tab,
-    None,
-}
-
 /// <summary>An inclusive integer range with clamping, for the rate and code-length limits.</summary>
 public readonly record struct IntRange(int Min, int Max)
 {
@@ -43,17 +28,17 @@ public sealed record AppSettings
 {
     /// <summary>Application header: the menu-bar app shows in the taskbar; flip off for background-only.</summary>
     public bool ShowInTaskbar { get; init; } = true;
-    /// <summary>Application header: on the Windows default of <see cref="HudMode.Briefly"/>, no system sound is played.</summary>
-    public SoundStyle SoundStyle { get; init; } = SoundStyle.Silent;
+    /// <summary>Application header: on the Windows default of <see cref="HudMode.Always"/>, no system sound is played.</summary>
+    public SoundStyle SoundStyle { get; init; } = SoundStyle.Off;
     /// <summary>Section 2: screen-edge HUD, quietest first.</summary>
-    public HudMode HudMode { get; init; } = HudMode.Briefly;
+    public HudMode HudMode { get; init; } = HudMode.Always;
     /// <summary>Section 2: hold the power assertion while the device is connected (Windows keeps the display awake).</summary>
     public bool KeepAwakeWhileConnected { get; init; }
     /// <summary>Section 2: Ctrl+Alt+Win+P, registered disabled until a scanner connects, retried at launch while empty (section 1 of the store plan).</summary>
     public string PauseHotkey { get; init; } = WindowsDefaults.PauseHotkey;
 
     /// <summary>Section 3: barcode then enter, barcode then tab, or barcode alone.</summary>
-    public OutputMode OutputMode { get; init; } = OutputMode.TypeAndEnter;
+    public OutputMode OutputMode { get; init; } = OutputMode.Type;
     /// <summary>Section 3, and what the menu bar read shows. The lossy read: any token change saves as "Custom".</summary>
     public OutputTemplate Template { get; init; } = OutputTemplate.BarcodeEnter;
     /// <summary>
@@ -62,13 +47,13 @@ public sealed record AppSettings
     /// </summary>
     public TypingSpeed TypingSpeed { get; init; } = TypingSpeed.Normal;
     /// <summary>
-    /// The default asks the user before pausing when an input method is active.
+    /// The default pastes the text when an input method that cannot type ASCII is active.
     /// </summary>
-    public InputMethodBehavior InputMethodBehavior { get; init; } = InputMethodBehavior.AskToPause;
-    public LineBreakHandling LineBreaks { get; init; } = LineBreakHandling.RemoveFormatting;
-    public OutputCharacterSet CharacterSet { get; init; } = OutputCharacterSet.Full;
+    public InputMethodBehavior InputMethodBehavior { get; init; } = InputMethodBehavior.PasteText;
+    public LineBreakHandling LineBreaks { get; init; } = LineBreakHandling.Remove;
+    public OutputCharacterSet CharacterSet { get; init; } = OutputCharacterSet.Unicode;
     /// <summary>Section 3: the literal GS01 replacement, covering the one-and-two-character counts.</summary>
-    public string GroupSeparatorReplacement { get; init; } = " ";
+    public string? GroupSeparatorReplacement { get; init; } = " ";
     public bool Uppercase { get; init; }
 
     /// <summary>Section 4.</summary>

@@ -79,7 +79,7 @@ public sealed class SettingsStore
             AllowedApps = document.GetStringList(Keys.AllowedApps) is { } allowed
                 ? new EquatableArray<string>(allowed) : defaults.AllowedApps,
             CsvEnabled = document.GetBool(Keys.CsvEnabled) ?? defaults.CsvEnabled,
-            CsvFolderPath = document.GetString(Keys.CsvFolder),
+            CsvFolderPath = document.GetString(Keys.CsvFolder) ?? defaults.CsvFolderPath,
 
             Paused = document.GetBool(Keys.Paused) ?? defaults.Paused,
             WelcomeCompleted = document.GetBool(Keys.WelcomeCompleted) ?? defaults.WelcomeCompleted,

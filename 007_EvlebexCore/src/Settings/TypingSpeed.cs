@@ -1,10 +1,14 @@
+using Evlebex.Core.Collections;
 namespace Evlebex.Core.Settings;
 
 public enum TypingSpeed
 {
-    Fast,
-    Normal,
-    Careful,
+    /// <summary>
+    /// Wire names must stay unchanged for stored settings to keep loading.
+    /// </summary>
+    [WireName("fast")] Fast,
+    [WireName("normal")] Normal,
+    [WireName("careful")] Careful,
 }
 
 public static class TypingSpeeds

@@ -3,8 +3,8 @@ using Evlebex.Core.Collections;
 namespace Evlebex.Core.Targets;
 
 /// <summary>
-/// The resolved identity of an application, produced by an <see cref="IAppIdentifierResolver"/> and
-/// passed to the pure <see cref="BlockList"/>.
+/// The resolved identity of an application, produced by the platform's <c>AppIdentityResolver</c> and
+/// passed to the pure <see cref="TargetPolicy.BlockList"/>.
 ///
 /// <para>This is the seam that makes the target block list testable: a test builds one of these
 /// directly instead of needing a real process or an app package.</para>

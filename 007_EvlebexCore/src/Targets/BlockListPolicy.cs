@@ -49,7 +49,7 @@ public sealed record BlockListDefaults(int Version, EquatableArray<string> Entri
             // Matching is ordinal and case-sensitive here, unlike the case-insensitive lookup in
             // TargetPolicy.
             var replacements = migration.Replacements.ToDictionary(
-                pair => pair.Previous, pair => pair.Replacement, StringComparer.Ordinal);
+                pair => pair.From, pair => pair.To, StringComparer.Ordinal);
             // Each step renames then appends, so a later migration sees earlier additions; from
             // version 1, "io.alacritty" becomes "org.alacritty" and the version 2 entries follow.
             result = result.Select(entry => replacements.GetValueOrDefault(entry, entry)).Concat(migration.Additions);
