@@ -422,18 +422,20 @@ public sealed partial class FramedConnection : IFramedConnection, IAsyncDisposab
                     break;
             }
 
+            // The peer can answer the goodbye before the writer has marked it written; the writer
+            // finishes either way (written, or failed by Fail), so its outcome is awaited first.
+            await _writes.Reader.Completion.ConfigureAwait(false);
+
             lock (_gate)
             {
                 // Clean only if the goodbye was actually written before the peer closed.
                 _finishedCleanly = _finalPayloadProcessed;
             }
-            System.IO.File.AppendAllText("/tmp/fc-debug.txt", "EOF processed=" + _finishedCleanly + "\n");
 
             Fail(new ConnectionException(ConnectionErrorKind.Closed), false);
         }
         catch (Exception error)
         {
-            System.IO.File.AppendAllText("/tmp/fc-debug.txt", "drain error " + error.GetType().Name + " " + error.Message + "\n");
             Fail(ConnectionException.From(error), false);
         }
     }
