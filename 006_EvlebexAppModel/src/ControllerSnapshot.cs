@@ -116,7 +116,7 @@ public sealed record ControllerSnapshot : IEquatable<ControllerSnapshot>
         Receiver.State switch
         {
             ReceiverState.Listening =>
-                NetworkBlocked ? ReceiverIndicator.BeingBlocked : ReceiverIndicator.Listening,
+                NetworkBlocked ? ReceiverIndicator.RunningBlocked : ReceiverIndicator.Running,
             ReceiverState.Starting => ReceiverIndicator.Starting,
             ReceiverState.Failed => ReceiverIndicator.Error,
             _ => ReceiverIndicator.Off

@@ -175,9 +175,9 @@ internal sealed class ApprovalCenter
 
 public sealed class AppScanLedger(IScanLedger inner, Core.App.UnhandledScans unhandled) : IScanLedger
 {
-    public ScanDecision? Decision(string deviceId, Guid scanId) => inner.Decision(deviceId, scanId);
+    public Protocol.Wire.ScanDecision? Decision(string deviceId, Guid scanId) => inner.Decision(deviceId, scanId);
 
-    public void Record(string deviceId, Guid scanId, ScanDecision decision)
+    public void Record(string deviceId, Guid scanId, Protocol.Wire.ScanDecision decision)
     {
         // A scan taken from the unhandled set is never written to the inner ledger.
         if (unhandled.Take(deviceId, scanId))

@@ -25,7 +25,7 @@ public sealed record PairingSession(
 
     /// <summary>True while the code is up, while bring-up is under way, or after it failed.</summary>
     public bool CanRegenerate => Phase is PairingPhase.ShowingCode or PairingPhase.Preparing
-        or PairingPhase.CheckingLocalAccess or PairingPhase.OpenLocalAccess or PairingPhase.Failed;
+        or PairingPhase.Failed;
 
     /// <summary>
     /// Replaces the generated member list so ToString shows only the id and phase, leaving out the

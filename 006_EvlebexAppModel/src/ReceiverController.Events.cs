@@ -178,7 +178,7 @@ public sealed partial class ReceiverController
         // consistent value; before loading, scans are dropped as unavailable.
         var handler = _scanHandler;
         return handler is null
-            ? Task.FromResult(new ScanDecision(AckResult.Dropped, AckReason.Unavailable, null))
+            ? Task.FromResult(new ScanDecision(AckResult.Rejected, AckReason.ReceiverError, null))
             : handler.HandleScanAsync(item, device, cancellationToken);
     }
 
@@ -254,11 +254,11 @@ public sealed partial class ReceiverController
             CsvPendingRows = pending,
             CsvDroppedRows = _csv.DroppedRowCount,
         });
-        if (result != CsvWriteResult.Ok)
+        if (result != CsvWriteResult.Written)
             _log.Record(DiagnosticEvent.CsvWriteFailed, result == CsvWriteResult.Failed ? 1 : 0);
-        // An incompletely written file retries from the start, so its rows stay buffered
-        // until a write succeeds; give temporary failures (a locked file) a chance to clear.
-        if (result == CsvWriteResult.Incomplete && pending > 0)
+        // A failed write keeps its rows buffered until a write succeeds; give temporary
+        // failures (a locked file) a chance to clear.
+        if (result == CsvWriteResult.Failed && pending > 0)
             Arm(ref _csvRetryTimer, CsvRetryDelay, _csv.RetryPending);
         else
             Disarm(ref _csvRetryTimer);

@@ -197,7 +197,10 @@ public sealed partial class ReceiverController
     private void Advertise(ushort port)
     {
         var registration = new ServiceRegistration(_snapshot.ServiceName, port, _computerId);
-        _platform.Advertiser.Start(registration);
+        // Isolated like the advertiser's Stop: a throwing advertiser only leaves the receiver
+        // unadvertised, and must not skip finishing the start that RestartReceiverAsync and
+        // EnsureReceiverRunningAsync wait on.
+        Isolate(() => _platform.Advertiser.Start(registration));
     }
 
     /// <summary>Starts the service again after the user recovered advertising outside the app.</summary>
@@ -249,7 +252,7 @@ public sealed partial class ReceiverController
         });
         // Phones are told the computer is unavailable; ClearReceiverIssue undoes this when a
         // listener comes up.
-        if (_runtime.Update(values => values with { ReceiverIssue = AckReason.Unavailable }))
+        if (_runtime.Update(values => values with { ReceiverIssue = AckReason.ReceiverError }))
             _engine?.BroadcastState();
         Arm(ref _restartTimer, RestartDelay, OnRestartDelayElapsed);
     }

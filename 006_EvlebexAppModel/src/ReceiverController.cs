@@ -60,7 +60,7 @@ public sealed partial class ReceiverController : IAsyncDisposable
     private readonly DeviceStore _deviceStore;
     private readonly StateStore _stateStore;
     private readonly CsvLogger _csv;
-    private readonly UnhandledScans _unhandled = new();
+    private readonly Core.App.UnhandledScans _unhandled = new();
     private readonly OutputPipeline _pipeline;
     private readonly ApprovalCenter _approvals;
     private readonly PairingLinkClipboard _pairingClipboard;
@@ -171,6 +171,12 @@ public sealed partial class ReceiverController : IAsyncDisposable
     /// <summary>The snapshot the shells render; valid on the dispatcher only.</summary>
     public ControllerSnapshot Snapshot => _snapshot;
 
+    /// <summary>
+    /// A state bag the shells tally diagnostics onto (LiveApp counts disposal failures there), so a
+    /// diagnostics read after the app ended still finds them; safe from any thread.
+    /// </summary>
+    public System.Collections.Concurrent.ConcurrentDictionary<string, byte> State { get; } = new();
+
     /// <summary>Raised when the snapshot changes, on the dispatcher. Re-entrant changes queue here.</summary>
     public event EventHandler<SnapshotChangedEventArgs>? Changed;
 
@@ -207,7 +213,7 @@ public sealed partial class ReceiverController : IAsyncDisposable
             return false;
         }
         StartWatchers();
-        if (_snapshot.LaunchLocation != LaunchLocation.Suitable)
+        if (_snapshot.LaunchLocation != LaunchLocation.Normal)
             ShowAlert(new AlertRequest(AlertKind.LocationAdvisory));
         var welcome = !_settings.WelcomeCompleted;
         // IsReady gates hotkey re-registration in UpdateSettings, so it is set only once the
@@ -367,7 +373,7 @@ public sealed partial class ReceiverController : IAsyncDisposable
         _runtime.Update(values => values with { SelfTargetAllowed = allowed });
 
     /// <summary>Plays the named sound through the app's player, independent of any current cue.</summary>
-    public void PreviewSound(SoundStyle style) => _output.Sound.Play(SoundCue.Success, style);
+    public void PreviewSound(SoundStyle style) => _output.Sound.Play(SoundCue.Typed, style);
 
     /// <summary>
     /// Turns the login item on or off. OS configuration, so it never goes through the settings
@@ -377,7 +383,7 @@ public sealed partial class ReceiverController : IAsyncDisposable
     {
         // Refused before touching the OS when the app runs from an unsuitable location; the state
         // is re-read so the toggle snaps back.
-        if (enabled && _platform.LaunchAtLogin.Location != LaunchLocation.Suitable)
+        if (enabled && _platform.LaunchAtLogin.Location != LaunchLocation.Normal)
         {
             ShowAlert(new AlertRequest(AlertKind.LoginItemUnsuitableLocation));
             RefreshLoginItemState();
@@ -493,9 +499,9 @@ public sealed partial class ReceiverController : IAsyncDisposable
     {
         EndPairing();
         SetSelfTargetAllowed(false);
-        // NotRegistered means the login item cannot be registered at all, so the request is
+        // Unavailable means the login item cannot be registered at all, so the request is
         // skipped rather than turned into a failure alert.
-        if (openAtLogin && _snapshot.LoginItem != LoginItemState.NotRegistered)
+        if (openAtLogin && _snapshot.LoginItem != LoginItemState.Unavailable)
             SetLaunchAtLogin(true);
         UpdateSettings(settings => settings with { WelcomeCompleted = true });
         Mutate(s => s with { ShowsWelcome = false });

@@ -1,6 +1,8 @@
 using System.Net;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using Evlebex.Protocol;
+using Evlebex.Protocol.Discovery;
 using Windows.Win32;
 using Windows.Win32.Foundation;
 using Windows.Win32.NetworkManagement.Dns;
@@ -40,6 +42,97 @@ internal sealed partial class DnsApiRegistrar(string? hostName = null) : IDnsSdR
 		private volatile bool _cancelable;
 		private Action<IDnsSdRegistration, DnsSdCompletion>? _completed;
 		private unsafe DNS_SERVICE_INSTANCE* _instance;
+		private readonly DnsSdAdvertisement _advertisement;
+		private readonly string _hostName;
+
+		/// <summary>The request and cancel handle live in native memory, since Windows uses them after the call returns.</summary>
+		public unsafe Registration(DnsSdAdvertisement advertisement, string hostName)
+		{
+			_advertisement = advertisement;
+			_hostName = hostName;
+			_request = (DNS_SERVICE_REGISTER_REQUEST*)NativeMemory.AllocZeroed((nuint)sizeof(DNS_SERVICE_REGISTER_REQUEST));
+			_cancel = (DNS_SERVICE_CANCEL*)NativeMemory.AllocZeroed((nuint)sizeof(DNS_SERVICE_CANCEL));
+			_self = GCHandle.Alloc(this);
+		}
+
+		/// <summary>Builds the service instance and asks Windows to register it; the outcome arrives through <paramref name="completed"/>.</summary>
+		public unsafe void Start(Action<IDnsSdRegistration, DnsSdCompletion> completed)
+		{
+			_completed = completed;
+			_phase = Phase.Registering;
+			var service = $"{_advertisement.InstanceName}.{ProtocolInfo.ServiceType}.local";
+			var txt = ServiceAdvertisement.TxtEntries(_advertisement.ComputerId);
+			// The strings are pinned only for the call: DnsServiceConstructInstance copies them.
+			var pins = new List<GCHandle>();
+			try
+			{
+				PCWSTR Pin(string text)
+				{
+					var pin = GCHandle.Alloc(text, GCHandleType.Pinned);
+					pins.Add(pin);
+					return (char*)pin.AddrOfPinnedObject();
+				}
+				var keys = stackalloc PCWSTR[txt.Count];
+				var values = stackalloc PCWSTR[txt.Count];
+				for (var index = 0; index < txt.Count; index++)
+				{
+					keys[index] = Pin(txt[index].Key);
+					values[index] = Pin(txt[index].Value);
+				}
+				_instance = PInvoke.DnsServiceConstructInstance(Pin(service), Pin(_hostName), null, null,
+					_advertisement.Port, 0, 0, (uint)txt.Count, keys, values);
+			}
+			finally
+			{
+				foreach (var pin in pins) pin.Free();
+			}
+			if (_instance is null)
+			{
+				Queue(InvalidParameter, null);
+				return;
+			}
+			_request->Version = RequestVersion1;
+			_request->pServiceInstance = _instance;
+			_request->pRegisterCompletionCallback = &OnCompleted;
+			_request->pQueryContext = (void*)GCHandle.ToIntPtr(_self);
+			CallWindows(PInvoke.DnsServiceRegister(_request, _cancel));
+		}
+
+		/// <inheritdoc />
+		public unsafe void Deregister(Action<IDnsSdRegistration, DnsSdCompletion> completed)
+		{
+			_completed = completed;
+			_phase = Phase.Withdrawing;
+			CallWindows(PInvoke.DnsServiceDeRegister(_request, null));
+		}
+
+		/// <summary>
+		/// Reports a completion on the pool. A registration stays in the registering phase while
+		/// published, since Windows reports again when a new network card joins; a failure or a
+		/// finished withdrawal leaves it idle.
+		/// </summary>
+		private void Finish(int errorCode, string? instanceName)
+		{
+			if (_phase is Phase.Cleaning or Phase.Idle) return;
+			if (_phase == Phase.Withdrawing || errorCode != 0) _phase = Phase.Idle;
+			_completed?.Invoke(this, new DnsSdCompletion(errorCode, instanceName));
+		}
+
+		/// <summary>
+		/// Frees the native request without blocking. Memory Windows may still call back with is
+		/// kept, since freeing it would leave the callback a dangling context.
+		/// </summary>
+		public unsafe void Dispose()
+		{
+			if (_phase is Phase.Registering or Phase.Withdrawing || !_self.IsAllocated) return;
+			_phase = Phase.Cleaning;
+			_completed = null;
+			if (_instance is not null) PInvoke.DnsServiceFreeInstance(_instance);
+			_instance = null;
+			NativeMemory.Free(_request);
+			NativeMemory.Free(_cancel);
+			_self.Free();
+		}
 
 		/// <summary>The native API reports synchronous failures as return codes.</summary>
 		private void CallWindows(uint result)

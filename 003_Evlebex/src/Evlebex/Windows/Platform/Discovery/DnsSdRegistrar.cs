@@ -1,14 +1,6 @@
 using System.Runtime.CompilerServices;
-using Evlebex.Windows.Platform.Native;
 
 namespace Evlebex.Windows.Platform.Discovery;
-
-/// <summary>
-/// Tells a completion which request finished, since register and deregister report through the same
-/// callback shape.
-/// </summary>
-public enum DnsSdOperation { Register, Deregister }
-public enum DnsSdState { Stopped, Pending, Advertising, Failed }
 
 internal interface IDnsSdRegistration : IDisposable
 {

@@ -42,6 +42,10 @@ public enum DnsSdState
     Failed
 }
 
+/// <summary>
+/// Tells a completion which request finished, since register and deregister report through the same
+/// callback shape.
+/// </summary>
 public enum DnsSdOperation
 {
     Register,

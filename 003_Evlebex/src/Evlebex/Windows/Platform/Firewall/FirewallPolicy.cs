@@ -88,7 +88,7 @@ internal static class FirewallPolicyEvaluator
         FirewallProfiles Profile = active.Aggregate(FirewallProfiles.None, (all, profile) => all | profile);
         return new FirewallStatus(allAllowIt 
             ? FirewallVerdict.Allowed 
-            : FirewallVerdict.Blocked, Profile, blockApplied, relaxed,
+            : FirewallVerdict.NotAllowed, Profile, blockApplied, relaxed,
             blockExceptionApplied, 0);
     }
 

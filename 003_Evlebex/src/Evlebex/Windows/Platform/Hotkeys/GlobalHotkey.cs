@@ -55,7 +55,7 @@ public sealed class GlobalHotkey : IDisposable {
                 // it.
                 var error = Marshal.GetLastPInvokeError();
                 return new HotkeyRegistration(error == ErrorHotkeyAlreadyRegistered
-                    ? HotkeyStatus.AlreadyRegistered : HotkeyStatus.Failed, error);
+                    ? HotkeyStatus.AlreadyInUse : HotkeyStatus.Failed, error);
             });
         }
     }

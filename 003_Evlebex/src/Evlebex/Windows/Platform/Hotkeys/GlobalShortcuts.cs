@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Evlebex.Windows.Platform.Native;
 
 namespace Evlebex.Windows.Platform.Hotkeys;
 

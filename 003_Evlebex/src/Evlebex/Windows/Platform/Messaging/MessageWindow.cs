@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.ComponentModel;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Windows.Win32;
@@ -19,6 +20,16 @@ internal sealed partial class MessageWindow : IDisposable {
     /// The first application-private message value, so it never collides with system messages.
     /// </summary>
     private const uint WorkMessage = 0x8000;
+
+    /// <summary>
+    /// The session-change message a window registered with WTSRegisterSessionNotification receives.
+    /// </summary>
+    public const uint WTSSessionChange = PInvoke.WM_WTSSESSION_CHANGE;
+
+    private const string ClassName = "Evlebex.Windows.Platform.MessageWindow";
+
+    /// <summary>A message-only window's parent: HWND_MESSAGE.</summary>
+    private static readonly HWND MessageOnly = (HWND)(-3);
 
     /// <summary>
     /// Set per thread so the static procedure can find its owner; other threads see null and get
@@ -101,6 +112,45 @@ internal sealed partial class MessageWindow : IDisposable {
         // five seconds.
         if (PInvoke.PostMessage(_window, PInvoke.WM_CLOSE, default, 0) && !IsOnThread) {
             _thread.Join(TimeSpan.FromSeconds(5));
+        }
+    }
+
+    /// <summary>
+    /// The window thread: creates the window, reports start-up to the constructor, then pumps messages
+    /// until WM_CLOSE destroys the window and WM_DESTROY posts the quit message.
+    /// </summary>
+    private unsafe void Run() {
+        s_running = this;
+        try {
+            fixed (char* className = ClassName) {
+                var windowClass = new WNDCLASSEXW {
+                    cbSize = (uint)sizeof(WNDCLASSEXW),
+                    lpfnWndProc = &WindowProc,
+                    hInstance = (HINSTANCE)(nint)PInvoke.GetModuleHandle(default(PCWSTR)).Value,
+                    lpszClassName = className,
+                };
+                // Every message window of the process shares the class, so ERROR_CLASS_ALREADY_EXISTS
+                // (1410) is not a failure.
+                if (PInvoke.RegisterClassEx(in windowClass) == 0 && Marshal.GetLastPInvokeError() != 1410) {
+                    throw new Win32Exception(Marshal.GetLastPInvokeError());
+                }
+                _window = PInvoke.CreateWindowEx(default, className, className, default, 0, 0, 0, 0,
+                    MessageOnly, default, windowClass.hInstance, null);
+                if (_window.IsNull) {
+                    throw new Win32Exception(Marshal.GetLastPInvokeError());
+                }
+            }
+        } catch (Exception failure) {
+            _startFailure = failure;
+        } finally {
+            _started.Set();
+        }
+        if (_startFailure is not null) {
+            return;
+        }
+        // GetMessage gives 0 for WM_QUIT and -1 on error; both end the loop.
+        while (PInvoke.GetMessage(out var message, default, 0, 0).Value > 0) {
+            PInvoke.DispatchMessage(in message);
         }
     }
 

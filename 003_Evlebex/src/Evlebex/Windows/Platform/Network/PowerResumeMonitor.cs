@@ -1,8 +1,11 @@
 using System.Collections.Concurrent;
+using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Evlebex.Windows.Platform.Support;
 using Windows.Win32;
+using Windows.Win32.Foundation;
 using Windows.Win32.System.Power;
+using Windows.Win32.UI.WindowsAndMessaging;
 
 namespace Evlebex.Windows.Platform.Network;
 
@@ -21,6 +24,31 @@ public sealed unsafe class PowerResumeMonitor : IDisposable {
     private readonly DEVICE_NOTIFY_SUBSCRIBE_PARAMETERS* _parameters;
     private readonly nint _id;
     private void* _registration;
+
+    /// <summary>Registers for suspend and resume notifications.</summary>
+    public PowerResumeMonitor() {
+        _events = new EventPump<bool>(OnResumed);
+        _debouncer = new Debouncer(QuietPeriod, Post);
+        _id = (nint)Interlocked.Increment(ref s_lastId);
+        // The parameters stay in native memory, since Windows reads them for as long as the
+        // registration lasts.
+        _parameters = (DEVICE_NOTIFY_SUBSCRIBE_PARAMETERS*)NativeMemory.AllocZeroed((nuint)sizeof(DEVICE_NOTIFY_SUBSCRIBE_PARAMETERS));
+        _parameters->Callback = &OnPowerEvent;
+        _parameters->Context = (void*)_id;
+        Live[_id] = this;
+        void* registration;
+        var result = PInvoke.PowerRegisterSuspendResumeNotification(REGISTER_NOTIFICATION_FLAGS.DEVICE_NOTIFY_CALLBACK,
+            (HANDLE)(nint)_parameters, &registration);
+        if (result != WIN32_ERROR.NO_ERROR) {
+            // Dispose does nothing without a registration, so a failed start cleans up here.
+            Live.TryRemove(_id, out _);
+            NativeMemory.Free(_parameters);
+            _debouncer.Dispose();
+            _events.Complete();
+            throw new Win32Exception((int)result);
+        }
+        _registration = registration;
+    }
 
     public event EventHandler? Resumed;
 

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using Windows.Win32;
 using Windows.Win32.Foundation;
 using Windows.Win32.NetworkManagement.IpHelper;
+using Windows.Win32.Networking.WinSock;
 
 namespace Evlebex.Windows.Platform.Network;
 
@@ -30,6 +31,23 @@ internal sealed unsafe partial class WindowsNetworkNotifications : INetworkNotif
         private GCHandle _self;
         private HANDLE _interfaces;
         private HANDLE _addresses;
+
+        /// <summary>Registers for interface and unicast address changes of both families.</summary>
+        public Subscription(Action changed, bool initialNotification) {
+            _changed = changed;
+            _self = GCHandle.Alloc(this);
+            try {
+                var context = (void*)GCHandle.ToIntPtr(_self);
+                Check(PInvoke.NotifyIpInterfaceChange(ADDRESS_FAMILY.AF_UNSPEC, &OnInterfaceChange, context,
+                    initialNotification, ref _interfaces));
+                Check(PInvoke.NotifyUnicastIpAddressChange(ADDRESS_FAMILY.AF_UNSPEC, &OnAddressChange, context,
+                    initialNotification, ref _addresses));
+            } catch {
+                // Dispose never runs for a constructor that throws, so the half-made subscription is undone here.
+                Dispose();
+                throw;
+            }
+        }
 
         public void Dispose() {
             // A freed handle marks the subscription as already disposed, so a second Dispose does

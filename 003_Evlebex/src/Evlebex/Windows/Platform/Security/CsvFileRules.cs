@@ -241,6 +241,28 @@ public sealed partial class WindowsCsvFileSystem : ICsvFileSystem
         return created;
     }
 
+    /// <summary>Reads what the refusal rules need from an opened existing file.</summary>
+    private static unsafe FileFacts Inspect(SafeFileHandle file)
+    {
+        FILE_ATTRIBUTE_TAG_INFO tag;
+        if (!PInvoke.GetFileInformationByHandleEx(file, FILE_INFO_BY_HANDLE_CLASS.FileAttributeTagInfo,
+            new Span<byte>(&tag, sizeof(FILE_ATTRIBUTE_TAG_INFO))))
+        {
+            throw Failure(Marshal.GetLastPInvokeError());
+        }
+        var attributes = (FILE_FLAGS_AND_ATTRIBUTES)tag.FileAttributes;
+        bool isReparsePoint = (attributes & FILE_FLAGS_AND_ATTRIBUTES.FILE_ATTRIBUTE_REPARSE_POINT) != 0;
+        bool isPlainFile = PInvoke.GetFileType(file) == FILE_TYPE.FILE_TYPE_DISK &&
+            (attributes & FILE_FLAGS_AND_ATTRIBUTES.FILE_ATTRIBUTE_DIRECTORY) == 0;
+        if (!PInvoke.GetVolumeInformationByHandle(file, default, out _, out _, out uint flags, default))
+        {
+            throw Failure(Marshal.GetLastPInvokeError());
+        }
+        // The owner is read only where the volume stores one; Refusal ignores it elsewhere.
+        bool storesOwners = (flags & PInvoke.FILE_PERSISTENT_ACLS) != 0;
+        return new FileFacts(isReparsePoint, isPlainFile, storesOwners, storesOwners ? ReadOwner(file) : null);
+    }
+
     private static unsafe SecurityIdentifier? ReadOwner(SafeFileHandle file)
     {
         PSID owner = default;

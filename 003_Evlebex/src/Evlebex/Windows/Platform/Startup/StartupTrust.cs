@@ -1,4 +1,3 @@
-using Evlebex.Core.Lifecycle;
 using System.Runtime.CompilerServices;
 
 namespace Evlebex.Windows.Platform.Startup;
