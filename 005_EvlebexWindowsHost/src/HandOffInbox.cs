@@ -53,7 +53,7 @@ internal sealed class HandOffInbox(object sender)
 
     /// A waiting pairing request is kept over a later one that does not ask for pairing.
     static HandOffRequest Stronger(HandOffRequest? waiting, HandOffRequest request) =>
-        waiting?.Kind == HandOffKind.Pair && request.Kind != HandOffKind.Pair
+        waiting?.Kind == HandOffKind.OpenPairing && request.Kind != HandOffKind.OpenPairing
             ? waiting
             : request;
 }

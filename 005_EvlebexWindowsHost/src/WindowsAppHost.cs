@@ -192,7 +192,7 @@ public sealed class WindowsAppHost : IAsyncDisposable, IDisposable
         if (_isShutDown)
             return;
 
-        if (request.Kind == HandOffKind.Pair)
+        if (request.Kind == HandOffKind.OpenPairing)
             Controller.PresentPairing();
         else
             Controller.OpenMainWindow();
@@ -213,7 +213,7 @@ public sealed class WindowsAppHost : IAsyncDisposable, IDisposable
         {
             // The host continues so settings can still be read and written if the folder is
             // temporarily locked.
-            log.Record(DiagnosticEvent.HostOpenFailed, exception.HResult);
+            log.Record(DiagnosticEvent.SupportFolderNotPrepared, exception.HResult);
         }
     }
 
@@ -239,7 +239,7 @@ public sealed class WindowsAppHost : IAsyncDisposable, IDisposable
         var input = Own(new WindowsInputServices(options: options.InputOptions));
         var clipboard = Own(new Win32Clipboard());
         var sound = Own(new ScanSoundPlayer());
-        var power = Own(new KeepAwake());
+        var power = Own(new Windows.Platform.Power.KeepAwake());
         var hotKey = Own(new GlobalHotkey());
         var networkChange = Own(new NetworkChangeMonitor());
         // A resume from suspend is passed on to the model as a system event.
@@ -352,7 +352,7 @@ public sealed class WindowsAppHost : IAsyncDisposable, IDisposable
             // A failure is recorded rather than left to escape.
             catch (Exception exception) when (exception is not OutOfMemoryException)
             {
-                log.Record(DiagnosticEvent.HostOperationFailed, exception.HResult);
+                log.Record(DiagnosticEvent.UnexpectedFailure, exception.HResult);
             }
         }
     }

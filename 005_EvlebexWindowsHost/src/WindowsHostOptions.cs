@@ -15,9 +15,8 @@ public sealed record WindowsHostOptions
     /// <summary>Where settings, diagnostics, and the pairing store live.</summary>
     public AppPaths? Paths { get; init; }
 
-    /// <summary>Reported in the handshake and the diagnostic log.</summary>
-    public string AppVersion { get; init; } = typeof(WindowsHostOptions).Assembly
-        .GetName().Version?.ToString() ?? "0.0.0";
+    /// <summary>Reported in the handshake and the diagnostic log; absent, the running program's version.</summary>
+    public string? AppVersion { get; init; }
 
     /// <summary>Where the process's own wrappers report what they could not handle.</summary>
     public IDiagnosticLog Log { get; init; } = NullDiagnosticLog.Instance;

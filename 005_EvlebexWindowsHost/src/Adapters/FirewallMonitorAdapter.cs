@@ -49,8 +49,8 @@ internal sealed class FirewallMonitorAdapter : IFirewallMonitor
     /// <summary>Applicable permissive cover is clear; verified policy that forbids is blocking.</summary>
     internal static FirewallState StateOf(FirewallStatus status) => status.Verdict switch
     {
-        FirewallVerdict.Permits => FirewallState.Clear,
-        FirewallVerdict.Forbids => FirewallState.Blocking,
+        FirewallVerdict.Allowed => FirewallState.Allowed,
+        FirewallVerdict.NotAllowed => FirewallState.Blocked,
         _ => FirewallState.Unknown,
     };
 }

@@ -28,7 +28,7 @@ internal sealed class LaunchAtLoginAdapter : ILaunchAtLogin
     {
         LaunchAtLoginState.Enabled => LoginItemState.Enabled,
         LaunchAtLoginState.Disabled => LoginItemState.Disabled,
-        LaunchAtLoginState.RequiresApproval => LoginItemState.RequiresApproval,
+        LaunchAtLoginState.DisabledByUser => LoginItemState.RequiresApproval,
         _ => LoginItemState.Unavailable,
     };
 
@@ -42,16 +42,16 @@ internal sealed class LaunchAtLoginAdapter : ILaunchAtLogin
         ThrowUnlessDone(enabled ? _login.Enable() : _login.Disable());
 
     /// <summary>
-    /// Unrecognized locations map to Unknown, so the portable model never sees a platform value it
-    /// cannot name.
+    /// Each location maps to the model's of the same name; an unrecognized one maps to Network, so
+    /// the portable model never sees a platform value it cannot name, nor takes it for Normal.
     /// </summary>
     internal static LaunchLocation Map(Windows.Platform.Startup.LaunchLocation location) =>
         location switch
         {
-            Windows.Platform.Startup.LaunchLocation.Installed => LaunchLocation.Installed,
-            Windows.Platform.Startup.LaunchLocation.PerUserApplications => LaunchLocation.PerUserApplications,
-            Windows.Platform.Startup.LaunchLocation.Portable => LaunchLocation.Portable,
-            _ => LaunchLocation.Unknown,
+            Windows.Platform.Startup.LaunchLocation.Normal => LaunchLocation.Normal,
+            Windows.Platform.Startup.LaunchLocation.Temporary => LaunchLocation.Temporary,
+            Windows.Platform.Startup.LaunchLocation.Removable => LaunchLocation.Removable,
+            _ => LaunchLocation.Network,
         };
 
     // A refusal of the setting is an answer; anything else is a failure worth telling.
@@ -61,8 +61,8 @@ internal sealed class LaunchAtLoginAdapter : ILaunchAtLogin
         {
             case LaunchAtLoginOutcome.Done:
                 return;
-            // The message embeds the platform location's enum name, for example "Portable".
-            case LaunchAtLoginOutcome.UnsupportedLocation:
+            // The message embeds the platform location's enum name, for example "Removable".
+            case LaunchAtLoginOutcome.Refused:
                 throw new InvalidOperationException(
                     $"Evlebex runs from a {result.Location} location, so it cannot start with Windows.");
             // Every other outcome becomes an IOException that carries the Win32 error code as its

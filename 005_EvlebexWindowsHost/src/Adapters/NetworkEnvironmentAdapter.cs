@@ -44,7 +44,7 @@ internal sealed class NetworkEnvironmentAdapter : INetworkEnvironment
         {
             // A refused enumeration could be taken for "no interface is up": the pairing
             // endpoint would retract and the machine would look offline to every browser.
-            _log.Record(DiagnosticEvent.NetworkReadingFailed, failure.HResult);
+            _log.Record(DiagnosticEvent.UnexpectedFailure, failure.HResult);
             // The empty list is returned after the failure has been logged, so the diagnostic log
             // can tell this case apart from a machine with no interfaces.
             return Array.Empty<InterfaceAddress>();

@@ -2,6 +2,8 @@
 // the Windows.Win32.System.Com / System.Variant types that the first commit's COM structs name, hand-written in its
 // style. Nothing in Evlebex calls through them; they keep their real layouts and values.
 
+#pragma warning disable CS0169, CS0649 // lpVtbl is only ever read through a pointer from native code
+
 using global::System;
 using global::System.CodeDom.Compiler;
 using global::System.Runtime.InteropServices;

@@ -3,6 +3,8 @@
 // IUIAutomation2), IUIAutomationElement (the focused element PasswordFieldProbe reads) and HWINEVENTHOOK, hand-written
 // in its style. Enums that name hundreds of ids (UIA_PROPERTY_ID, UIA_PATTERN_ID, UIA_EVENT_ID) carry no members here.
 
+#pragma warning disable CS0169, CS0649 // lpVtbl is only ever read through a pointer from native code
+
 using global::System;
 using global::System.CodeDom.Compiler;
 using global::System.Diagnostics;

@@ -14,25 +14,25 @@ internal partial struct IEnumGUID
 {
     /// <inheritdoc cref="global::Windows.Win32.System.Com.IUnknown.QueryInterface(global::System.Guid*, void**)" />
     internal unsafe global::Windows.Win32.Foundation.HRESULT QueryInterface(global::System.Guid* riid, void** ppvObject)
-        => ((delegate* unmanaged[Stdcall]<IEnumGUID*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IEnumGUID*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), riid, ppvObject);
+        => ((delegate* unmanaged[Stdcall]<IEnumGUID*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IEnumGUID*)Unsafe.AsPointer(ref this), riid, ppvObject);
 
     internal unsafe uint AddRef()
-        => ((delegate* unmanaged[Stdcall]<IEnumGUID*, uint>)lpVtbl[1])((IEnumGUID*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IEnumGUID*, uint>)lpVtbl[1])((IEnumGUID*)Unsafe.AsPointer(ref this));
 
     internal unsafe uint Release()
-        => ((delegate* unmanaged[Stdcall]<IEnumGUID*, uint>)lpVtbl[2])((IEnumGUID*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IEnumGUID*, uint>)lpVtbl[2])((IEnumGUID*)Unsafe.AsPointer(ref this));
 
     internal unsafe Foundation.HRESULT Next(uint celt, Guid* rgelt, uint* pceltFetched)
-        => ((Vtbl*)lpVtbl)->Next_4((IEnumGUID*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
+        => ((Vtbl*)lpVtbl)->Next_4((IEnumGUID*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
 
     internal unsafe Foundation.HRESULT Skip(uint celt)
-        => ((Vtbl*)lpVtbl)->Skip_5((IEnumGUID*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), celt);
+        => ((Vtbl*)lpVtbl)->Skip_5((IEnumGUID*)Unsafe.AsPointer(ref this), celt);
 
     internal unsafe Foundation.HRESULT Reset()
-        => ((Vtbl*)lpVtbl)->Reset_6((IEnumGUID*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((Vtbl*)lpVtbl)->Reset_6((IEnumGUID*)Unsafe.AsPointer(ref this));
 
     internal unsafe Foundation.HRESULT Clone(IEnumGUID** ppenum)
-        => ((Vtbl*)lpVtbl)->Clone_7((IEnumGUID*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ppenum);
+        => ((Vtbl*)lpVtbl)->Clone_7((IEnumGUID*)Unsafe.AsPointer(ref this), ppenum);
 
     static ref readonly global::System.Guid IComIID.Guid => ref IID_Guid;
 

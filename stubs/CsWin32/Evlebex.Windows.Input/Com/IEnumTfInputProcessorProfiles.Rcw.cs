@@ -17,25 +17,25 @@ internal partial struct IEnumTfInputProcessorProfiles
 {
     /// <inheritdoc cref="global::Windows.Win32.System.Com.IUnknown.QueryInterface(global::System.Guid*, void**)" />
     internal unsafe global::Windows.Win32.Foundation.HRESULT QueryInterface(global::System.Guid* riid, void** ppvObject)
-        => ((delegate* unmanaged[Stdcall]<IEnumTfInputProcessorProfiles*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IEnumTfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), riid, ppvObject);
+        => ((delegate* unmanaged[Stdcall]<IEnumTfInputProcessorProfiles*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IEnumTfInputProcessorProfiles*)Unsafe.AsPointer(ref this), riid, ppvObject);
 
     internal unsafe uint AddRef()
-        => ((delegate* unmanaged[Stdcall]<IEnumTfInputProcessorProfiles*, uint>)lpVtbl[1])((IEnumTfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IEnumTfInputProcessorProfiles*, uint>)lpVtbl[1])((IEnumTfInputProcessorProfiles*)Unsafe.AsPointer(ref this));
 
     internal unsafe uint Release()
-        => ((delegate* unmanaged[Stdcall]<IEnumTfInputProcessorProfiles*, uint>)lpVtbl[2])((IEnumTfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IEnumTfInputProcessorProfiles*, uint>)lpVtbl[2])((IEnumTfInputProcessorProfiles*)Unsafe.AsPointer(ref this));
 
     internal unsafe HRESULT Clone(IEnumTfInputProcessorProfiles** ppEnum)
-        => ((Vtbl*)lpVtbl)->Clone_4((IEnumTfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ppEnum);
+        => ((Vtbl*)lpVtbl)->Clone_4((IEnumTfInputProcessorProfiles*)Unsafe.AsPointer(ref this), ppEnum);
 
     internal unsafe HRESULT Next(uint ulCount, TF_INPUTPROCESSORPROFILE* pProfile, uint* pcFetch)
-        => ((Vtbl*)lpVtbl)->Next_5((IEnumTfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ulCount, pProfile, pcFetch);
+        => ((Vtbl*)lpVtbl)->Next_5((IEnumTfInputProcessorProfiles*)Unsafe.AsPointer(ref this), ulCount, pProfile, pcFetch);
 
     internal unsafe HRESULT Reset()
-        => ((Vtbl*)lpVtbl)->Reset_6((IEnumTfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((Vtbl*)lpVtbl)->Reset_6((IEnumTfInputProcessorProfiles*)Unsafe.AsPointer(ref this));
 
     internal unsafe HRESULT Skip(uint ulCount)
-        => ((Vtbl*)lpVtbl)->Skip_7((IEnumTfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ulCount);
+        => ((Vtbl*)lpVtbl)->Skip_7((IEnumTfInputProcessorProfiles*)Unsafe.AsPointer(ref this), ulCount);
 
     static ref readonly global::System.Guid IComIID.Guid => ref IID_Guid;
 

@@ -17,25 +17,25 @@ internal partial struct IEnumTfLanguageProfiles
 {
     /// <inheritdoc cref="global::Windows.Win32.System.Com.IUnknown.QueryInterface(global::System.Guid*, void**)" />
     internal unsafe global::Windows.Win32.Foundation.HRESULT QueryInterface(global::System.Guid* riid, void** ppvObject)
-        => ((delegate* unmanaged[Stdcall]<IEnumTfLanguageProfiles*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IEnumTfLanguageProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), riid, ppvObject);
+        => ((delegate* unmanaged[Stdcall]<IEnumTfLanguageProfiles*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IEnumTfLanguageProfiles*)Unsafe.AsPointer(ref this), riid, ppvObject);
 
     internal unsafe uint AddRef()
-        => ((delegate* unmanaged[Stdcall]<IEnumTfLanguageProfiles*, uint>)lpVtbl[1])((IEnumTfLanguageProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IEnumTfLanguageProfiles*, uint>)lpVtbl[1])((IEnumTfLanguageProfiles*)Unsafe.AsPointer(ref this));
 
     internal unsafe uint Release()
-        => ((delegate* unmanaged[Stdcall]<IEnumTfLanguageProfiles*, uint>)lpVtbl[2])((IEnumTfLanguageProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IEnumTfLanguageProfiles*, uint>)lpVtbl[2])((IEnumTfLanguageProfiles*)Unsafe.AsPointer(ref this));
 
     internal unsafe HRESULT Clone(IEnumTfLanguageProfiles** ppEnum)
-        => ((Vtbl*)lpVtbl)->Clone_4((IEnumTfLanguageProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ppEnum);
+        => ((Vtbl*)lpVtbl)->Clone_4((IEnumTfLanguageProfiles*)Unsafe.AsPointer(ref this), ppEnum);
 
     internal unsafe HRESULT Next(uint ulCount, TF_LANGUAGEPROFILE* pProfile, uint* pcFetch)
-        => ((Vtbl*)lpVtbl)->Next_5((IEnumTfLanguageProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ulCount, pProfile, pcFetch);
+        => ((Vtbl*)lpVtbl)->Next_5((IEnumTfLanguageProfiles*)Unsafe.AsPointer(ref this), ulCount, pProfile, pcFetch);
 
     internal unsafe HRESULT Reset()
-        => ((Vtbl*)lpVtbl)->Reset_6((IEnumTfLanguageProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((Vtbl*)lpVtbl)->Reset_6((IEnumTfLanguageProfiles*)Unsafe.AsPointer(ref this));
 
     internal unsafe HRESULT Skip(uint ulCount)
-        => ((Vtbl*)lpVtbl)->Skip_7((IEnumTfLanguageProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ulCount);
+        => ((Vtbl*)lpVtbl)->Skip_7((IEnumTfLanguageProfiles*)Unsafe.AsPointer(ref this), ulCount);
 
     static ref readonly global::System.Guid IComIID.Guid => ref IID_Guid;
 

@@ -17,67 +17,67 @@ internal partial struct ITfInputProcessorProfiles
 {
     /// <inheritdoc cref="global::Windows.Win32.System.Com.IUnknown.QueryInterface(global::System.Guid*, void**)" />
     internal unsafe global::Windows.Win32.Foundation.HRESULT QueryInterface(global::System.Guid* riid, void** ppvObject)
-        => ((delegate* unmanaged[Stdcall]<ITfInputProcessorProfiles*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), riid, ppvObject);
+        => ((delegate* unmanaged[Stdcall]<ITfInputProcessorProfiles*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), riid, ppvObject);
 
     internal unsafe uint AddRef()
-        => ((delegate* unmanaged[Stdcall]<ITfInputProcessorProfiles*, uint>)lpVtbl[1])((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<ITfInputProcessorProfiles*, uint>)lpVtbl[1])((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this));
 
     internal unsafe uint Release()
-        => ((delegate* unmanaged[Stdcall]<ITfInputProcessorProfiles*, uint>)lpVtbl[2])((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<ITfInputProcessorProfiles*, uint>)lpVtbl[2])((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this));
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT Register(global::System.Guid* rclsid)
-        => ((Vtbl*)lpVtbl)->Register_4((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid);
+        => ((Vtbl*)lpVtbl)->Register_4((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT Unregister(global::System.Guid* rclsid)
-        => ((Vtbl*)lpVtbl)->Unregister_5((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid);
+        => ((Vtbl*)lpVtbl)->Unregister_5((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT AddLanguageProfile(global::System.Guid* rclsid, ushort langid, global::System.Guid* guidProfile, global::Windows.Win32.Foundation.PCWSTR pchDesc, uint cchDesc, global::Windows.Win32.Foundation.PCWSTR pchIconFile, uint cchFile, uint uIconIndex)
-        => ((Vtbl*)lpVtbl)->AddLanguageProfile_6((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, pchDesc, cchDesc, pchIconFile, cchFile, uIconIndex);
+        => ((Vtbl*)lpVtbl)->AddLanguageProfile_6((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, pchDesc, cchDesc, pchIconFile, cchFile, uIconIndex);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT RemoveLanguageProfile(global::System.Guid* rclsid, ushort langid, global::System.Guid* guidProfile)
-        => ((Vtbl*)lpVtbl)->RemoveLanguageProfile_7((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, langid, guidProfile);
+        => ((Vtbl*)lpVtbl)->RemoveLanguageProfile_7((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, langid, guidProfile);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT EnumInputProcessorInfo(global::Windows.Win32.System.Com.IEnumGUID** ppEnum)
-        => ((Vtbl*)lpVtbl)->EnumInputProcessorInfo_8((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ppEnum);
+        => ((Vtbl*)lpVtbl)->EnumInputProcessorInfo_8((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), ppEnum);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT GetDefaultLanguageProfile(ushort langid, global::System.Guid* catid, global::System.Guid* pclsid, global::System.Guid* pguidProfile)
-        => ((Vtbl*)lpVtbl)->GetDefaultLanguageProfile_9((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), langid, catid, pclsid, pguidProfile);
+        => ((Vtbl*)lpVtbl)->GetDefaultLanguageProfile_9((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), langid, catid, pclsid, pguidProfile);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT SetDefaultLanguageProfile(ushort langid, global::System.Guid* rclsid, global::System.Guid* guidProfiles)
-        => ((Vtbl*)lpVtbl)->SetDefaultLanguageProfile_10((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), langid, rclsid, guidProfiles);
+        => ((Vtbl*)lpVtbl)->SetDefaultLanguageProfile_10((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), langid, rclsid, guidProfiles);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT ActivateLanguageProfile(global::System.Guid* rclsid, ushort langid, global::System.Guid* guidProfiles)
-        => ((Vtbl*)lpVtbl)->ActivateLanguageProfile_11((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, langid, guidProfiles);
+        => ((Vtbl*)lpVtbl)->ActivateLanguageProfile_11((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, langid, guidProfiles);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT GetActiveLanguageProfile(global::System.Guid* rclsid, ushort* plangid, global::System.Guid* pguidProfile)
-        => ((Vtbl*)lpVtbl)->GetActiveLanguageProfile_12((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, plangid, pguidProfile);
+        => ((Vtbl*)lpVtbl)->GetActiveLanguageProfile_12((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, plangid, pguidProfile);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT GetLanguageProfileDescription(global::System.Guid* rclsid, ushort langid, global::System.Guid* guidProfile, global::Windows.Win32.Foundation.BSTR* pbstrProfile)
-        => ((Vtbl*)lpVtbl)->GetLanguageProfileDescription_13((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, pbstrProfile);
+        => ((Vtbl*)lpVtbl)->GetLanguageProfileDescription_13((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, pbstrProfile);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT GetCurrentLanguage(ushort* plangid)
-        => ((Vtbl*)lpVtbl)->GetCurrentLanguage_14((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), plangid);
+        => ((Vtbl*)lpVtbl)->GetCurrentLanguage_14((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), plangid);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT ChangeCurrentLanguage(ushort langid)
-        => ((Vtbl*)lpVtbl)->ChangeCurrentLanguage_15((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), langid);
+        => ((Vtbl*)lpVtbl)->ChangeCurrentLanguage_15((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), langid);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT GetLanguageList(ushort** ppLangId, uint* pulCount)
-        => ((Vtbl*)lpVtbl)->GetLanguageList_16((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), ppLangId, pulCount);
+        => ((Vtbl*)lpVtbl)->GetLanguageList_16((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), ppLangId, pulCount);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT EnumLanguageProfiles(ushort langid, global::Windows.Win32.UI.TextServices.IEnumTfLanguageProfiles** ppEnum)
-        => ((Vtbl*)lpVtbl)->EnumLanguageProfiles_17((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), langid, ppEnum);
+        => ((Vtbl*)lpVtbl)->EnumLanguageProfiles_17((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), langid, ppEnum);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT EnableLanguageProfile(global::System.Guid* rclsid, ushort langid, global::System.Guid* guidProfile, global::Windows.Win32.Foundation.BOOL fEnable)
-        => ((Vtbl*)lpVtbl)->EnableLanguageProfile_18((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, fEnable);
+        => ((Vtbl*)lpVtbl)->EnableLanguageProfile_18((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, fEnable);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT IsEnabledLanguageProfile(global::System.Guid* rclsid, ushort langid, global::System.Guid* guidProfile, global::Windows.Win32.Foundation.BOOL* pfEnable)
-        => ((Vtbl*)lpVtbl)->IsEnabledLanguageProfile_19((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, pfEnable);
+        => ((Vtbl*)lpVtbl)->IsEnabledLanguageProfile_19((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, pfEnable);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT EnableLanguageProfileByDefault(global::System.Guid* rclsid, ushort langid, global::System.Guid* guidProfile, global::Windows.Win32.Foundation.BOOL fEnable)
-        => ((Vtbl*)lpVtbl)->EnableLanguageProfileByDefault_20((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, fEnable);
+        => ((Vtbl*)lpVtbl)->EnableLanguageProfileByDefault_20((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, fEnable);
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT SubstituteKeyboardLayout(global::System.Guid* rclsid, ushort langid, global::System.Guid* guidProfile, global::Windows.Win32.UI.Input.KeyboardAndMouse.HKL hKL)
-        => ((Vtbl*)lpVtbl)->SubstituteKeyboardLayout_21((ITfInputProcessorProfiles*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, hKL);
+        => ((Vtbl*)lpVtbl)->SubstituteKeyboardLayout_21((ITfInputProcessorProfiles*)Unsafe.AsPointer(ref this), rclsid, langid, guidProfile, hKL);
 
     static ref readonly global::System.Guid IComIID.Guid => ref IID_Guid;
 

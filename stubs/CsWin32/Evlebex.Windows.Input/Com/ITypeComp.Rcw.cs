@@ -13,19 +13,19 @@ internal partial struct ITypeComp
 {
     /// <inheritdoc cref="global::Windows.Win32.System.Com.IUnknown.QueryInterface(global::System.Guid*, void**)" />
     internal unsafe global::Windows.Win32.Foundation.HRESULT QueryInterface(global::System.Guid* riid, void** ppvObject)
-        => ((delegate* unmanaged[Stdcall]<ITypeComp*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((ITypeComp*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), riid, ppvObject);
+        => ((delegate* unmanaged[Stdcall]<ITypeComp*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((ITypeComp*)Unsafe.AsPointer(ref this), riid, ppvObject);
 
     internal unsafe uint AddRef()
-        => ((delegate* unmanaged[Stdcall]<ITypeComp*, uint>)lpVtbl[1])((ITypeComp*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<ITypeComp*, uint>)lpVtbl[1])((ITypeComp*)Unsafe.AsPointer(ref this));
 
     internal unsafe uint Release()
-        => ((delegate* unmanaged[Stdcall]<ITypeComp*, uint>)lpVtbl[2])((ITypeComp*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<ITypeComp*, uint>)lpVtbl[2])((ITypeComp*)Unsafe.AsPointer(ref this));
 
     internal unsafe Foundation.HRESULT Bind(Foundation.PWSTR szName, uint lHashVal, ushort wFlags, ITypeInfo** ppTInfo, DESCKIND* pDescKind, BINDPTR* pBindPtr)
-        => ((Vtbl*)lpVtbl)->Bind_4((ITypeComp*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), szName, lHashVal, wFlags, ppTInfo, pDescKind, pBindPtr);
+        => ((Vtbl*)lpVtbl)->Bind_4((ITypeComp*)Unsafe.AsPointer(ref this), szName, lHashVal, wFlags, ppTInfo, pDescKind, pBindPtr);
 
     internal unsafe Foundation.HRESULT BindType(Foundation.PWSTR szName, uint lHashVal, ITypeInfo** ppTInfo, ITypeComp** ppTComp)
-        => ((Vtbl*)lpVtbl)->BindType_5((ITypeComp*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), szName, lHashVal, ppTInfo, ppTComp);
+        => ((Vtbl*)lpVtbl)->BindType_5((ITypeComp*)Unsafe.AsPointer(ref this), szName, lHashVal, ppTInfo, ppTComp);
 
     static ref readonly global::System.Guid IComIID.Guid => ref IID_Guid;
 

@@ -17,196 +17,196 @@ internal partial struct IUIAutomation2
 {
     /// <inheritdoc cref="global::Windows.Win32.System.Com.IUnknown.QueryInterface(global::System.Guid*, void**)" />
     internal unsafe global::Windows.Win32.Foundation.HRESULT QueryInterface(global::System.Guid* riid, void** ppvObject)
-        => ((delegate* unmanaged[Stdcall]<IUIAutomation2*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), riid, ppvObject);
+        => ((delegate* unmanaged[Stdcall]<IUIAutomation2*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IUIAutomation2*)Unsafe.AsPointer(ref this), riid, ppvObject);
 
     internal unsafe uint AddRef()
-        => ((delegate* unmanaged[Stdcall]<IUIAutomation2*, uint>)lpVtbl[1])((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IUIAutomation2*, uint>)lpVtbl[1])((IUIAutomation2*)Unsafe.AsPointer(ref this));
 
     internal unsafe uint Release()
-        => ((delegate* unmanaged[Stdcall]<IUIAutomation2*, uint>)lpVtbl[2])((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IUIAutomation2*, uint>)lpVtbl[2])((IUIAutomation2*)Unsafe.AsPointer(ref this));
 
     internal unsafe HRESULT CompareElements(IUIAutomationElement* el1, IUIAutomationElement* el2, BOOL* areSame)
-        => ((Vtbl*)lpVtbl)->CompareElements_4((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), el1, el2, areSame);
+        => ((Vtbl*)lpVtbl)->CompareElements_4((IUIAutomation2*)Unsafe.AsPointer(ref this), el1, el2, areSame);
 
     internal unsafe HRESULT CompareRuntimeIds(SAFEARRAY* runtimeId1, SAFEARRAY* runtimeId2, BOOL* areSame)
-        => ((Vtbl*)lpVtbl)->CompareRuntimeIds_5((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), runtimeId1, runtimeId2, areSame);
+        => ((Vtbl*)lpVtbl)->CompareRuntimeIds_5((IUIAutomation2*)Unsafe.AsPointer(ref this), runtimeId1, runtimeId2, areSame);
 
     internal unsafe HRESULT GetRootElement(IUIAutomationElement** root)
-        => ((Vtbl*)lpVtbl)->GetRootElement_6((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), root);
+        => ((Vtbl*)lpVtbl)->GetRootElement_6((IUIAutomation2*)Unsafe.AsPointer(ref this), root);
 
     internal unsafe HRESULT ElementFromHandle(HWND hwnd, IUIAutomationElement** element)
-        => ((Vtbl*)lpVtbl)->ElementFromHandle_7((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), hwnd, element);
+        => ((Vtbl*)lpVtbl)->ElementFromHandle_7((IUIAutomation2*)Unsafe.AsPointer(ref this), hwnd, element);
 
     internal unsafe HRESULT ElementFromPoint(Point pt, IUIAutomationElement** element)
-        => ((Vtbl*)lpVtbl)->ElementFromPoint_8((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), pt, element);
+        => ((Vtbl*)lpVtbl)->ElementFromPoint_8((IUIAutomation2*)Unsafe.AsPointer(ref this), pt, element);
 
     internal unsafe HRESULT GetFocusedElement(IUIAutomationElement** element)
-        => ((Vtbl*)lpVtbl)->GetFocusedElement_9((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), element);
+        => ((Vtbl*)lpVtbl)->GetFocusedElement_9((IUIAutomation2*)Unsafe.AsPointer(ref this), element);
 
     internal unsafe HRESULT GetRootElementBuildCache(IUIAutomationCacheRequest* cacheRequest, IUIAutomationElement** root)
-        => ((Vtbl*)lpVtbl)->GetRootElementBuildCache_10((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), cacheRequest, root);
+        => ((Vtbl*)lpVtbl)->GetRootElementBuildCache_10((IUIAutomation2*)Unsafe.AsPointer(ref this), cacheRequest, root);
 
     internal unsafe HRESULT ElementFromHandleBuildCache(HWND hwnd, IUIAutomationCacheRequest* cacheRequest, IUIAutomationElement** element)
-        => ((Vtbl*)lpVtbl)->ElementFromHandleBuildCache_11((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), hwnd, cacheRequest, element);
+        => ((Vtbl*)lpVtbl)->ElementFromHandleBuildCache_11((IUIAutomation2*)Unsafe.AsPointer(ref this), hwnd, cacheRequest, element);
 
     internal unsafe HRESULT ElementFromPointBuildCache(Point pt, IUIAutomationCacheRequest* cacheRequest, IUIAutomationElement** element)
-        => ((Vtbl*)lpVtbl)->ElementFromPointBuildCache_12((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), pt, cacheRequest, element);
+        => ((Vtbl*)lpVtbl)->ElementFromPointBuildCache_12((IUIAutomation2*)Unsafe.AsPointer(ref this), pt, cacheRequest, element);
 
     internal unsafe HRESULT GetFocusedElementBuildCache(IUIAutomationCacheRequest* cacheRequest, IUIAutomationElement** element)
-        => ((Vtbl*)lpVtbl)->GetFocusedElementBuildCache_13((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), cacheRequest, element);
+        => ((Vtbl*)lpVtbl)->GetFocusedElementBuildCache_13((IUIAutomation2*)Unsafe.AsPointer(ref this), cacheRequest, element);
 
     internal unsafe HRESULT CreateTreeWalker(IUIAutomationCondition* pCondition, IUIAutomationTreeWalker** walker)
-        => ((Vtbl*)lpVtbl)->CreateTreeWalker_14((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), pCondition, walker);
+        => ((Vtbl*)lpVtbl)->CreateTreeWalker_14((IUIAutomation2*)Unsafe.AsPointer(ref this), pCondition, walker);
 
     internal unsafe HRESULT get_ControlViewWalker(IUIAutomationTreeWalker** walker)
-        => ((Vtbl*)lpVtbl)->get_ControlViewWalker_15((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), walker);
+        => ((Vtbl*)lpVtbl)->get_ControlViewWalker_15((IUIAutomation2*)Unsafe.AsPointer(ref this), walker);
 
     internal unsafe HRESULT get_ContentViewWalker(IUIAutomationTreeWalker** walker)
-        => ((Vtbl*)lpVtbl)->get_ContentViewWalker_16((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), walker);
+        => ((Vtbl*)lpVtbl)->get_ContentViewWalker_16((IUIAutomation2*)Unsafe.AsPointer(ref this), walker);
 
     internal unsafe HRESULT get_RawViewWalker(IUIAutomationTreeWalker** walker)
-        => ((Vtbl*)lpVtbl)->get_RawViewWalker_17((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), walker);
+        => ((Vtbl*)lpVtbl)->get_RawViewWalker_17((IUIAutomation2*)Unsafe.AsPointer(ref this), walker);
 
     internal unsafe HRESULT get_RawViewCondition(IUIAutomationCondition** condition)
-        => ((Vtbl*)lpVtbl)->get_RawViewCondition_18((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), condition);
+        => ((Vtbl*)lpVtbl)->get_RawViewCondition_18((IUIAutomation2*)Unsafe.AsPointer(ref this), condition);
 
     internal unsafe HRESULT get_ControlViewCondition(IUIAutomationCondition** condition)
-        => ((Vtbl*)lpVtbl)->get_ControlViewCondition_19((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), condition);
+        => ((Vtbl*)lpVtbl)->get_ControlViewCondition_19((IUIAutomation2*)Unsafe.AsPointer(ref this), condition);
 
     internal unsafe HRESULT get_ContentViewCondition(IUIAutomationCondition** condition)
-        => ((Vtbl*)lpVtbl)->get_ContentViewCondition_20((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), condition);
+        => ((Vtbl*)lpVtbl)->get_ContentViewCondition_20((IUIAutomation2*)Unsafe.AsPointer(ref this), condition);
 
     internal unsafe HRESULT CreateCacheRequest(IUIAutomationCacheRequest** cacheRequest)
-        => ((Vtbl*)lpVtbl)->CreateCacheRequest_21((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), cacheRequest);
+        => ((Vtbl*)lpVtbl)->CreateCacheRequest_21((IUIAutomation2*)Unsafe.AsPointer(ref this), cacheRequest);
 
     internal unsafe HRESULT CreateTrueCondition(IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateTrueCondition_22((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), newCondition);
+        => ((Vtbl*)lpVtbl)->CreateTrueCondition_22((IUIAutomation2*)Unsafe.AsPointer(ref this), newCondition);
 
     internal unsafe HRESULT CreateFalseCondition(IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateFalseCondition_23((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), newCondition);
+        => ((Vtbl*)lpVtbl)->CreateFalseCondition_23((IUIAutomation2*)Unsafe.AsPointer(ref this), newCondition);
 
     internal unsafe HRESULT CreatePropertyCondition(UIA_PROPERTY_ID propertyId, VARIANT value, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreatePropertyCondition_24((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), propertyId, value, newCondition);
+        => ((Vtbl*)lpVtbl)->CreatePropertyCondition_24((IUIAutomation2*)Unsafe.AsPointer(ref this), propertyId, value, newCondition);
 
     internal unsafe HRESULT CreatePropertyConditionEx(UIA_PROPERTY_ID propertyId, VARIANT value, PropertyConditionFlags flags, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreatePropertyConditionEx_25((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), propertyId, value, flags, newCondition);
+        => ((Vtbl*)lpVtbl)->CreatePropertyConditionEx_25((IUIAutomation2*)Unsafe.AsPointer(ref this), propertyId, value, flags, newCondition);
 
     internal unsafe HRESULT CreateAndCondition(IUIAutomationCondition* condition1, IUIAutomationCondition* condition2, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateAndCondition_26((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), condition1, condition2, newCondition);
+        => ((Vtbl*)lpVtbl)->CreateAndCondition_26((IUIAutomation2*)Unsafe.AsPointer(ref this), condition1, condition2, newCondition);
 
     internal unsafe HRESULT CreateAndConditionFromArray(SAFEARRAY* conditions, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateAndConditionFromArray_27((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), conditions, newCondition);
+        => ((Vtbl*)lpVtbl)->CreateAndConditionFromArray_27((IUIAutomation2*)Unsafe.AsPointer(ref this), conditions, newCondition);
 
     internal unsafe HRESULT CreateAndConditionFromNativeArray(IUIAutomationCondition** conditions, int conditionCount, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateAndConditionFromNativeArray_28((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), conditions, conditionCount, newCondition);
+        => ((Vtbl*)lpVtbl)->CreateAndConditionFromNativeArray_28((IUIAutomation2*)Unsafe.AsPointer(ref this), conditions, conditionCount, newCondition);
 
     internal unsafe HRESULT CreateOrCondition(IUIAutomationCondition* condition1, IUIAutomationCondition* condition2, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateOrCondition_29((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), condition1, condition2, newCondition);
+        => ((Vtbl*)lpVtbl)->CreateOrCondition_29((IUIAutomation2*)Unsafe.AsPointer(ref this), condition1, condition2, newCondition);
 
     internal unsafe HRESULT CreateOrConditionFromArray(SAFEARRAY* conditions, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateOrConditionFromArray_30((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), conditions, newCondition);
+        => ((Vtbl*)lpVtbl)->CreateOrConditionFromArray_30((IUIAutomation2*)Unsafe.AsPointer(ref this), conditions, newCondition);
 
     internal unsafe HRESULT CreateOrConditionFromNativeArray(IUIAutomationCondition** conditions, int conditionCount, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateOrConditionFromNativeArray_31((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), conditions, conditionCount, newCondition);
+        => ((Vtbl*)lpVtbl)->CreateOrConditionFromNativeArray_31((IUIAutomation2*)Unsafe.AsPointer(ref this), conditions, conditionCount, newCondition);
 
     internal unsafe HRESULT CreateNotCondition(IUIAutomationCondition* condition, IUIAutomationCondition** newCondition)
-        => ((Vtbl*)lpVtbl)->CreateNotCondition_32((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), condition, newCondition);
+        => ((Vtbl*)lpVtbl)->CreateNotCondition_32((IUIAutomation2*)Unsafe.AsPointer(ref this), condition, newCondition);
 
     internal unsafe HRESULT AddAutomationEventHandler(UIA_EVENT_ID eventId, IUIAutomationElement* element, TreeScope scope, IUIAutomationCacheRequest* cacheRequest, IUIAutomationEventHandler* handler)
-        => ((Vtbl*)lpVtbl)->AddAutomationEventHandler_33((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), eventId, element, scope, cacheRequest, handler);
+        => ((Vtbl*)lpVtbl)->AddAutomationEventHandler_33((IUIAutomation2*)Unsafe.AsPointer(ref this), eventId, element, scope, cacheRequest, handler);
 
     internal unsafe HRESULT RemoveAutomationEventHandler(UIA_EVENT_ID eventId, IUIAutomationElement* element, IUIAutomationEventHandler* handler)
-        => ((Vtbl*)lpVtbl)->RemoveAutomationEventHandler_34((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), eventId, element, handler);
+        => ((Vtbl*)lpVtbl)->RemoveAutomationEventHandler_34((IUIAutomation2*)Unsafe.AsPointer(ref this), eventId, element, handler);
 
     internal unsafe HRESULT AddPropertyChangedEventHandlerNativeArray(IUIAutomationElement* element, TreeScope scope, IUIAutomationCacheRequest* cacheRequest, IUIAutomationPropertyChangedEventHandler* handler, UIA_PROPERTY_ID* propertyArray, int propertyCount)
-        => ((Vtbl*)lpVtbl)->AddPropertyChangedEventHandlerNativeArray_35((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), element, scope, cacheRequest, handler, propertyArray, propertyCount);
+        => ((Vtbl*)lpVtbl)->AddPropertyChangedEventHandlerNativeArray_35((IUIAutomation2*)Unsafe.AsPointer(ref this), element, scope, cacheRequest, handler, propertyArray, propertyCount);
 
     internal unsafe HRESULT AddPropertyChangedEventHandler(IUIAutomationElement* element, TreeScope scope, IUIAutomationCacheRequest* cacheRequest, IUIAutomationPropertyChangedEventHandler* handler, SAFEARRAY* propertyArray)
-        => ((Vtbl*)lpVtbl)->AddPropertyChangedEventHandler_36((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), element, scope, cacheRequest, handler, propertyArray);
+        => ((Vtbl*)lpVtbl)->AddPropertyChangedEventHandler_36((IUIAutomation2*)Unsafe.AsPointer(ref this), element, scope, cacheRequest, handler, propertyArray);
 
     internal unsafe HRESULT RemovePropertyChangedEventHandler(IUIAutomationElement* element, IUIAutomationPropertyChangedEventHandler* handler)
-        => ((Vtbl*)lpVtbl)->RemovePropertyChangedEventHandler_37((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), element, handler);
+        => ((Vtbl*)lpVtbl)->RemovePropertyChangedEventHandler_37((IUIAutomation2*)Unsafe.AsPointer(ref this), element, handler);
 
     internal unsafe HRESULT AddStructureChangedEventHandler(IUIAutomationElement* element, TreeScope scope, IUIAutomationCacheRequest* cacheRequest, IUIAutomationStructureChangedEventHandler* handler)
-        => ((Vtbl*)lpVtbl)->AddStructureChangedEventHandler_38((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), element, scope, cacheRequest, handler);
+        => ((Vtbl*)lpVtbl)->AddStructureChangedEventHandler_38((IUIAutomation2*)Unsafe.AsPointer(ref this), element, scope, cacheRequest, handler);
 
     internal unsafe HRESULT RemoveStructureChangedEventHandler(IUIAutomationElement* element, IUIAutomationStructureChangedEventHandler* handler)
-        => ((Vtbl*)lpVtbl)->RemoveStructureChangedEventHandler_39((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), element, handler);
+        => ((Vtbl*)lpVtbl)->RemoveStructureChangedEventHandler_39((IUIAutomation2*)Unsafe.AsPointer(ref this), element, handler);
 
     internal unsafe HRESULT AddFocusChangedEventHandler(IUIAutomationCacheRequest* cacheRequest, IUIAutomationFocusChangedEventHandler* handler)
-        => ((Vtbl*)lpVtbl)->AddFocusChangedEventHandler_40((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), cacheRequest, handler);
+        => ((Vtbl*)lpVtbl)->AddFocusChangedEventHandler_40((IUIAutomation2*)Unsafe.AsPointer(ref this), cacheRequest, handler);
 
     internal unsafe HRESULT RemoveFocusChangedEventHandler(IUIAutomationFocusChangedEventHandler* handler)
-        => ((Vtbl*)lpVtbl)->RemoveFocusChangedEventHandler_41((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), handler);
+        => ((Vtbl*)lpVtbl)->RemoveFocusChangedEventHandler_41((IUIAutomation2*)Unsafe.AsPointer(ref this), handler);
 
     internal unsafe HRESULT RemoveAllEventHandlers()
-        => ((Vtbl*)lpVtbl)->RemoveAllEventHandlers_42((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((Vtbl*)lpVtbl)->RemoveAllEventHandlers_42((IUIAutomation2*)Unsafe.AsPointer(ref this));
 
     internal unsafe HRESULT IntNativeArrayToSafeArray(int* array, int arrayCount, SAFEARRAY** safeArray)
-        => ((Vtbl*)lpVtbl)->IntNativeArrayToSafeArray_43((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), array, arrayCount, safeArray);
+        => ((Vtbl*)lpVtbl)->IntNativeArrayToSafeArray_43((IUIAutomation2*)Unsafe.AsPointer(ref this), array, arrayCount, safeArray);
 
     internal unsafe HRESULT IntSafeArrayToNativeArray(SAFEARRAY* intArray, int** array, int* arrayCount)
-        => ((Vtbl*)lpVtbl)->IntSafeArrayToNativeArray_44((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), intArray, array, arrayCount);
+        => ((Vtbl*)lpVtbl)->IntSafeArrayToNativeArray_44((IUIAutomation2*)Unsafe.AsPointer(ref this), intArray, array, arrayCount);
 
     internal unsafe HRESULT RectToVariant(Windows.Win32.Foundation.RECT rc, VARIANT* var)
-        => ((Vtbl*)lpVtbl)->RectToVariant_45((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rc, var);
+        => ((Vtbl*)lpVtbl)->RectToVariant_45((IUIAutomation2*)Unsafe.AsPointer(ref this), rc, var);
 
     internal unsafe HRESULT VariantToRect(VARIANT var, Windows.Win32.Foundation.RECT* rc)
-        => ((Vtbl*)lpVtbl)->VariantToRect_46((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), var, rc);
+        => ((Vtbl*)lpVtbl)->VariantToRect_46((IUIAutomation2*)Unsafe.AsPointer(ref this), var, rc);
 
     internal unsafe HRESULT SafeArrayToRectNativeArray(SAFEARRAY* rects, Windows.Win32.Foundation.RECT** rectArray, int* rectArrayCount)
-        => ((Vtbl*)lpVtbl)->SafeArrayToRectNativeArray_47((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), rects, rectArray, rectArrayCount);
+        => ((Vtbl*)lpVtbl)->SafeArrayToRectNativeArray_47((IUIAutomation2*)Unsafe.AsPointer(ref this), rects, rectArray, rectArrayCount);
 
     internal unsafe HRESULT CreateProxyFactoryEntry(IUIAutomationProxyFactory* factory, IUIAutomationProxyFactoryEntry** factoryEntry)
-        => ((Vtbl*)lpVtbl)->CreateProxyFactoryEntry_48((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), factory, factoryEntry);
+        => ((Vtbl*)lpVtbl)->CreateProxyFactoryEntry_48((IUIAutomation2*)Unsafe.AsPointer(ref this), factory, factoryEntry);
 
     internal unsafe HRESULT get_ProxyFactoryMapping(IUIAutomationProxyFactoryMapping** factoryMapping)
-        => ((Vtbl*)lpVtbl)->get_ProxyFactoryMapping_49((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), factoryMapping);
+        => ((Vtbl*)lpVtbl)->get_ProxyFactoryMapping_49((IUIAutomation2*)Unsafe.AsPointer(ref this), factoryMapping);
 
     internal unsafe HRESULT GetPropertyProgrammaticName(UIA_PROPERTY_ID property, BSTR* name)
-        => ((Vtbl*)lpVtbl)->GetPropertyProgrammaticName_50((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), property, name);
+        => ((Vtbl*)lpVtbl)->GetPropertyProgrammaticName_50((IUIAutomation2*)Unsafe.AsPointer(ref this), property, name);
 
     internal unsafe HRESULT GetPatternProgrammaticName(UIA_PATTERN_ID pattern, BSTR* name)
-        => ((Vtbl*)lpVtbl)->GetPatternProgrammaticName_51((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), pattern, name);
+        => ((Vtbl*)lpVtbl)->GetPatternProgrammaticName_51((IUIAutomation2*)Unsafe.AsPointer(ref this), pattern, name);
 
     internal unsafe HRESULT PollForPotentialSupportedPatterns(IUIAutomationElement* pElement, SAFEARRAY** patternIds, SAFEARRAY** patternNames)
-        => ((Vtbl*)lpVtbl)->PollForPotentialSupportedPatterns_52((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), pElement, patternIds, patternNames);
+        => ((Vtbl*)lpVtbl)->PollForPotentialSupportedPatterns_52((IUIAutomation2*)Unsafe.AsPointer(ref this), pElement, patternIds, patternNames);
 
     internal unsafe HRESULT PollForPotentialSupportedProperties(IUIAutomationElement* pElement, SAFEARRAY** propertyIds, SAFEARRAY** propertyNames)
-        => ((Vtbl*)lpVtbl)->PollForPotentialSupportedProperties_53((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), pElement, propertyIds, propertyNames);
+        => ((Vtbl*)lpVtbl)->PollForPotentialSupportedProperties_53((IUIAutomation2*)Unsafe.AsPointer(ref this), pElement, propertyIds, propertyNames);
 
     internal unsafe HRESULT CheckNotSupported(VARIANT value, BOOL* isNotSupported)
-        => ((Vtbl*)lpVtbl)->CheckNotSupported_54((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), value, isNotSupported);
+        => ((Vtbl*)lpVtbl)->CheckNotSupported_54((IUIAutomation2*)Unsafe.AsPointer(ref this), value, isNotSupported);
 
     internal unsafe HRESULT get_ReservedNotSupportedValue(global::Windows.Win32.System.Com.IUnknown** notSupportedValue)
-        => ((Vtbl*)lpVtbl)->get_ReservedNotSupportedValue_55((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), notSupportedValue);
+        => ((Vtbl*)lpVtbl)->get_ReservedNotSupportedValue_55((IUIAutomation2*)Unsafe.AsPointer(ref this), notSupportedValue);
 
     internal unsafe HRESULT get_ReservedMixedAttributeValue(global::Windows.Win32.System.Com.IUnknown** mixedAttributeValue)
-        => ((Vtbl*)lpVtbl)->get_ReservedMixedAttributeValue_56((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), mixedAttributeValue);
+        => ((Vtbl*)lpVtbl)->get_ReservedMixedAttributeValue_56((IUIAutomation2*)Unsafe.AsPointer(ref this), mixedAttributeValue);
 
     internal unsafe HRESULT ElementFromIAccessible(IAccessible* accessible, int childId, IUIAutomationElement** element)
-        => ((Vtbl*)lpVtbl)->ElementFromIAccessible_57((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), accessible, childId, element);
+        => ((Vtbl*)lpVtbl)->ElementFromIAccessible_57((IUIAutomation2*)Unsafe.AsPointer(ref this), accessible, childId, element);
 
     internal unsafe HRESULT ElementFromIAccessibleBuildCache(IAccessible* accessible, int childId, IUIAutomationCacheRequest* cacheRequest, IUIAutomationElement** element)
-        => ((Vtbl*)lpVtbl)->ElementFromIAccessibleBuildCache_58((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), accessible, childId, cacheRequest, element);
+        => ((Vtbl*)lpVtbl)->ElementFromIAccessibleBuildCache_58((IUIAutomation2*)Unsafe.AsPointer(ref this), accessible, childId, cacheRequest, element);
 
     internal unsafe HRESULT get_AutoSetFocus(BOOL* autoSetFocus)
-        => ((Vtbl*)lpVtbl)->get_AutoSetFocus_59((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), autoSetFocus);
+        => ((Vtbl*)lpVtbl)->get_AutoSetFocus_59((IUIAutomation2*)Unsafe.AsPointer(ref this), autoSetFocus);
 
     internal unsafe HRESULT put_AutoSetFocus(BOOL autoSetFocus)
-        => ((Vtbl*)lpVtbl)->put_AutoSetFocus_60((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), autoSetFocus);
+        => ((Vtbl*)lpVtbl)->put_AutoSetFocus_60((IUIAutomation2*)Unsafe.AsPointer(ref this), autoSetFocus);
 
     internal unsafe HRESULT get_ConnectionTimeout(uint* timeout)
-        => ((Vtbl*)lpVtbl)->get_ConnectionTimeout_61((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), timeout);
+        => ((Vtbl*)lpVtbl)->get_ConnectionTimeout_61((IUIAutomation2*)Unsafe.AsPointer(ref this), timeout);
 
     internal unsafe HRESULT put_ConnectionTimeout(uint timeout)
-        => ((Vtbl*)lpVtbl)->put_ConnectionTimeout_62((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), timeout);
+        => ((Vtbl*)lpVtbl)->put_ConnectionTimeout_62((IUIAutomation2*)Unsafe.AsPointer(ref this), timeout);
 
     internal unsafe HRESULT get_TransactionTimeout(uint* timeout)
-        => ((Vtbl*)lpVtbl)->get_TransactionTimeout_63((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), timeout);
+        => ((Vtbl*)lpVtbl)->get_TransactionTimeout_63((IUIAutomation2*)Unsafe.AsPointer(ref this), timeout);
 
     internal unsafe HRESULT put_TransactionTimeout(uint timeout)
-        => ((Vtbl*)lpVtbl)->put_TransactionTimeout_64((IUIAutomation2*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), timeout);
+        => ((Vtbl*)lpVtbl)->put_TransactionTimeout_64((IUIAutomation2*)Unsafe.AsPointer(ref this), timeout);
 
     static ref readonly global::System.Guid IComIID.Guid => ref IID_Guid;
 

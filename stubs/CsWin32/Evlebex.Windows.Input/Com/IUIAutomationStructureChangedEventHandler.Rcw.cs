@@ -15,16 +15,16 @@ internal partial struct IUIAutomationStructureChangedEventHandler
 {
     /// <inheritdoc cref="global::Windows.Win32.System.Com.IUnknown.QueryInterface(global::System.Guid*, void**)" />
     internal unsafe global::Windows.Win32.Foundation.HRESULT QueryInterface(global::System.Guid* riid, void** ppvObject)
-        => ((delegate* unmanaged[Stdcall]<IUIAutomationStructureChangedEventHandler*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IUIAutomationStructureChangedEventHandler*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), riid, ppvObject);
+        => ((delegate* unmanaged[Stdcall]<IUIAutomationStructureChangedEventHandler*, global::System.Guid*, void**, global::Windows.Win32.Foundation.HRESULT>)lpVtbl[0])((IUIAutomationStructureChangedEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
 
     internal unsafe uint AddRef()
-        => ((delegate* unmanaged[Stdcall]<IUIAutomationStructureChangedEventHandler*, uint>)lpVtbl[1])((IUIAutomationStructureChangedEventHandler*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IUIAutomationStructureChangedEventHandler*, uint>)lpVtbl[1])((IUIAutomationStructureChangedEventHandler*)Unsafe.AsPointer(ref this));
 
     internal unsafe uint Release()
-        => ((delegate* unmanaged[Stdcall]<IUIAutomationStructureChangedEventHandler*, uint>)lpVtbl[2])((IUIAutomationStructureChangedEventHandler*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this));
+        => ((delegate* unmanaged[Stdcall]<IUIAutomationStructureChangedEventHandler*, uint>)lpVtbl[2])((IUIAutomationStructureChangedEventHandler*)Unsafe.AsPointer(ref this));
 
     internal unsafe global::Windows.Win32.Foundation.HRESULT HandleStructureChangedEvent(global::Windows.Win32.UI.Accessibility.IUIAutomationElement* sender, global::Windows.Win32.UI.Accessibility.StructureChangeType changeType, global::Windows.Win32.System.Com.SAFEARRAY* runtimeId)
-        => ((Vtbl*)lpVtbl)->HandleStructureChangedEvent_4((IUIAutomationStructureChangedEventHandler*)global::System.Runtime.CompilerServices.Unsafe.AsPointer(ref this), sender, changeType, runtimeId);
+        => ((Vtbl*)lpVtbl)->HandleStructureChangedEvent_4((IUIAutomationStructureChangedEventHandler*)Unsafe.AsPointer(ref this), sender, changeType, runtimeId);
 
     static ref readonly global::System.Guid IComIID.Guid => ref IID_Guid;
 

@@ -150,7 +150,7 @@ namespace Windows.Win32.Foundation
         {
             unsafe
             {
-                return (Value != null) ? new string((sbyte*)Value, 0, Length, System.Text.Encoding.Default) : null;
+                return (Value != null) ? new string((sbyte*)Value, 0, Length, global::System.Text.Encoding.Default) : null;
             }
         }
 

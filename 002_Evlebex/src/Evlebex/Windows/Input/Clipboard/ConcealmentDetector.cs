@@ -5,7 +5,7 @@ namespace Evlebex.Windows.Input.Clipboard;
 /// </summary>
 internal static class ConcealmentDetector
 {
-    private const string RestoredMark = "Evlebex.ClipboardRestored";
+    internal const string RestoredMark = "Evlebex.ClipboardRestored";
 
     public static bool IsConcealed(IReadOnlyList<ClipboardItem> items)
     {

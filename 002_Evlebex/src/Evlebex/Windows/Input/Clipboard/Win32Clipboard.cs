@@ -8,7 +8,7 @@ namespace Evlebex.Windows.Input.Clipboard;
 /// <summary>
 /// A clipboard accessed through Win32, with every message sent from one thread.
 /// </summary>
-public sealed class Win32Clipboard : IClipboard
+public sealed class Win32Clipboard : IClipboard, IDisposable
 {
     /// <summary>
     /// Writes that take longer than this end the typing with a failure.
@@ -57,9 +57,9 @@ public sealed class Win32Clipboard : IClipboard
         }
         catch (TimeoutException)
         {
-            // A capture that times out gives an empty snapshot marked as failed instead of
+            // A capture that times out gives an empty snapshot marked as incomplete instead of
             // throwing.
-            return new ClipboardSnapshot(ClipboardContents.Empty, IsPartial: false, IsFailure: true);
+            return new ClipboardSnapshot(ClipboardContents.Empty, IsIncomplete: true);
         }
     }
 
@@ -115,7 +115,7 @@ public sealed class Win32Clipboard : IClipboard
         catch (TimeoutException error)
         {
             throw new TypingFailureException(
-                StopReason.TypingFailure,
+                StopReason.InputFailed,
                 "The clipboard did not answer in time.",
                 error
             );

@@ -48,6 +48,27 @@ internal sealed partial class FocusEventThread : IDisposable
     /// <summary>Deregisters the session notifications, unhooks, and stops the pump.</summary>
     public void Dispose() => _thread.Dispose();
 
+    /// <summary>The installation, run on this thread when it starts: the foreground hook and the session notifications.</summary>
+    private unsafe void Install(MessageThread thread)
+    {
+        // Out of context, so the callback arrives through this thread's message loop.
+        var hook = PInvoke.SetWinEventHook(
+            PInvoke.EVENT_SYSTEM_FOREGROUND,
+            PInvoke.EVENT_SYSTEM_FOREGROUND,
+            default,
+            (delegate* unmanaged[Stdcall]<HWINEVENTHOOK, uint, HWND, int, int, uint, uint, void>)&OnWinEvent,
+            0,
+            0,
+            PInvoke.WINEVENT_OUTOFCONTEXT);
+        if (!hook.IsNull)
+        {
+            _hook = (nint)hook.Value;
+            Hooks[_hook] = this;
+        }
+
+        _sessionRegistered = PInvoke.WTSRegisterSessionNotification(new HWND(thread.Window), PInvoke.NOTIFY_FOR_THIS_SESSION);
+    }
+
     /// <summary>The removal, run on this thread when it exits.</summary>
     private unsafe void Uninstall()
     {

@@ -28,7 +28,7 @@ internal sealed class SecureDesktopMonitor
     /// </summary>
     public SecureInputKind? Check() => Session.IsActive && _api.CanOpenInputDesktop() && _api.InputDesktopIsOurs()
         ? null
-        : SecureInputKind.DesktopOrSession;
+        : SecureInputKind.SecureDesktop;
 }
 
 /// <summary>

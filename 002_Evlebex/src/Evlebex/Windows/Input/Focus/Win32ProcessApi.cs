@@ -3,7 +3,7 @@ using Microsoft.Win32.SafeHandles;
 using Windows.Wdk.System.Threading;
 using Windows.Win32;
 using Windows.Win32.Foundation;
-using Windows.Win32.Storage.Packaging.Appx;
+using Windows.Win32.Security;
 using Windows.Win32.System.Threading;
 
 namespace Evlebex.Windows.Input.Focus;
@@ -75,6 +75,47 @@ internal sealed partial class Win32ProcessApi : IProcessApi
 
         error = 0;
         return new SafeProcessHandle((nint)handle.Value, ownsHandle: true);
+    }
+
+    /// <summary>
+    /// The integrity level of the process token: the last sub-authority of its mandatory label SID,
+    /// or null when the token cannot be read.
+    /// </summary>
+    private static unsafe int? ReadIntegrityRid(SafeProcessHandle process)
+    {
+        HANDLE token;
+        if (!PInvoke.OpenProcessToken(new HANDLE(process.DangerousGetHandle()), TOKEN_ACCESS_MASK.TOKEN_QUERY, &token))
+        {
+            return null;
+        }
+
+        try
+        {
+            // The first call only reports the size the label needs.
+            uint needed = 0;
+            PInvoke.GetTokenInformation(token, TOKEN_INFORMATION_CLASS.TokenIntegrityLevel, null, 0, &needed);
+            if (needed == 0)
+            {
+                return null;
+            }
+
+            var buffer = new byte[needed];
+            fixed (byte* label = buffer)
+            {
+                if (!PInvoke.GetTokenInformation(token, TOKEN_INFORMATION_CLASS.TokenIntegrityLevel, label, needed, &needed))
+                {
+                    return null;
+                }
+
+                var sid = ((TOKEN_MANDATORY_LABEL*)label)->Label.Sid;
+                var count = *PInvoke.GetSidSubAuthorityCount(sid);
+                return count == 0 ? null : (int)*PInvoke.GetSidSubAuthority(sid, (uint)(count - 1));
+            }
+        }
+        finally
+        {
+            PInvoke.CloseHandle(token);
+        }
     }
 
     private static string? ReadImagePath(SafeProcessHandle process)

@@ -37,12 +37,12 @@ namespace Evlebex.Windows.Input.InputMethods
             // The text-service objects are created, used and released on the watchdog's
             // multithreaded-apartment thread, so COM setup and teardown happen there.
             _watchdog = new MtaWatchdog(
-                initialize: () =>
+                onThreadStart: () =>
                 {
                     Win32TsfClient.InitializeThread();
                     client.Prepare();
                 },
-                dispose: () =>
+                onThreadEnd: () =>
                 {
                     // Interfaces are released before the apartment is uninitialized; the reverse
                     // order would release them after COM is gone.
@@ -171,7 +171,7 @@ namespace Evlebex.Windows.Input.InputMethods
             TF_INPUTPROCESSORPROFILE profile;
             // The HRESULT is discarded, so on failure the profile holds whatever the call left in
             // it.
-            _ = _manager->GetActiveProfile(in PInvoke.GUID_TFCAT_TIP_KEYBOARD, out profile);
+            _manager->GetActiveProfile(in PInvoke.GUID_TFCAT_TIP_KEYBOARD, out profile);
             bool inputProcessor = profile.dwProfileType == InputProcessorProfileType;
             return new TsfProfile(
                 inputProcessor,
@@ -231,7 +231,7 @@ namespace Evlebex.Windows.Input.InputMethods
             {
                 Guid clsid = profile.clsid;
                 Guid guidProfile = profile.guidProfile;
-                _ = _profiles->GetLanguageProfileDescription(in clsid, profile.langid, in guidProfile, out SysFreeStringSafeHandle text);
+                _profiles->GetLanguageProfileDescription(in clsid, profile.langid, in guidProfile, out SysFreeStringSafeHandle text);
                 // Disposing the handle frees the BSTR after it has been copied into a managed
                 // string.
                 using (text)

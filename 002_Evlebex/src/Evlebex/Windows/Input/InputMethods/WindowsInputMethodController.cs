@@ -1,5 +1,6 @@
 using Evlebex.Core.Pipeline;
 using Evlebex.Windows.Input.Keyboard;
+using Evlebex.Windows.Input.Focus;
 
 namespace Evlebex.Windows.Input.InputMethods;
 
@@ -29,7 +30,7 @@ public sealed class WindowsInputMethodController : IInputMethodController, IDisp
     /// <param name="options">Switching policy.</param>
     /// <param name="typing">Typing the window attributed to the target.</param>
     internal WindowsInputMethodController(IClock? clock, InputMethodOptions? options, TypingActivity? typing)
-        : this(new Win32ImeApi(), clock ?? new PipelineClock(), options ?? new InputMethodOptions(), typing)
+        : this(new Win32ImeApi(Win32WindowApi.Instance), clock ?? new SystemClock(), options ?? new InputMethodOptions(), typing)
     {
     }
 
@@ -79,14 +80,14 @@ public sealed class WindowsInputMethodController : IInputMethodController, IDisp
         {
             if (_replaced is not null)
             {
-                return InputMethodSwitch.AlreadyEnglish;
+                return InputMethodSwitch.NotNeeded;
             }
         }
 
         var reading = Read();
         if (reading is null || !reading.IsInputMethod || reading.IsAsciiCapable)
         {
-            return InputMethodSwitch.AlreadyEnglish;
+            return InputMethodSwitch.NotNeeded;
         }
 
         // The typing count is sampled before switching so RestoreWait counts only units typed
@@ -117,7 +118,7 @@ public sealed class WindowsInputMethodController : IInputMethodController, IDisp
         // Every attempt failed or timed out; whatever was half applied is put back and the state
         // cleared.
         await UndoAsync(TakeReplaced()).ConfigureAwait(false);
-        return InputMethodSwitch.TimedOut;
+        return InputMethodSwitch.Failed;
     }
 
     /// <inheritdoc />
@@ -197,7 +198,7 @@ public sealed class WindowsInputMethodController : IInputMethodController, IDisp
         {
             // Cheapest first: turning conversion off keeps the same IME and layout; only if that
             // does not yield ASCII input is the IME closed, then the layout replaced.
-            if (_api.SetConversionMode(replaced.ImeWindow, ImeConversionMode.None)
+            if (_api.SetConversionMode(replaced.ImeWindow, ImeClassifier.AlphanumericMode)
                 && await WaitUntilAsync(() => IsAscii(replaced), ct).ConfigureAwait(false))
             {
                 return true;

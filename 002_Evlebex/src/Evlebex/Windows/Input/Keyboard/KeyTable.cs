@@ -21,7 +21,7 @@ internal static class KeyTable
         OutputKey.Space => new KeySpec(0x20, false, 0x39),
         OutputKey.Escape => new KeySpec(0x1B, false, 0x01),
         OutputKey.Backspace => new KeySpec(0x08, false, 0x0E),
-        OutputKey.Delete => new KeySpec(0x2E, true, 0x53),
+        OutputKey.ForwardDelete => new KeySpec(0x2E, true, 0x53),
         OutputKey.Left => new KeySpec(0x25, true, 0x4B),
         OutputKey.Right => new KeySpec(0x27, true, 0x4D),
         OutputKey.Down => new KeySpec(0x28, true, 0x50),

@@ -47,7 +47,7 @@ public sealed class SendInputKeyInjector : IKeyInjector
         ArgumentException.ThrowIfNullOrEmpty(grapheme);
         // A control character always travels as its own key, through PostKey: the mapping drew none.
         if (grapheme.Any(char.IsControl))
-            throw new TypingFailureException(StopReason.InputRejected, "A control character cannot be typed as text.");
+            throw new TypingFailureException(StopReason.InputFailed, "A control character cannot be typed as text.");
 
         RequireNoHeldModifier();
         IntPtr layout = _foreground.GetKeyboardLayout();
@@ -102,7 +102,7 @@ public sealed class SendInputKeyInjector : IKeyInjector
         // Error 5 or a higher-integrity target counts as UIPI blocking; every other shortfall is
         // reported as rejected input.
         bool blocked = result.ErrorCode == AccessDenied || _foreground.IsTargetHigherIntegrity();
-        throw new TypingFailureException(blocked ? StopReason.UipiBlocked : StopReason.InputRejected,
+        throw new TypingFailureException(blocked ? StopReason.InputBlocked : StopReason.InputFailed,
             $"SendInput inserted {result.Inserted} of {events.Length} events (error {result.ErrorCode}).");
     }
 }

@@ -43,7 +43,7 @@ public sealed class WindowsTypingEngine : ITypingEngine
             if (run.PlacedText) _clipboard?.ScheduleRestore();
             TypingFailureException? failure = exception as TypingFailureException;
             // An exception that is not a typing failure is reported as rejected input.
-            return new TypingResult(failure?.Reason ?? StopReason.InputRejected, run.Units, run.ClipboardNotRestored);
+            return new TypingResult(failure?.Reason ?? StopReason.InputFailed, run.Units, run.ClipboardNotRestored);
         }
     }
 

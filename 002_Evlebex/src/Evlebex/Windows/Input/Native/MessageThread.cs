@@ -1,7 +1,8 @@
 using System.Collections.Concurrent;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
 using Windows.Win32;
 using Windows.Win32.Foundation;
-using Windows.Win32.System.LibraryLoader;
 using Windows.Win32.System.Threading;
 using Windows.Win32.UI.WindowsAndMessaging;
 using HWND = Windows.Win32.Foundation.HWND;
@@ -110,6 +111,78 @@ internal sealed partial class MessageThread : IDisposable
         // DefWindowProc runs for every message, so _onMessage can observe a message but never set
         // its result.
         return PInvoke.DefWindowProc(window, message, wParam, lParam);
+    }
+
+    /// <summary>
+    /// The thread body: registers the window class once, creates the message-only window, runs the
+    /// start callback, reports ready (or the failure), then pumps until WM_QUIT and tears down.
+    /// </summary>
+    private unsafe void Run()
+    {
+        _threadId = PInvoke.GetCurrentThreadId();
+        try
+        {
+            HINSTANCE instance = PInvoke.GetModuleHandle(default(PCWSTR));
+            fixed (char* className = WindowClassName)
+            {
+                lock (ClassLock)
+                {
+                    if (!_classRegistered)
+                    {
+                        var windowClass = new WNDCLASSEXW
+                        {
+                            cbSize = (uint)sizeof(WNDCLASSEXW),
+                            lpfnWndProc = &WindowProc,
+                            hInstance = instance,
+                            lpszClassName = className,
+                        };
+                        if (PInvoke.RegisterClassEx(in windowClass) == 0)
+                            throw new Win32Exception(Marshal.GetLastPInvokeError());
+                        _classRegistered = true;
+                    }
+                }
+
+                HWND window = PInvoke.CreateWindowEx(
+                    0, className, default, 0, 0, 0, 0, 0, PInvoke.HWND_MESSAGE, default, instance, null);
+                if (window.IsNull)
+                    throw new Win32Exception(Marshal.GetLastPInvokeError());
+                _window = (nint)window.Value;
+                Windows[_window] = this;
+            }
+
+            _onStart?.Invoke(this);
+        }
+        catch (Exception exception)
+        {
+            _failure = exception;
+            DestroyWindow();
+            _ready.Set();
+            return;
+        }
+
+        _ready.Set();
+        try
+        {
+            Loop();
+        }
+        finally
+        {
+            try
+            {
+                _onStop?.Invoke();
+            }
+            finally
+            {
+                DestroyWindow();
+            }
+        }
+    }
+
+    private void DestroyWindow()
+    {
+        if (_window == 0) return;
+        Windows.TryRemove(_window, out _);
+        PInvoke.DestroyWindow(new HWND(_window));
     }
 
     public void Dispose()

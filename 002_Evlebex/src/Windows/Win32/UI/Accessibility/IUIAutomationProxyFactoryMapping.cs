@@ -53,7 +53,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         {
             // A managed exception reaches the native caller only as its HResult value; the message
             // and stack are not passed back.
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 
@@ -83,7 +83,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 
@@ -105,7 +105,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 
@@ -124,7 +124,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 
@@ -143,7 +143,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 
@@ -160,7 +160,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 
@@ -178,7 +178,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 
@@ -199,7 +199,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 
@@ -216,7 +216,7 @@ internal partial struct IUIAutomationProxyFactoryMapping : IVTable<global::Windo
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (global::Windows.Win32.Foundation.HRESULT)__ex__.HResult;
         }
     }
 

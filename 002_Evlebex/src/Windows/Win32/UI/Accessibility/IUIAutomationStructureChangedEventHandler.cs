@@ -65,7 +65,7 @@ internal partial struct IUIAutomationStructureChangedEventHandler : IVTable<IUIA
         }
         catch (global::System.Exception __ex__)
         {
-            return __ex__.HResult;
+            return (HRESULT)__ex__.HResult;
         }
     }
 
