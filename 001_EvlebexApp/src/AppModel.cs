@@ -6,6 +6,7 @@ using Evlebex.App.Model;
 using Evlebex.App.Mvvm;
 using Evlebex.Core.Log;
 using Evlebex.Core.Settings;
+using Evlebex.AppModel;
 
 namespace Evlebex.App;
 

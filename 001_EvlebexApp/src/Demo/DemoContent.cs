@@ -63,18 +63,18 @@ public sealed class DemoContent
     {
         IReadOnlyList<DeviceInfo> devices = Devices(true);
         (string Code, Symbology Symbology, AckResult Result, AckReason? Reason, string? Detail, LogNote? Note)[] samples = [
-            ("2012345678903", Symbology.Ean13, AckResult.Delivered, null, StickyNotes, null),
-            ("SKU-48213-A", Symbology.Code128, AckResult.Delivered, null, StickyNotes, null),
-            ("2055555555558", Symbology.Ean13, AckResult.Delivered, null, StickyNotes, null),
-            ("12012345678900", Symbology.Upca, AckResult.Delivered, null, Notepad, null),
-            ("2012345678903", Symbology.Ean13, AckResult.Failed, AckReason.TargetAppNotRunning, null, null),
-            ("https://example.com/item/1042", Symbology.QrCode, AckResult.Delivered, null, Notepad, LogNote.PastedForInputMethod),
-            ("SKU-48213-B", Symbology.Code128, AckResult.Failed, AckReason.Blocked, Terminal, LogNote.BlockedList),
-            ("WH-0042", Symbology.Code39, AckResult.Delivered, null, StickyNotes, null),
-            ("2250004204203", Symbology.Ean13, AckResult.Delivered, null, StickyNotes, null),
-            ("ABC-0001-XYZ", Symbology.Code39, AckResult.Rejected, AckReason.UnknownSymbology, null, null),
-            ("LOC-B12-04", Symbology.Code128, AckResult.Delivered, null, Notepad, null),
-            ("SKU-48213-A", Symbology.Code128, AckResult.Delivered, null, Notepad, null),
+            ("2012345678903", Symbology.Ean13, AckResult.Typed, null, StickyNotes, null),
+            ("SKU-48213-A", Symbology.Code128, AckResult.Typed, null, StickyNotes, null),
+            ("2055555555558", Symbology.Ean13, AckResult.Typed, null, StickyNotes, null),
+            ("12012345678900", Symbology.UpcA, AckResult.Typed, null, Notepad, null),
+            ("2012345678903", Symbology.Ean13, AckResult.Logged, AckReason.BlockedApp, null, null),
+            ("https://example.com/item/1042", Symbology.Qr, AckResult.Typed, null, Notepad, LogNote.PastedForInputMethod),
+            ("SKU-48213-B", Symbology.Code128, AckResult.Logged, AckReason.BlockedApp, Terminal, LogNote.BlockedList),
+            ("WH-0042", Symbology.Code39, AckResult.Typed, null, StickyNotes, null),
+            ("2250004204203", Symbology.Ean13, AckResult.Typed, null, StickyNotes, null),
+            ("ABC-0001-XYZ", Symbology.Code39, AckResult.Rejected, AckReason.InvalidCharacters, null, null),
+            ("LOC-B12-04", Symbology.Code128, AckResult.Typed, null, Notepad, null),
+            ("SKU-48213-A", Symbology.Code128, AckResult.Typed, null, Notepad, null),
         ];
         // Entries are 47 seconds apart and newest first. Index 0 is 20 s ago and index 11 is
         // 11*47+20 = 537 s ago. Rows alternate between the counter and warehouse phones, so the
@@ -109,13 +109,13 @@ public sealed class DemoContent
     }
 
     /// <summary>A result as the scan pipeline records it.</summary>
-    public ScanPresentation TypedScan(string code, string target, bool isBatch = false, int batchCount = 0) => Presentation(code, AckResult.Delivered, null, target, null, isBatch, batchCount, code);
+    public ScanPresentation TypedScan(string code, string target, bool isBatch = false, int batchCount = 0) => Presentation(code, AckResult.Typed, null, target, null, isBatch, batchCount, code);
 
     /// <summary>
     /// Problem scans pass no typed text and a batch count of 0, unlike TypedScan, which records the
     /// code as the typed text.
     /// </summary>
-    public ScanPresentation ProblemScan(string code, AckReason reason, string target, LogNote? note = null, bool isBatch = false) => Presentation(code, AckResult.Failed, reason, target, note, isBatch, 0, null);
+    public ScanPresentation ProblemScan(string code, AckReason reason, string target, LogNote? note = null, bool isBatch = false) => Presentation(code, AckResult.Logged, reason, target, note, isBatch, 0, null);
 
     private static DeviceInfo Device(string name, byte seed, int pairedDaysAgo, DateTimeOffset lastSeen, string? host, bool enabled) =>
         new(ProtocolInfo.Fingerprint(Key(seed)), name, host is not null, enabled, lastSeen.AddDays(-pairedDaysAgo), lastSeen, "iOS", "1.0.0", host);

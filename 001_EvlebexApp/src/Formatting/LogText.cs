@@ -51,9 +51,9 @@ public static class LogText
         {
             case { Kind: LogNoteKind.Interrupted } noted:
                 return Strings.Plural("log.stopped_after_characters", noted.After);
-            case { Kind: LogNoteKind.InputMethod }:
+            case { Kind: LogNoteKind.PastedForInputMethod }:
                 return Strings.Get("log.pasted_input_method");
-            case { Kind: LogNoteKind.ClipboardPinned }:
+            case { Kind: LogNoteKind.ClipboardNotRestored }:
                 return Strings.Get("log.clipboard_not_restored");
         }
         // A row with no reason and none of those notes has nothing to explain.
@@ -69,26 +69,26 @@ public static class LogText
     public static string ReasonText(AckReason reason, LogNote? note) => Strings.Get(reason switch
     {
         AckReason.Paused => "log.paused",
-        AckReason.Disabled => "log.typing_off",
+        AckReason.OutputOff => "log.typing_off",
         AckReason.SecureInput => note is { Kind: LogNoteKind.SecureDesktop }
                                      ? "log.secure_desktop"
                                      : "log.password_field_active",
-        AckReason.FocusUnsafe => note?.Kind switch
+        AckReason.BlockedApp => note?.Kind switch
         {
-            LogNoteKind.Secondary => "log.focus_in_another_app",
+            LogNoteKind.FocusElsewhere => "log.focus_in_another_app",
             LogNoteKind.OwnApp => "log.evlebex_was_in_front",
-            LogNoteKind.FocusChanged => "log.not_on_allowed_apps",
-            LogNoteKind.OtherApp => "log.another_app_came_to_the_front",
-            LogNoteKind.Elevated => "log.elevated_target",
+            LogNoteKind.NotAllowed => "log.not_on_allowed_apps",
+            LogNoteKind.AppSwitched => "log.another_app_came_to_the_front",
+            LogNoteKind.ElevatedTarget => "log.elevated_target",
             _ => "log.blocked_app",
         },
         AckReason.TooLong => "log.too_long",
-        AckReason.EmptyCode => "log.empty_code",
-        AckReason.DisallowedText => "log.characters_not_allowed",
-        AckReason.ConnectionStopped => "log.iphone_turned_off",
-        AckReason.AppSwitched => note?.Kind switch
+        AckReason.Empty => "log.empty_code",
+        AckReason.InvalidCharacters => "log.characters_not_allowed",
+        AckReason.DeviceDisabled => "log.iphone_turned_off",
+        AckReason.Cancelled => note?.Kind switch
         {
-            LogNoteKind.OtherApp => "log.batch_stopped",
+            LogNoteKind.AppSwitched => "log.batch_stopped",
             LogNoteKind.ModifierHeld => "log.modifier_held",
             _ => "log.cancelled",
         },
@@ -190,9 +190,27 @@ internal static partial class RelativeTime
         }
     }
 
+    [LibraryImport("icu.dll", EntryPoint = "ureldatefmt_open", StringMarshalling = StringMarshalling.Utf8)]
+    private static partial IntPtr Open(string locale, IntPtr numberFormat, int width, int capitalization, ref int status);
+
     [LibraryImport("icu.dll", EntryPoint = "ureldatefmt_close")]
     private static partial void Close(IntPtr formatter);
 
     [LibraryImport("icu.dll", EntryPoint = "ureldatefmt_format")]
     private static unsafe partial int FormatText(IntPtr formatter, double offset, int unit, char* result, int capacity, ref int status);
+}
+
+/// <summary>
+/// The units a relative time is told in, valued as ICU's <c>URelativeDateTimeUnit</c>, because
+/// they are passed to <c>ureldatefmt_format</c> as they are.
+/// </summary>
+internal enum RelativeUnit
+{
+    Year = 0,
+    Month = 2,
+    Week = 3,
+    Day = 4,
+    Hour = 5,
+    Minute = 6,
+    Second = 7,
 }

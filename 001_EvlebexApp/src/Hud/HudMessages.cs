@@ -32,11 +32,11 @@ public static class HudMessages
         var outcome = presentation.Outcome;
         var entry = presentation.Entry;
 
-        // Typed and partial results are matched first, so a partial run that also carries a reason
-        // still reads as success.
+        // Typed results are matched first, so a typed result that also carries a reason still reads
+        // as success.
         switch (outcome.Decision)
         {
-            case { Result: AckResult.Typed or AckResult.Partial } decision:
+            case { Result: AckResult.Typed } decision:
             {
                 // The target falls back to the decision's detail and then to an empty string, so
                 // the format always gets a name.
@@ -62,7 +62,7 @@ public static class HudMessages
             // and a warning.
             case { Reason: { } reason }:
                 // A cancellation with no other note has nothing for the HUD to add.
-                return reason == AckReason.AppSwitched && (outcome.Note is null || outcome.Note == LogNote.AppSwitched)
+                return reason == AckReason.Cancelled && (outcome.Note is null || outcome.Note == LogNote.AppSwitched)
                     ? null
                     // Evlebex's own window was in front, so there was nothing else to type into.
                     : outcome.Note == LogNote.OwnApp
@@ -93,22 +93,22 @@ public static class HudMessages
         return reason switch
         {
             AckReason.SecureInput => Strings.Get(note is { Kind: LogNoteKind.SecureDesktop } ? "hud.secure_desktop" : "hud.not_typed_a_password_field_is_active"),
-            AckReason.FocusUnsafe => note?.Kind switch
+            AckReason.BlockedApp => note?.Kind switch
             {
-                LogNoteKind.FocusChanged => Strings.Format("hud.not_typed_isnt_on_your_list_of_apps_to_type_into", target),
-                LogNoteKind.Secondary => Strings.Format("hud.not_typed_has_the_keyboard_focus", target),
+                LogNoteKind.NotAllowed => Strings.Format("hud.not_typed_isnt_on_your_list_of_apps_to_type_into", target),
+                LogNoteKind.FocusElsewhere => Strings.Format("hud.not_typed_has_the_keyboard_focus", target),
                 LogNoteKind.OwnApp => Strings.Get("hud.click_the_app_you_want_to_type_into"),
-                LogNoteKind.OtherApp => Strings.Format(isBatch ? "hud.batch_stopped_came_to_the_front" : "hud.not_typed_came_to_the_front", target),
-                LogNoteKind.Elevated => Strings.Format("hud.elevated_target", target),
+                LogNoteKind.AppSwitched => Strings.Format(isBatch ? "hud.batch_stopped_came_to_the_front" : "hud.not_typed_came_to_the_front", target),
+                LogNoteKind.ElevatedTarget => Strings.Format("hud.elevated_target", target),
                 _ => Strings.Format("hud.not_typed_is_blocked_in_safety_settings", target),
             },
             AckReason.Paused => Strings.Format("hud.not_typed_evlebex_is_paused", hotkey),
-            AckReason.Disabled => Strings.Get("hud.not_typed_typing_is_turned_off"),
-            AckReason.ConnectionStopped => Strings.Format("hud.not_typed_is_turned_off_in_evlebex", deviceName),
+            AckReason.OutputOff => Strings.Get("hud.not_typed_typing_is_turned_off"),
+            AckReason.DeviceDisabled => Strings.Format("hud.not_typed_is_turned_off_in_evlebex", deviceName),
             AckReason.TooLong => Strings.Get("hud.not_typed_the_code_is_too_long"),
-            AckReason.EmptyCode => Strings.Get("hud.not_typed_the_code_is_empty"),
-            AckReason.DisallowedText => Strings.Get("hud.not_typed_the_code_has_characters_other_than"),
-            AckReason.AppSwitched => Strings.Get(note is { Kind: LogNoteKind.ModifierHeld } ? "hud.modifier_held" : "hud.cancelled_nothing_more_was_typed"),
+            AckReason.Empty => Strings.Get("hud.not_typed_the_code_is_empty"),
+            AckReason.InvalidCharacters => Strings.Get("hud.not_typed_the_code_has_characters_other_than"),
+            AckReason.Cancelled => Strings.Get(note is { Kind: LogNoteKind.ModifierHeld } ? "hud.modifier_held" : "hud.cancelled_nothing_more_was_typed"),
             _ => Strings.Get("hud.not_typed_evlebex_couldnt_handle_this_scan"),
         };
     }
@@ -118,9 +118,8 @@ public static class HudMessages
     {
         AckReason.SecureInput => "hud.stopped_after_characters_a_password_field_became",
         AckReason.Paused => "hud.stopped_after_characters_evlebex_was_paused",
-        AckReason.AppSwitched => "hud.stopped_after_characters_cancelled",
-        AckReason.ConnectionStopped => "hud.stopped_after_characters_the_iphone_was_turned",
-        AckReason.EventSuppressed => "hud.stopped_after_input_blocked",
+        AckReason.Cancelled => "hud.stopped_after_characters_cancelled",
+        AckReason.DeviceDisabled => "hud.stopped_after_characters_the_iphone_was_turned",
         _ => "hud.stopped_after_characters_another_app_came_to_the",
     }, count);
 

@@ -14,11 +14,11 @@ internal sealed record AlertContent(AlertSpec Spec, IReadOnlyList<AlertChoice> A
         ArgumentNullException.ThrowIfNull(request);
         var spec = request.Kind switch
         {
-            AlertKind.PairingKeyUnreadable => ViewModels.AppAlerts.PairingKeyUnreadable(request.ErrorCode),
-            AlertKind.ScanHistory => ViewModels.AppAlerts.ScanHistoryUnavailable(),
+            AlertKind.StorageUnreadable => ViewModels.AppAlerts.PairingKeyUnreadable(request.ErrorCode),
+            AlertKind.LedgerUnavailable => ViewModels.AppAlerts.ScanHistoryUnavailable(),
             AlertKind.SaveFailed => ViewModels.AppAlerts.SaveFailed(),
-            AlertKind.PortableApproach or AlertKind.PortableNotice => Portable(),
-            AlertKind.StartupFailed => ViewModels.AppAlerts.StartupFailed(),
+            AlertKind.LoginItemUnsuitableLocation or AlertKind.LocationAdvisory => Portable(),
+            AlertKind.LoginItemFailed => ViewModels.AppAlerts.StartupFailed(),
             AlertKind.CloseNotice => CloseNotice(),
             _ => throw new ArgumentOutOfRangeException(nameof(request)),
         };
@@ -32,13 +32,13 @@ internal sealed record AlertContent(AlertSpec Spec, IReadOnlyList<AlertChoice> A
         Strings.Get("alert.scans_from_your_iphone_are_still_typed_click_the"),
         AlertStyle.Information,
         [
-            new AlertButton(Strings.Get("alert.ok"), IsDefault: true, IsSecondary: true),
-            new AlertButton(Strings.Get("alert.quit_evlebex"), IsDefault: false, IsSecondary: false),
+            new AlertButton(Strings.Get("alert.ok"), IsDefault: true, IsCancel: true),
+            new AlertButton(Strings.Get("alert.quit_evlebex"), IsDefault: false, IsCancel: false),
         ]);
 
     private static AlertSpec Portable() => new(
         Strings.Get("alert.portable_title"),
         Strings.Get("alert.portable_message"),
         AlertStyle.Warning,
-        [new AlertButton(Strings.Get("alert.ok"), IsDefault: true, IsSecondary: true)]);
+        [new AlertButton(Strings.Get("alert.ok"), IsDefault: true, IsCancel: true)]);
 }

@@ -52,7 +52,7 @@ internal sealed class ApprovalBridge : IDisposable
     private void OnControllerChanged(object? sender, SnapshotChangedEventArgs e)
     {
         // Snapshot changes in other areas leave the shown approval untouched.
-        if (e.Areas.HasFlag(ProjectionAreas.Approval))
+        if (e.Areas.HasFlag(ModelAreas.Approval))
         {
             Update();
         }

@@ -162,20 +162,20 @@ internal sealed class ControllerModelSource
     // The areas say which model can have changed; a model with no matching area is left alone.
     private void OnControllerChanged(object? sender, SnapshotChangedEventArgs e)
     {
-        SnapshotChangeArea areas = e.Areas;
+        ModelAreas areas = e.Areas;
         // Status is also raised when only the CSV write result changed, since no area flag covers
         // it.
-        if ((areas & (SnapshotChangeArea.Receiver | SnapshotChangeArea.Network | SnapshotChangeArea.Permission)) != 0
+        if ((areas & (ModelAreas.Receiver | ModelAreas.Network | ModelAreas.System)) != 0
             || e.Previous.CsvWriteResult != e.Current.CsvWriteResult)
             _statusChanged?.Invoke(this, EventArgs.Empty);
 
-        if ((areas & (SnapshotChangeArea.Devices | SnapshotChangeArea.ConnectedDevices)) != 0)
+        if ((areas & (ModelAreas.Devices | ModelAreas.Connections)) != 0)
             _devicesChanged?.Invoke(this, EventArgs.Empty);
 
-        if ((areas & SnapshotChangeArea.Log) != 0)
+        if ((areas & ModelAreas.Log) != 0)
             _logChanged?.Invoke(this, EventArgs.Empty);
 
-        if ((areas & SnapshotChangeArea.Settings) != 0)
+        if ((areas & ModelAreas.Settings) != 0)
             _settingsChanged?.Invoke(this, EventArgs.Empty);
     }
 }
@@ -298,7 +298,7 @@ internal sealed class ControllerPairingSession : Evlebex.App.Mvvm.ObservableObje
 
     private void OnControllerChanged(object? sender, SnapshotChangedEventArgs e)
     {
-        if ((e.Areas & SnapshotChangeArea.Pairing) != 0)
+        if ((e.Areas & ModelAreas.Pairing) != 0)
             Refresh();
     }
 
@@ -403,15 +403,15 @@ internal sealed class ControllerStartupEntry(ReceiverController controller, Acti
     private readonly Action<string> _openLink = openLink;
 
     /// <summary>
-    /// Corrupted and any other unlisted state both read as Unavailable unless the app runs from its
-    /// regular location.
+    /// Unavailable reads as Unavailable; any other unlisted state reads as Off only while the app runs
+    /// from its regular location.
     /// </summary>
     public StartupState State => _controller.Snapshot.LoginItem switch
     {
         Evlebex.AppModel.Platform.LoginItemState.Enabled => StartupState.Enabled,
         Evlebex.AppModel.Platform.LoginItemState.RequiresApproval => StartupState.RequiresApproval,
-        Evlebex.AppModel.Platform.LoginItemState.Corrupted => StartupState.Unavailable,
-        _ => _controller.Snapshot.LaunchLocation == Evlebex.AppModel.Platform.LaunchLocation.RegularApplication
+        Evlebex.AppModel.Platform.LoginItemState.Unavailable => StartupState.Unavailable,
+        _ => _controller.Snapshot.LaunchLocation == Evlebex.AppModel.Platform.LaunchLocation.Normal
             ? StartupState.Off
             : StartupState.Unavailable,
     };
@@ -445,7 +445,7 @@ internal sealed class ControllerTryIt : ITryIt, IDisposable
 
     public event EventHandler? Changed;
 
-    public string TypedCode => _controller.Snapshot.TryItCode;
+    public string? TypedCode => _controller.Snapshot.TryItCode;
 
     /// <summary>
     /// Typing into this app is allowed only while the demo field has focus; losing focus withdraws
@@ -471,8 +471,8 @@ internal sealed class ControllerSoundPlayer(ReceiverController controller) : Evl
 
     public void Play(Evlebex.Core.App.SoundCue cue, SoundStyle style)
     {
-        // Only the sample-scanned cue is previewed; every other cue is ignored here.
-        if (cue == Evlebex.Core.App.SoundCue.SampleScanned)
+        // Only the typed cue, the sample the settings play, is previewed; every other cue is ignored here.
+        if (cue == Evlebex.Core.App.SoundCue.Typed)
             _controller.PreviewSound(style);
     }
 }

@@ -96,8 +96,8 @@ internal sealed class LiveApp : IDisposable
                 new ControllerPairingLinkClipboard(controller),
                 new WindowsClipboardText(),
                 clock,
-                demo: null,
-                seams: seams);
+                Content: null,
+                Seams: seams);
             _shell = new ShellController(application, services, options, theme, dispatcher, null, coordinator);
             _sink = new SystemMessageSink();
         }
@@ -179,7 +179,7 @@ internal sealed class LiveApp : IDisposable
 
         _shell.Start();
         // Created after the shell starts, so approval windows have a running shell to appear over.
-        _approvals = new ApprovalBridge(_host.Controller, new Views.ApprovalWindowHost(allowForeground: true), Evlebex.Core.Pipeline.SystemClock.Instance);
+        _approvals = new ApprovalBridge(_host.Controller, new Views.ApprovalWindowHost(excludeFromCapture: true), Evlebex.Core.Pipeline.SystemClock.Instance);
         _application.Activated += OnActivated;
         _application.SessionEnding += OnSessionEnding;
         _started = true;
@@ -190,17 +190,17 @@ internal sealed class LiveApp : IDisposable
     {
         // The flash is taken only when the tray area changed and the snapshot carries one; the
         // tray may not exist yet.
-        if ((e.Areas & SnapshotChangeArea.TrayIcon) != 0 && e.Current.TrayFlash is { } flash)
+        if ((e.Areas & ModelAreas.Tray) != 0 && e.Current.TrayFlash is { } flash)
             _shell.Tray?.Flash(flash);
 
         // A pairing that the windows were not already showing, from the menu bar or after a hide:
         // both open the one window rather than leaving a presented session nobody is looking at.
-        bool newPairing = (e.Areas & SnapshotChangeArea.Pairing) != 0
+        bool newPairing = (e.Areas & ModelAreas.Pairing) != 0
             && e.Current.IsPairingSheetPresented && !e.Previous.IsPairingSheetPresented;
 
         // A welcome that began while the app is already running.
-        bool newWelcome = (e.Areas & SnapshotChangeArea.Welcome) != 0
-            && e.Current.ShowsWelcome && e.Current.WelcomeStep == WelcomeStep.Before && e.Previous.WelcomeStep != WelcomeStep.Before;
+        bool newWelcome = (e.Areas & ModelAreas.Welcome) != 0
+            && e.Current.ShowsWelcome && e.Current.WelcomeStep == WelcomeStep.Network && e.Previous.WelcomeStep != WelcomeStep.Network;
 
         // Posted to the dispatcher so the window opens after this change notification finishes;
         // before start it is skipped.
@@ -230,9 +230,14 @@ internal sealed class LiveApp : IDisposable
             () => _application.Activated -= OnActivated,
             () => _application.SessionEnding -= OnSessionEnding,
             () => _approvals?.Dispose(),
+            () => _shell.Dispose(),
+            () => _tryIt.Dispose(),
+            () => _pairing.Dispose(),
+            () => _source.Dispose(),
             () => _instance?.Dispose(),
             () => _sink?.Dispose(),
-            () => _host?.Dispose()))
+            () => _host?.Dispose(),
+            () => _hudSurface.Dispose()))
             remaining[Diagnostics.DisposalFailureTally] = remaining.TryGetValue(Diagnostics.DisposalFailureTally, out byte seen)
                 ? unchecked((byte)Math.Min(seen + 1, byte.MaxValue))
                 : (byte)1;

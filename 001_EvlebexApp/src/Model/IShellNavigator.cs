@@ -1,3 +1,5 @@
+using Evlebex.AppModel;
+
 namespace Evlebex.App.Model;
 
 /// <summary>

@@ -16,7 +16,7 @@ public sealed record AppServices(
     IPairingLinkClipboard Clipboard,
     IClipboardText ClipboardText,
     IClock Clock,
-    DemoContent Content,
+    DemoContent? Content,
     ShellSeams Seams)
 {
     public static AppServices Create(LaunchOptions options, IUiDispatcher dispatcher, IClock clock)

@@ -81,7 +81,9 @@ public sealed record LaunchOptions
     /// Turns the arguments into the options they ask for.
     /// </summary>
     /// <remarks>
-    /// Only <c>--background</c> is understood here; anything else is left alone.
+    /// Understood: <c>--background</c>, <c>--demo[=scenario]</c>, <c>--demo-input-method=name</c>,
+    /// <c>--language=tag</c> and <c>--appearance=value</c>; anything else is left alone. A
+    /// scenario or appearance that names no value of its own is ignored.
     /// </remarks>
     public static LaunchOptions Parse(IEnumerable<string> arguments, Func<string, string?> environment)
     {
@@ -90,25 +92,41 @@ public sealed record LaunchOptions
 
         var list = arguments.ToList();
         var options = new LaunchOptions();
-        // Every argument is checked, so a repeated --background is harmless; the environment
-        // function is only checked for null and is never called.
+        // Every argument is checked, so a repeated one is harmless and the last value wins; the
+        // environment function is only checked for null and is never called.
         for (var index = 0; index < list.Count; index++)
         {
             // --background=anything still counts, because only the part before the first = is
             // compared, ordinally and case-sensitively.
-            var (name, _) = Split(list[index]);
-            if (name == "--background")
+            var (name, value) = Split(list[index]);
+            switch (name)
             {
-                // Other options keep their defaults: false, the default scenario and null.
-                options = options with
-                {
-                    Background = true,
-                };
+                case "--background":
+                    options = options with { Background = true };
+                    break;
+                case "--demo":
+                    options = options with { Demo = true, Scenario = Named<DemoScenario>(value) ?? options.Scenario };
+                    break;
+                case "--demo-input-method" when !string.IsNullOrEmpty(value):
+                    options = options with { DemoInputMethod = value };
+                    break;
+                case "--language" when !string.IsNullOrEmpty(value):
+                    options = options with { Language = value };
+                    break;
+                case "--appearance":
+                    options = options with { Appearance = Named<AppearanceOverride>(value) ?? options.Appearance };
+                    break;
             }
         }
 
         return options;
     }
+
+    // The enum value a name spells, ignoring case; a number or an unknown name gives null.
+    private static T? Named<T>(string? value) where T : struct, Enum =>
+        Enum.GetNames<T>().FirstOrDefault(name => string.Equals(name, value, StringComparison.OrdinalIgnoreCase)) is { } found
+            ? Enum.Parse<T>(found)
+            : null;
 
     // The name of an argument and its value, where one was given after an `=`.
     private static (string Name, string? Value) Split(string argument)

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Input;
 using Evlebex.AppModel;
 using Evlebex.App.Appearance;
-using Evlebex.App.Content.Settings;
 using Evlebex.App.Hud;
 using Evlebex.App.Model;
 using Evlebex.App.Mvvm;
@@ -11,9 +10,7 @@ using Evlebex.App.Tray;
 using Evlebex.App.ViewModels;
 using Evlebex.App.Views;
 using Evlebex.Core.App;
-using Evlebex.Core.Digest;
 using Evlebex.Core.IO;
-using Evlebex.Core.Notifications;
 using Evlebex.Core.Pipeline;
 using Evlebex.Localization;
 using Wpf.Ui.Controls;
@@ -46,7 +43,7 @@ public sealed class ShellController : IShellNavigator, IDisposable
     private MainWindow? _mainWindow;
     private TrayController? _tray;
     private PairingWindow? _pairingWindow;
-    private ApprovalCenter? _approvals;
+    private ViewModels.ApprovalCenter? _approvals;
     private ApprovalWindowHost? _approvalHost;
     private HudWindowSurface? _hudSurface;
     private HudCoordinator? _hud;
@@ -143,10 +140,10 @@ public sealed class ShellController : IShellNavigator, IDisposable
 
         _tray = new TrayController(Model, this, _services.ClipboardText, _services.Clock);
 
-        // In demo mode approval windows are built but never presented, and the pairing code and QR
-        // stay hidden.
-        _approvalHost = new ApprovalWindowHost(presentable: !_options.Demo);
-        _approvals = new ApprovalCenter(_approvalHost, _services.Clock, _dispatcher);
+        // Outside demo mode approval windows are kept out of screen captures; demo mode is there to
+        // be captured.
+        _approvalHost = new ApprovalWindowHost(excludeFromCapture: !_options.Demo);
+        _approvals = new ViewModels.ApprovalCenter(_approvalHost, _services.Clock, _dispatcher);
 
         // The composition root may supply its own coordinator; otherwise the shell
         // builds one over a real window surface.
@@ -207,7 +204,7 @@ public sealed class ShellController : IShellNavigator, IDisposable
         string hotkey = Model.Settings.PauseHotkey;
         _dispatcher.Post(() => _hud?.Show(HudMessages.PauseChanged(paused, hotkey)));
     }
-    internal ApprovalCenter ApprovalCenter => _approvals!;
+    internal ViewModels.ApprovalCenter ApprovalCenter => _approvals!;
 
     internal ApprovalWindowHost ApprovalHost => _approvalHost!;
 
@@ -278,8 +275,8 @@ public sealed class ShellController : IShellNavigator, IDisposable
 
         OpenMainWindow();
         PairingWindow window = new(
-            new PairingViewModel(_services.Pairing, _services.Clipboard, _services.Clock, presentQr: !_options.Demo),
-            presentCode: !_options.Demo)
+            new PairingViewModel(_services.Pairing, _services.Clipboard, _services.Clock, closesWhenPaired: !_options.Demo),
+            excludeFromCapture: !_options.Demo)
         {
             Owner = _mainWindow
         };

@@ -1,4 +1,5 @@
 using Evlebex.App.Model;
+using Evlebex.AppModel;
 using Evlebex.Core.App;
 
 namespace Evlebex.App.Tray;
@@ -9,8 +10,8 @@ namespace Evlebex.App.Tray;
 public static class TrayVisualStates
 {
     /// <summary>
-    /// A flash shows over any state. Otherwise pausing shows as Paused, the idle and ready states as
-    /// Attention, and every other state as Normal.
+    /// A flash shows over any state. Otherwise pausing shows as Paused, a receiver error or a blocked
+    /// network as Attention (as the model's own tray symbol does), and every other state as Normal.
     /// </summary>
     public static TrayVisualState For(OverviewState state, TrayFlash? flash) => flash switch
     {
@@ -19,7 +20,7 @@ public static class TrayVisualStates
         _ => state switch
         {
             OverviewState.Paused => TrayVisualState.Paused,
-            OverviewState.Idle or OverviewState.Ready => TrayVisualState.Attention,
+            OverviewState.ReceiverError or OverviewState.NetworkBlocked => TrayVisualState.Attention,
             _ => TrayVisualState.Normal,
         },
     };

@@ -26,7 +26,7 @@ public sealed class AboutViewModel : ObservableObject
         _launcher = launcher;
         // The download link is fixed, while support and privacy depend on the current language.
         CheckForUpdates = new RelayCommand(() =>
-            _launcher.Open("https://www.maker.example/evlebex/#download"));
+            _launcher.Open(AppLinks.Download));
         Help = new RelayCommand(OpenHelp);
         // The language is read when the command runs, not when it is built, so a language change
         // after construction still opens the localized page.

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using Evlebex.App.Model;
 using Evlebex.App.Mvvm;
-using Evlebex.App.Windows;
 using Evlebex.Core.App;
 using Evlebex.Core.Settings;
 using Evlebex.Localization;
@@ -36,14 +35,14 @@ public sealed class GeneralSettingsViewModel : SettingsSectionViewModel
         OpenStartupSettings = new RelayCommand(startup.OpenSettings);
         SoundOptions =
         [
-            new ChoiceOption<SoundStyle>(SoundStyle.Classic, Strings.Get("general.classic_scanner")),
-            new ChoiceOption<SoundStyle>(SoundStyle.System, Strings.Get("general.mac_alert_sounds")),
+            new ChoiceOption<SoundStyle>(SoundStyle.ClassicScanner, Strings.Get("general.classic_scanner")),
+            new ChoiceOption<SoundStyle>(SoundStyle.WindowsSounds, Strings.Get("general.mac_alert_sounds")),
             new ChoiceOption<SoundStyle>(SoundStyle.Off, Strings.Get("general.off")),
         ];
         HudOptions =
         [
             new ChoiceOption<HudMode>(HudMode.Always, Strings.Get("general.always")),
-            new ChoiceOption<HudMode>(HudMode.OnlyForProblems, Strings.Get("general.only_for_problems")),
+            new ChoiceOption<HudMode>(HudMode.ProblemsOnly, Strings.Get("general.only_for_problems")),
             new ChoiceOption<HudMode>(HudMode.Never, Strings.Get("general.never")),
         ];
     }
@@ -111,7 +110,7 @@ public sealed class GeneralSettingsViewModel : SettingsSectionViewModel
             // Saved before the cue plays, so the sound is played in the newly chosen style, and
             // Off is passed on like any other value.
             Write(settings => settings with { SoundStyle = value });
-            _sounds.Play(SoundCue.AlertLoud, value);
+            _sounds.Play(SoundCue.Typed, value);
         }
     }
 

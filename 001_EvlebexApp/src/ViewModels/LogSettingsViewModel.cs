@@ -81,7 +81,7 @@ public sealed class LogSettingsViewModel : SettingsSectionViewModel
             : Model.Status.CsvWrite switch
             {
                 CsvWriteResult.Failed => Strings.Get("log_settings.evlebex_couldnt_write_to_this_folder_choose"),
-                CsvWriteResult.LinkAtDestination =>
+                CsvWriteResult.RefusedUnsafeFile =>
                     Strings.Get("log_settings.not_written_to_the_csv_log_the_file_is_a_link_or"),
                 _ => null,
             };

@@ -199,7 +199,7 @@ public sealed class LogViewModel : ObservableObject, IDisposable
     public void ClearLog()
     {
         // The log is cleared only after an explicit confirmation in the alert.
-        if (_alerts.Show(AppAlerts.ClearLog()) == AlertResult.Confirmed)
+        if (_alerts.Show(AppAlerts.ClearLog()) == AlertOutcome.Primary)
         {
             _actions.Clear();
         }

@@ -4,6 +4,7 @@ using System.Windows.Input;
 using Evlebex.App.Model;
 using Evlebex.App.Mvvm;
 using Evlebex.Localization;
+using Evlebex.App.Controls;
 
 namespace Evlebex.App.ViewModels;
 

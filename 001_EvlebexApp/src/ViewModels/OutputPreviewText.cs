@@ -26,7 +26,7 @@ public sealed record OutputPreviewText(
         OutputPreview preview = OutputPreview.Make(settings);
         switch (preview.Kind)
         {
-            case OutputPreview.PreviewKind.Shown:
+            case OutputPreview.PreviewKind.Output:
                 string text = Strings.Format(
                     preview.Mode == OutputMode.Paste
                         ? "overview.pastes_into_the_frontmost_app"
@@ -42,7 +42,7 @@ public sealed record OutputPreviewText(
                         text.Substring(0, at), preview.Output ?? "", text.Substring(at + Marker.Length), false);
                 }
                 return new OutputPreviewText(text, "", "", false);
-            case OutputPreview.PreviewKind.Disabled:
+            case OutputPreview.PreviewKind.Off:
                 return new OutputPreviewText(
                     Strings.Get("overview.typing_is_off_new_scans_wait_on_your_iphone"), "", "", false);
             default:
@@ -50,8 +50,8 @@ public sealed record OutputPreviewText(
                 // too long.
                 string reason = preview.Error switch
                 {
-                    OutputRenderError.Empty => "overview.the_template_produces_nothing",
-                    OutputRenderError.CharacterNotAllowed => "overview.the_template_has_characters_other_than_printable",
+                    OutputRenderError.EmptyBarcode => "overview.the_template_produces_nothing",
+                    OutputRenderError.InvalidCharacters => "overview.the_template_has_characters_other_than_printable",
                     _ => "overview.the_output_would_be_too_long",
                 };
                 return new OutputPreviewText(
@@ -77,8 +77,8 @@ public sealed record OutputPreviewText(
 
         string reason = settings.InputMethodBehavior switch
         {
-            InputMethodBehavior.Paste => "overview.input_method_is_on_scans_will_be_pasted",
-            InputMethodBehavior.Switch => "overview.input_method_is_on_evlebex_switches_to_abc",
+            InputMethodBehavior.PasteText => "overview.input_method_is_on_scans_will_be_pasted",
+            InputMethodBehavior.SwitchToEnglish => "overview.input_method_is_on_evlebex_switches_to_abc",
             _ => "overview.input_method_is_on_scans_are_typed_through_it",
         };
         // The input method's name is put into the localized sentence.

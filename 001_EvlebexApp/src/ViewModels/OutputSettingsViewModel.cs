@@ -23,13 +23,13 @@ public sealed class OutputSettingsViewModel : SettingsSectionViewModel
         Template = new TemplateEditorViewModel(model);
         // One step: only the character set changes, the other output settings stay as they are.
         UseAnyText = new RelayCommand(() => Write(settings =>
-            settings with { CharacterSet = OutputCharacterSet.AnyText }));
+            settings with { CharacterSet = OutputCharacterSet.Unicode }));
         // Choice lists are built once here; their order is the order the settings page shows.
         ModeOptions =
         [
             new ChoiceOption<OutputMode>(OutputMode.Type, Strings.Get("output.mode.type")),
             new ChoiceOption<OutputMode>(OutputMode.Paste, Strings.Get("output.paste")),
-            new ChoiceOption<OutputMode>(OutputMode.Disabled, Strings.Get("general.off")),
+            new ChoiceOption<OutputMode>(OutputMode.Off, Strings.Get("general.off")),
         ];
         SpeedOptions =
         [
@@ -39,11 +39,11 @@ public sealed class OutputSettingsViewModel : SettingsSectionViewModel
         ];
         InputMethodOptions =
         [
-            new ChoiceOption<InputMethodBehavior>(InputMethodBehavior.Paste,
+            new ChoiceOption<InputMethodBehavior>(InputMethodBehavior.PasteText,
                 Strings.Get("output.paste_text_type_keys")),
-            new ChoiceOption<InputMethodBehavior>(InputMethodBehavior.Switch,
+            new ChoiceOption<InputMethodBehavior>(InputMethodBehavior.SwitchToEnglish,
                 Strings.Get("output.switch_to_abc_while_typing")),
-            new ChoiceOption<InputMethodBehavior>(InputMethodBehavior.Anyway,
+            new ChoiceOption<InputMethodBehavior>(InputMethodBehavior.TypeAnyway,
                 Strings.Get("output.type_anyway")),
         ];
         LineBreakOptions =
@@ -57,7 +57,7 @@ public sealed class OutputSettingsViewModel : SettingsSectionViewModel
         [
             new ChoiceOption<OutputCharacterSet>(OutputCharacterSet.PrintableAscii,
                 Strings.Get("output.printable_ascii_recommended")),
-            new ChoiceOption<OutputCharacterSet>(OutputCharacterSet.AnyText, Strings.Get("output.any_text")),
+            new ChoiceOption<OutputCharacterSet>(OutputCharacterSet.Unicode, Strings.Get("output.any_text")),
         ];
         // False means the group separator is removed, true means it is replaced by the text in
         // SeparatorReplacement.
@@ -100,7 +100,7 @@ public sealed class OutputSettingsViewModel : SettingsSectionViewModel
             string key = Settings.OutputMode switch
             {
                 OutputMode.Paste => "output.evlebex_pastes_each_scan_then_puts_your",
-                OutputMode.Disabled => "output.nothing_is_typed_your_iphone_keeps_new_scans",
+                OutputMode.Off => "output.nothing_is_typed_your_iphone_keeps_new_scans",
                 _ => "output.evlebex_types_each_scan_as_keystrokes_into_the",
             };
             return Strings.Get(key);

@@ -4,6 +4,7 @@ using Evlebex.App.Model;
 using Evlebex.App.Mvvm;
 using Evlebex.Core.Log;
 using Evlebex.Localization;
+using Evlebex.AppModel;
 
 namespace Evlebex.App.ViewModels;
 

@@ -3,6 +3,7 @@ using Evlebex.App.Controls;
 using Evlebex.App.Model;
 using Evlebex.Localization;
 using Wpf.Ui.Controls;
+using Evlebex.AppModel;
 
 namespace Evlebex.App.ViewModels;
 

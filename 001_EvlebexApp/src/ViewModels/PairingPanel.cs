@@ -22,7 +22,7 @@ namespace Evlebex.App.ViewModels
     }
 
     public sealed record PairingCodePanel(string Link, IReadOnlyList<string> Steps,
-        string Hint, string Address) : PairingPanel
+        string Hint, string? Address) : PairingPanel
     {
         /// <summary>
         /// The accessible name is a fixed localized label, not the link or address, so the code
@@ -31,7 +31,7 @@ namespace Evlebex.App.ViewModels
         public override string AutomationName => Strings.Get("pairing.pair_iphone");
     }
 
-    public sealed record PairingBusyPanel(string Title, string Message) : PairingPanel
+    public sealed record PairingBusyPanel(string Title, string Message = "") : PairingPanel
     {
         public override string AutomationName => Title;
     }

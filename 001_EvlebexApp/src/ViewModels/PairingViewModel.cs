@@ -226,7 +226,7 @@ public sealed class PairingViewModel : ObservableObject, IDisposable
             case PairingPhase.Paired:
                 return new PairingMessagePanel(
                     SymbolRegular.Checkmark24,
-                    spins: false,
+                    Filled: false,
                     BadgeTint.Accent,
                     Strings.Format("pairing.paired_with", session.PairedDeviceName ?? ""),
                     Strings.Get("pairing.scans_from_this_iphone_are_typed_into_the_app_in"));
@@ -234,7 +234,7 @@ public sealed class PairingViewModel : ObservableObject, IDisposable
             case PairingPhase.Declined:
                 return new PairingMessagePanel(
                     SymbolRegular.Dismiss24,
-                    spins: false,
+                    Filled: false,
                     BadgeTint.Danger,
                     Strings.Get("pairing.pairing_was_declined"),
                     Strings.Get("pairing.click_regenerate_to_try_again"));
@@ -242,7 +242,7 @@ public sealed class PairingViewModel : ObservableObject, IDisposable
             case PairingPhase.Expired:
                 return new PairingMessagePanel(
                     SymbolRegular.Clock24,
-                    spins: false,
+                    Filled: false,
                     BadgeTint.Warning,
                     Strings.Get("pairing.this_code_expired"),
                     Strings.Get("pairing.codes_work_for_5_minutes_and_only_once_click"));
@@ -250,7 +250,7 @@ public sealed class PairingViewModel : ObservableObject, IDisposable
             case PairingPhase.Failed:
                 return new PairingMessagePanel(
                     SymbolRegular.ErrorCircle24,
-                    spins: true,
+                    Filled: true,
                     BadgeTint.Warning,
                     Strings.Get("pairing.evlebex_couldnt_start_listening_for_iphone"),
                     Strings.Get("pairing.check_that_this_mac_is_connected_to_a_network"));
@@ -258,7 +258,7 @@ public sealed class PairingViewModel : ObservableObject, IDisposable
             case PairingPhase.SaveFailed:
                 return new PairingMessagePanel(
                     SymbolRegular.ErrorCircle24,
-                    spins: true,
+                    Filled: true,
                     BadgeTint.Warning,
                     Strings.Get("pairing.evlebex_couldnt_save_the_pairing"),
                     Strings.Get("pairing.make_sure_your_login_keychain_is_unlocked_then"));

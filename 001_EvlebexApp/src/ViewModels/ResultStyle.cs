@@ -16,8 +16,8 @@ public static class ResultStyle
     /// </summary>
     public static SymbolRegular Symbol(OutcomeCategory category) => category switch
     {
-        OutcomeCategory.Success => SymbolRegular.CheckmarkCircle24,
-        OutcomeCategory.Info => SymbolRegular.ErrorCircle24,
+        OutcomeCategory.Typed => SymbolRegular.CheckmarkCircle24,
+        OutcomeCategory.NotTyped => SymbolRegular.ErrorCircle24,
         _ => SymbolRegular.DismissCircle24,
     };
 
@@ -26,8 +26,8 @@ public static class ResultStyle
     /// </summary>
     public static BadgeTint Tint(OutcomeCategory category) => category switch
     {
-        OutcomeCategory.Success => BadgeTint.Accent,
-        OutcomeCategory.Info => BadgeTint.Warning,
+        OutcomeCategory.Typed => BadgeTint.Accent,
+        OutcomeCategory.NotTyped => BadgeTint.Warning,
         _ => BadgeTint.Danger,
     };
 }

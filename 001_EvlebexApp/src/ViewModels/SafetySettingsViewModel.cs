@@ -23,8 +23,8 @@ public sealed class SafetySettingsViewModel : SettingsSectionViewModel
         NoticeOptions =
         [
             new ChoiceOption<NoticeMode>(NoticeMode.Off, Strings.Get("general.off")),
-            new ChoiceOption<NoticeMode>(NoticeMode.PerBatch, Strings.Get("safety.countdown_for_batches")),
-            new ChoiceOption<NoticeMode>(NoticeMode.PerScan, Strings.Get("safety.countdown_for_every_scan")),
+            new ChoiceOption<NoticeMode>(NoticeMode.Batches, Strings.Get("safety.countdown_for_batches")),
+            new ChoiceOption<NoticeMode>(NoticeMode.EveryScan, Strings.Get("safety.countdown_for_every_scan")),
         ];
     }
 

@@ -1,6 +1,7 @@
 using Evlebex.App.Model;
 using Evlebex.App.Mvvm;
 using Evlebex.Localization;
+using Evlebex.AppModel;
 
 namespace Evlebex.App.ViewModels;
 

@@ -1,5 +1,4 @@
 using Evlebex.App.Mvvm;
-using Evlebex.App.Services;
 using Evlebex.Core.Output;
 using Evlebex.Localization;
 using Wpf.Ui.Controls;

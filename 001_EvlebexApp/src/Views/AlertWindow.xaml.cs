@@ -15,6 +15,41 @@ public partial class AlertWindow : FluentWindow
     private readonly List<Button> _buttons = new();
     private int? _choice;
 
+    /// <summary>Builds the dialog for <paramref name="alert"/>: its title, message, badge and one button per choice.</summary>
+    public AlertWindow(AlertSpec alert)
+    {
+        ArgumentNullException.ThrowIfNull(alert);
+        _alert = alert;
+        InitializeComponent();
+        Title = alert.Title;
+        TitleBar.Title = alert.Title;
+        Headline.Text = alert.Title;
+        Message.Text = alert.Message;
+        (Badge.Symbol, Badge.Tint) = alert.Style switch
+        {
+            AlertStyle.Critical => (SymbolRegular.ErrorCircle24, Controls.BadgeTint.Danger),
+            AlertStyle.Warning => (SymbolRegular.ExclamationTriangle24, Controls.BadgeTint.Warning),
+            _ => (SymbolRegular.Info24, Controls.BadgeTint.Accent),
+        };
+        for (var index = 0; index < alert.Buttons.Count; index++)
+        {
+            var chosen = index;
+            var button = new Button
+            {
+                Content = alert.Buttons[index].Text,
+                IsDefault = index == alert.DefaultIndex,
+                Margin = new Thickness(8, 0, 0, 0),
+                Padding = new Thickness(12, 4, 12, 4),
+            };
+            button.Click += (_, _) => Choose(chosen);
+            _buttons.Add(button);
+            Buttons.Children.Add(button);
+        }
+    }
+
+    /// <summary>Whether a button was chosen; a close by the title bar leaves it false.</summary>
+    public bool HasChoice => _choice is not null;
+
     /// <summary>The chosen button's zero-based index. If the window closes without a choice, this is the escape target, or else the default.</summary>
     public int Choice => _choice ?? _alert.EscapeIndex ?? _alert.DefaultIndex;
 

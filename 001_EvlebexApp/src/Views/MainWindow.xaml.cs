@@ -28,7 +28,7 @@ public partial class MainWindow : FluentWindow
     /// <summary>
     /// Stays null when no page has the Devices ID, and SetConnectedCount then does nothing.
     /// </summary>
-    NavigationViewItem _devicesItem;
+    NavigationViewItem? _devicesItem;
     /// <summary>
     /// Kept apart from the item so the spoken name can be rebuilt from the plain title on each
     /// count change.

@@ -48,6 +48,9 @@ public enum DiagnosticEvent
     /// <summary>Pairing could not be saved; the receiver is back as it was (spec §2.2).</summary>
     PairingNotSaved,
 
+    /// <summary>A pairing session could not be started; the session shows its failed phase.</summary>
+    PairingStartFailed,
+
     #endregion
 
     #region Input and windows
