@@ -50,6 +50,9 @@ public partial class MainWindow : FluentWindow
         // The navigation view asks this provider for page instances, and ViewOf and FindOnPage
         // read back the same instances from it.
         _provider = new ShellPageProvider(pages);
+        // A click in the navigation pane shows a page without ShowPage, so the page the navigation
+        // view asks for is what Current follows.
+        _provider.PageRequested += (_, id) => Current = id;
 
         // The title-bar icon is drawn for the DPI of the monitor the window starts on;
         // OnDpiChanged draws it again as the window moves between monitors.

@@ -32,7 +32,21 @@ public sealed class ShellPageProvider : INavigationViewPageProvider
         return view;
     }
 
+    /// <summary>
+    /// Raised when the navigation view asks for a page to show, whether by <c>Navigate</c> or by a
+    /// click in its pane.
+    /// </summary>
+    public event EventHandler<ShellPageId>? PageRequested;
+
     /// <summary>The page whose view has <paramref name="pageType"/>; <see langword="null"/> when none has.</summary>
-    public object? GetPage(Type pageType) =>
-        _pages.FirstOrDefault(page => page.ViewType == pageType) is { } page ? ViewOf(page.Id) : null;
+    public object? GetPage(Type pageType)
+    {
+        if (_pages.FirstOrDefault(page => page.ViewType == pageType) is not { } page)
+        {
+            return null;
+        }
+
+        PageRequested?.Invoke(this, page.Id);
+        return ViewOf(page.Id);
+    }
 }

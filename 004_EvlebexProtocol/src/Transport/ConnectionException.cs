@@ -4,7 +4,7 @@ using Evlebex.Protocol.Wire;
 namespace Evlebex.Protocol.Transport;
 
 /// <summary>
-/// The signal a <see cref="EvlebexConnection"/> raises when it cannot be established or
+/// The signal a <see cref="FramedConnection"/> raises when it cannot be established or
 /// dies: wrong pairing key, unreachable endpoint, removed from the holder, and so on.
 /// </summary>
 public sealed class ConnectionException : Exception

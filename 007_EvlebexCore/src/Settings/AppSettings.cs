@@ -53,7 +53,7 @@ public sealed record AppSettings
     public LineBreakHandling LineBreaks { get; init; } = LineBreakHandling.Remove;
     public OutputCharacterSet CharacterSet { get; init; } = OutputCharacterSet.Unicode;
     /// <summary>Section 3: the literal GS01 replacement, covering the one-and-two-character counts.</summary>
-    public string? GroupSeparatorReplacement { get; init; } = " ";
+    public string? GroupSeparatorReplacement { get; init; }
     public bool Uppercase { get; init; }
 
     /// <summary>Section 4.</summary>

@@ -109,6 +109,7 @@ public sealed class LogTests : IDisposable
         var rejected = store.Load(SettingsDocument.Parse(saved.Replace("\"careful\"", "\"warp\"")));
 
         Assert.Equal(settings, loaded);
+        Assert.Equal(new AppSettings(), store.Load(new SettingsDocument()));
         Assert.Contains("\"typingSpeed\": \"careful\"", saved);
         Assert.Equal(new AppSettings().TypingSpeed, rejected.TypingSpeed);
     }

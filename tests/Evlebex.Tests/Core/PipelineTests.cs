@@ -29,6 +29,7 @@ public class PipelineTests
 
         Assert.Equal(AckResult.Typed, outcome.Decision.Result);
         Assert.Equal(["^V", "⏎"], rig.Keys.Posted);
+        Assert.Equal(["abc"], rig.Clipboard.Written);
         Assert.Equal("user's text", rig.Clipboard.Text);
     }
 

@@ -21,8 +21,9 @@ internal sealed class MemoryClipboard(string? text) : IClipboard
 {
     public string? Text { get; private set; } = text;
     public long SequenceNumber { get; private set; }
+    public List<string> Written { get; } = [];
     public ClipboardSnapshot Capture() => new(Text ?? "");
-    public void WritePrivateText(string text) { Text = text; SequenceNumber++; }
+    public void WritePrivateText(string text) { Text = text; Written.Add(text); SequenceNumber++; }
     public void Clear() { Text = null; SequenceNumber++; }
     public void Restore(ClipboardSnapshot snapshot) { Text = (string)snapshot.Data; SequenceNumber++; }
 }
