@@ -175,7 +175,7 @@ public sealed partial class ReceiverController
     internal Task<ScanDecision> HandleScanAsync(ScanInput item, DeviceRef device, CancellationToken cancellationToken)
     {
         // Read once into a local so a scan arriving while the handler is being set uses one
-        // consistent value; before loading, scans are dropped as unavailable.
+        // consistent value; before loading, scans are rejected as a receiver error.
         var handler = _scanHandler;
         return handler is null
             ? Task.FromResult(new ScanDecision(AckResult.Rejected, AckReason.ReceiverError, null))

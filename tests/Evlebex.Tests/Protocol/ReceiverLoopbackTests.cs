@@ -162,6 +162,19 @@ public sealed class ReceiverLoopbackTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task AThirdPendingConnectionFromOneSourceEvictsTheOldest()
+    {
+        _server.UpdateConfiguration(configuration => configuration with { HandshakeTimeout = TimeSpan.FromMinutes(1) });
+        var sockets = Enumerable.Range(0, 3).Select(_ => new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp)).ToArray();
+        foreach (var socket in sockets)
+            await socket.ConnectAsync(IPAddress.Loopback, _server.Port, Token());
+
+        Assert.Equal(0, await sockets[0].ReceiveAsync(new byte[16], Token()));
+        foreach (var socket in sockets)
+            socket.Dispose();
+    }
+
+    [Fact]
     public async Task AFailedHandshakeThrottlesTheSource()
     {
         _server.UpdateConfiguration(configuration => configuration with { MaxFailuresPerMinute = 1 });
