@@ -97,7 +97,6 @@ public sealed class ShellController : IShellNavigator, IDisposable
         // picks its owner at the moment it shows.
         _alerts = _alertsOverride ?? new WindowAlertPresenter(ActiveWindow);
 
-        _overview = new OverviewViewModel(Model, this, null);
         _devices = new DevicesViewModel(Model, this, seams.Devices, _alerts, _services.Clock, _dispatcher);
         _log = new LogViewModel(
             Model, seams.Log, _alerts, seams.Files, _services.ClipboardText, new DiskFileSystem(),
@@ -125,6 +124,9 @@ public sealed class ShellController : IShellNavigator, IDisposable
             Page(ShellPageId.About, "about.title", SymbolRegular.Info24, footer: true, null,
                 typeof(AboutPage), () => new AboutPage { DataContext = about })
         ];
+
+        // Built after the page list, since its first snapshot asks which pages the sidebar has.
+        _overview = new OverviewViewModel(Model, this, null);
 
         _mainWindow = new MainWindow(
             _pages,

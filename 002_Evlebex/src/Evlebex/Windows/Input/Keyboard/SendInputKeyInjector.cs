@@ -100,7 +100,7 @@ public sealed class SendInputKeyInjector : IKeyInjector
         if (releases.Length > 0) _sender.Send(releases);
 
         // Error 5 or a higher-integrity target counts as UIPI blocking; every other shortfall is
-        // reported as rejected input.
+        // reported as failed input.
         bool blocked = result.ErrorCode == AccessDenied || _foreground.IsTargetHigherIntegrity();
         throw new TypingFailureException(blocked ? StopReason.InputBlocked : StopReason.InputFailed,
             $"SendInput inserted {result.Inserted} of {events.Length} events (error {result.ErrorCode}).");

@@ -42,7 +42,7 @@ public sealed class WindowsTypingEngine : ITypingEngine
             // partway.
             if (run.PlacedText) _clipboard?.ScheduleRestore();
             TypingFailureException? failure = exception as TypingFailureException;
-            // An exception that is not a typing failure is reported as rejected input.
+            // An exception that is not a typing failure is reported as failed input.
             return new TypingResult(failure?.Reason ?? StopReason.InputFailed, run.Units, run.ClipboardNotRestored);
         }
     }

@@ -80,7 +80,7 @@ internal static class FirewallPolicyEvaluator
             var allowsIt = !settings.Enabled
                 || !settings.BlockAllInbound && !blocks && (allows || settings.DefaultInboundAllow);
 
-            // One profile refusing the connection makes the whole verdict Blocked, since every
+            // One profile refusing the connection makes the whole verdict NotAllowed, since every
             // active profile must let it through.
             allAllowIt &= allowsIt;
         }
