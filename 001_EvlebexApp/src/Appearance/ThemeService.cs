@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.Win32;
 
@@ -11,7 +12,8 @@ namespace Evlebex.App.Appearance;
 /// <remarks>
 /// Keys: <c>Brand.AccentBrush</c>, <c>Brand.MintBrush</c>, <c>Brand.WarningBrush</c>,
 /// <c>Brand.DangerBrush</c>, <c>Brand.NeutralBrush</c>, <c>Brand.SurfaceBrush</c>,
-/// <c>Brand.TextBrush</c> and <c>Font.Text</c>.
+/// <c>Brand.TextBrush</c> and <c>Font.Text</c>, with implicit styles for the standard controls whose own
+/// styles fix their text to the system colour or draw on a white panel of their own.
 /// </remarks>
 public sealed class ThemeService : IDisposable
 {
@@ -101,18 +103,29 @@ public sealed class ThemeService : IDisposable
         Resources("#60CDFF", "#6CCB5F", "#FCE100", "#FF99A4", "#9E9E9E", "#202020", "#FFFFFF");
 
     private static ResourceDictionary Resources(
-        string accent, string mint, string warning, string danger, string neutral, string surface, string text) =>
-        new()
+        string accent, string mint, string warning, string danger, string neutral, string surface, string text)
+    {
+        var surfaceBrush = Brush(surface);
+        var textBrush = Brush(text);
+        return new()
         {
             ["Brand.AccentBrush"] = Brush(accent),
             ["Brand.MintBrush"] = Brush(mint),
             ["Brand.WarningBrush"] = Brush(warning),
             ["Brand.DangerBrush"] = Brush(danger),
             ["Brand.NeutralBrush"] = Brush(neutral),
-            ["Brand.SurfaceBrush"] = Brush(surface),
-            ["Brand.TextBrush"] = Brush(text),
+            ["Brand.SurfaceBrush"] = surfaceBrush,
+            ["Brand.TextBrush"] = textBrush,
             ["Font.Text"] = new FontFamily("Segoe UI Variable Text, Segoe UI"),
+            [typeof(CheckBox)] = Implicit(typeof(CheckBox), Control.ForegroundProperty, textBrush),
+            [typeof(RadioButton)] = Implicit(typeof(RadioButton), Control.ForegroundProperty, textBrush),
+            [typeof(TabControl)] = Implicit(typeof(TabControl), Control.BackgroundProperty, surfaceBrush),
+            [typeof(DataGrid)] = Implicit(typeof(DataGrid), Control.BackgroundProperty, surfaceBrush),
         };
+    }
+
+    private static Style Implicit(Type type, DependencyProperty property, Brush brush) =>
+        new(type) { Setters = { new Setter(property, brush) } };
 
     private static SolidColorBrush Brush(string color)
     {

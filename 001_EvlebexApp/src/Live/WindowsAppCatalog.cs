@@ -9,8 +9,8 @@ namespace Evlebex.App.Live;
 
 /// <summary>
 /// The programs of this machine, as the Safety page's app list names them: an <c>exe:</c>
-/// identifier is looked up among the running programs and the registered App Paths, a
-/// <c>pfn:</c> one among the installed packages.
+/// identifier is looked up among the running programs, the registered App Paths and the system
+/// folder, a <c>pfn:</c> one among the installed packages.
 /// </summary>
 internal sealed class WindowsAppCatalog : IAppCatalog
 {
@@ -33,7 +33,7 @@ internal sealed class WindowsAppCatalog : IAppCatalog
         string file = identifier.StartsWith(AppIdentifiers.ExePrefix, StringComparison.OrdinalIgnoreCase)
             ? identifier[AppIdentifiers.ExePrefix.Length..]
             : identifier;
-        string? path = RunningPath(file) ?? RegisteredPath(file);
+        string? path = RunningPath(file) ?? RegisteredPath(file) ?? SystemPath(file);
         return path is null
             ? new AppListEntry(identifier, file, file, false, null)
             : new AppListEntry(identifier, DisplayName(path) ?? Path.GetFileNameWithoutExtension(file), file, true, path);
@@ -82,6 +82,13 @@ internal sealed class WindowsAppCatalog : IAppCatalog
         }
 
         return null;
+    }
+
+    // Windows' own programs (cmd.exe, conhost.exe) live in the system folder, unregistered.
+    private static string? SystemPath(string file)
+    {
+        string path = Path.Combine(Environment.SystemDirectory, file);
+        return File.Exists(path) ? path : null;
     }
 
     // A process of another user or an elevated one cannot be read; it is left out.

@@ -77,7 +77,7 @@ internal static partial class PInvoke
 
     // ---- user32: keyboard ----
 
-    [DllImport("USER32.dll", ExactSpelling = true, EntryPoint = "VkKeyScanExW")]
+    [DllImport("USER32.dll", ExactSpelling = true, EntryPoint = "VkKeyScanExW", CharSet = CharSet.Unicode)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     internal static extern short VkKeyScanEx(char ch, HKL dwhkl);
 

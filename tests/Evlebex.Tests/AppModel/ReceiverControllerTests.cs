@@ -29,7 +29,7 @@ public sealed class ReceiverControllerTests
         phone.SendScanAsync(Scan(code)).WaitAsync(ControllerHarness.Timeout);
 
     [Fact]
-    public async Task A_paired_phones_scan_is_typed_acked_logged_and_counted()
+    public async Task APairedPhonesScanIsTypedAckedLoggedAndCounted()
     {
         await using var app = new ControllerHarness();
         await using var phone = await PairAsync(app);
@@ -50,7 +50,7 @@ public sealed class ReceiverControllerTests
     }
 
     [Fact]
-    public async Task Scans_are_refused_with_their_reason_while_paused_or_with_output_off_and_the_setting_persists()
+    public async Task ScansAreRefusedWithTheirReasonWhilePausedOrWithOutputOffAndTheSettingPersists()
     {
         await using var app = new ControllerHarness();
         await using var phone = await PairAsync(app);
@@ -69,7 +69,7 @@ public sealed class ReceiverControllerTests
     }
 
     [Fact]
-    public async Task A_disabled_device_is_refused_and_a_removed_one_is_told_bye()
+    public async Task ADisabledDeviceIsRefusedAndARemovedOneIsToldBye()
     {
         await using var app = new ControllerHarness();
         await using var phone = await PairAsync(app);
@@ -89,7 +89,7 @@ public sealed class ReceiverControllerTests
     }
 
     [Fact]
-    public async Task Session_end_shuts_the_receiver_down()
+    public async Task SessionEndShutsTheReceiverDown()
     {
         await using var app = new ControllerHarness();
         await using var phone = await PairAsync(app);
@@ -102,7 +102,7 @@ public sealed class ReceiverControllerTests
     }
 
     [Fact]
-    public async Task An_advertiser_that_throws_does_not_hold_up_the_start_or_the_pairing()
+    public async Task AnAdvertiserThatThrowsDoesNotHoldUpTheStartOrThePairing()
     {
         await using var app = new ControllerHarness();
         app.Advertising.Throws = true;
@@ -120,6 +120,6 @@ public sealed class ReceiverControllerTests
     [InlineData(PairingPhase.Paired, false)]
     [InlineData(PairingPhase.Declined, false)]
     [InlineData(PairingPhase.Expired, false)]
-    public void The_receiver_is_needed_while_a_pairing_is_under_way(PairingPhase phase, bool needed) =>
+    public void TheReceiverIsNeededWhileAPairingIsUnderWay(PairingPhase phase, bool needed) =>
         Assert.Equal(needed, phase.NeedsReceiver());
 }

@@ -1,9 +1,8 @@
 using Evlebex.Windows.Platform.Hotkeys;
-using Evlebex.Windows.Platform.Sessions;
 
 namespace Evlebex.Tests.WindowsPlatform;
 
-public sealed class HotkeyAndSessionTests
+public sealed class HotkeyTests
 {
     [Fact]
     public void TheDefaultChordIsCtrlAltWinPInNativeFlags()
@@ -40,22 +39,5 @@ public sealed class HotkeyAndSessionTests
     {
         Assert.False(HotkeyChord.TryParse(text, out _));
         Assert.Throws<FormatException>(() => HotkeyChord.Parse(text));
-    }
-
-    [Theory]
-    [InlineData(false, false, SessionChange.Lock, true, false)]
-    [InlineData(true, true, SessionChange.Unlock, false, true)]
-    [InlineData(false, false, SessionChange.ConsoleDisconnect, false, true)]
-    [InlineData(true, false, SessionChange.RemoteDisconnect, true, true)]
-    [InlineData(true, true, SessionChange.RemoteConnect, true, false)]
-    [InlineData(false, true, SessionChange.ConsoleConnect, false, false)]
-    [InlineData(true, true, SessionChange.Logon, true, true)]
-    [InlineData(false, false, SessionChange.RemoteControl, false, false)]
-    public void SessionChangesMoveOnlyTheirOwnFlag(bool locked, bool disconnected, SessionChange change,
-        bool lockedAfter, bool disconnectedAfter)
-    {
-        var after = SessionStates.Apply(new SessionState(locked, disconnected), change);
-        Assert.Equal(new SessionState(lockedAfter, disconnectedAfter), after);
-        Assert.Equal(!lockedAfter && !disconnectedAfter, after.IsInteractive);
     }
 }
