@@ -10,7 +10,7 @@ public interface IScanLedger
     /// <summary>
     /// The outcome already recorded for the scan on this device.
     /// </summary>
-    ScanDecision Decision(string deviceId, Guid scanId);
+    ScanDecision? Decision(string deviceId, Guid scanId);
 
     /// <summary>Records that the user accepted or rejected the current scan.</summary>
     void Record(string deviceId, Guid scanId, ScanDecision decision);
