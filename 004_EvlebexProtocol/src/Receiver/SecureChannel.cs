@@ -18,6 +18,7 @@ public sealed class SecureChannel
     private readonly CipherState _receive;
     private readonly object _sendGate = new();
     private readonly object _receiveGate = new();
+    private readonly SemaphoreSlim _receiveOrder = new(1, 1);
     /// <summary>
     /// Set after a failed decryption. The receive nonce may have moved past that frame, so every
     /// later read is refused instead of being trusted.
@@ -76,8 +77,8 @@ public sealed class SecureChannel
     }
 
     /// <summary>
-    /// Frames are decrypted in arrival order. Concurrent calls can each await a frame, but
-    /// decryption itself stays serialized under the receive lock.
+    /// Frames are decrypted in arrival order. Concurrent calls take turns, so reading a frame and
+    /// decrypting it happen together and decryption stays serialized under the receive lock.
     /// </summary>
     public async Task<WireMessage> ReceiveAsync(CancellationToken cancellationToken = default)
     {
@@ -91,10 +92,11 @@ public sealed class SecureChannel
                 throw new ConnectionException(ConnectionErrorKind.ProtocolViolation);
             }
         }
-        ciphertext = await Connection.ReceiveFrameAsync(cancellationToken).ConfigureAwait(false);
         byte[] plain;
+        await _receiveOrder.WaitAsync(cancellationToken).ConfigureAwait(false);
         try
         {
+            ciphertext = await Connection.ReceiveFrameAsync(cancellationToken).ConfigureAwait(false);
             lock (_receiveGate)
             {
                 // The flag is checked again because another receive may have broken the channel
@@ -115,6 +117,10 @@ public sealed class SecureChannel
             // Decryption failures are reported as unauthenticated, which keeps them apart from
             // frames that decrypt correctly but do not decode.
             throw new ConnectionException(ConnectionErrorKind.UnauthenticatedFailure);
+        }
+        finally
+        {
+            _receiveOrder.Release();
         }
 
         try
