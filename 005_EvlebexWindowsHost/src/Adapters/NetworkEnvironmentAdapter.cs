@@ -12,6 +12,7 @@ internal sealed class NetworkEnvironmentAdapter : INetworkEnvironment
     private readonly Func<string> _computerName;
     private readonly Func<IReadOnlyList<InterfaceAddress>> _readAddresses;
     private readonly IDiagnosticLog _log;
+    private IReadOnlyList<InterfaceAddress> _lastAddresses = Array.Empty<InterfaceAddress>();
 
     public NetworkEnvironmentAdapter(
         Func<string> computerName,
@@ -38,16 +39,18 @@ internal sealed class NetworkEnvironmentAdapter : INetworkEnvironment
         {
             // Only InvalidOperationException is absorbed. Any other exception from the reader
             // reaches the caller.
-            return _readAddresses();
+            var addresses = _readAddresses();
+            _lastAddresses = addresses;
+            return addresses;
         }
         catch (InvalidOperationException failure)
         {
             // A refused enumeration could be taken for "no interface is up": the pairing
             // endpoint would retract and the machine would look offline to every browser.
             _log.Record(DiagnosticEvent.UnexpectedFailure, failure.HResult);
-            // The empty list is returned after the failure has been logged, so the diagnostic log
-            // can tell this case apart from a machine with no interfaces.
-            return Array.Empty<InterfaceAddress>();
+            // The failure is logged and the last successful reading is returned, so a refused
+            // read does not look like a machine with no interfaces.
+            return _lastAddresses;
         }
     }
 }

@@ -66,7 +66,7 @@ public sealed class HostAdapterTests
     }
 
     [Fact]
-    public void ARefusedAddressReadIsLoggedAndEmptyWhileOtherFailuresEscape()
+    public void ARefusedAddressReadIsLoggedAndKeepsTheLastReadingWhileOtherFailuresEscape()
     {
         var log = new Log();
         var refused = new InvalidOperationException("refused") { HResult = 1234 };
@@ -74,6 +74,12 @@ public sealed class HostAdapterTests
 
         Assert.Empty(adapter.GetAddresses());
         Assert.Equal([(DiagnosticEvent.UnexpectedFailure, 1234)], log.Records);
+        // Once a reading has succeeded, a refused one gives it again rather than no addresses.
+        IReadOnlyList<InterfaceAddress> addresses = new List<InterfaceAddress>();
+        var reads = 0;
+        var flaky = new NetworkEnvironmentAdapter(() => "DESK", () => reads++ == 0 ? addresses : throw refused, _ => { }, log);
+        flaky.GetAddresses();
+        Assert.Same(addresses, flaky.GetAddresses());
         var broken = new NetworkEnvironmentAdapter(() => "DESK", () => throw new UnauthorizedAccessException(), _ => { }, log);
         Assert.Throws<UnauthorizedAccessException>(() => broken.GetAddresses());
     }
