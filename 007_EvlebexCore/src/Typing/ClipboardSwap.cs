@@ -114,7 +114,13 @@ public sealed class ClipboardSwap : IClipboardPaste
 			return;
 		}
 
-		RestoreNow();
+		lock (_lock)
+		{
+			// A newer Place or restore may have taken over after the delay ended.
+			if (_pendingRestore != source)
+				return;
+			RestoreNow();
+		}
 	}
 
 	private void CancelPendingRestore()

@@ -1,6 +1,7 @@
 using Evlebex.Core.Pipeline;
 using Evlebex.Core.Settings;
 using Evlebex.Core.Targets;
+using Evlebex.Core.Typing;
 
 namespace Evlebex.Tests.Core;
 
@@ -31,6 +32,22 @@ public class PipelineTests
         Assert.Equal(["^V", "⏎"], rig.Keys.Posted);
         Assert.Equal(["abc"], rig.Clipboard.Written);
         Assert.Equal("user's text", rig.Clipboard.Text);
+    }
+
+    [Fact]
+    public async Task ARestoreWhoseDelayEndedAsTheNextPasteBeganLeavesThatPasteAlone()
+    {
+        // The next paste places its text just after the delay has ended, too late to cancel it.
+        var ended = new TaskCompletionSource();
+        var clipboard = new MemoryClipboard("user's text");
+        var swap = new ClipboardSwap(clipboard, new DelayClock(ended.Task), TimeSpan.FromSeconds(1));
+        swap.Place("abc");
+        swap.ScheduleRestore();
+        swap.Place("def");
+        // Ended off the test's synchronization context, the restore runs within this call.
+        await Task.Run(ended.SetResult);
+
+        Assert.Equal("def", clipboard.Text);
     }
 
     [Fact]
@@ -105,5 +122,14 @@ public class PipelineTests
         Assert.Equal(LogNote.AppSwitched, elsewhere.Note);
         Assert.Equal((AckReason.Cancelled, LogNote.AppSwitched), (back.Decision.Reason, back.Note));
         Assert.Equal(["1", "⏎", "2", "⏎"], rig.Keys.Posted);
+    }
+
+    /// <summary>A clock whose delays all end when the given task does, whatever their token.</summary>
+    private sealed class DelayClock(Task ends) : IClock
+    {
+        public TimeSpan Now => TimeSpan.Zero;
+        public DateTimeOffset UtcNow => DateTimeOffset.UnixEpoch;
+        public TimeZoneInfo TimeZone => TimeZoneInfo.Utc;
+        public Task DelayAsync(TimeSpan delay, CancellationToken cancellationToken) => ends;
     }
 }
