@@ -59,7 +59,7 @@ public sealed partial record TrustedDevice
     /// Keys are compared by content, not by array reference. Strings are compared ordinally, so a
     /// difference in case makes two records unequal.
     /// </summary>
-    public bool Equals(TrustedDevice other) =>
+    public bool Equals(TrustedDevice? other) =>
         other is not null &&
         string.Equals(Name, other.Name, StringComparison.Ordinal) &&
         PublicKey.AsSpan().SequenceEqual(other.PublicKey) &&

@@ -114,7 +114,7 @@ public sealed partial class FramedConnection : IFramedConnection, IAsyncDisposab
             () => socket.Shutdown(SocketShutdown.Send), timeProvider, remote, local);
     }
 
-    public async Task<byte[]?> ReceiveFrameAsync(CancellationToken cancellationToken = default)
+    public async Task<byte[]> ReceiveFrameAsync(CancellationToken cancellationToken = default)
     {
         cancellationToken.ThrowIfCancellationRequested();
 

@@ -34,9 +34,9 @@ public interface IFramedConnection : IAsyncDisposable
     /// <summary>
     /// Addresses are fixed for the connection's life and remain readable after it closes.
     /// </summary>
-    HostAddress RemoteAddress { get; }
+    HostAddress? RemoteAddress { get; }
 
-    HostAddress LocalAddress { get; }
+    HostAddress? LocalAddress { get; }
 
     /// <summary>
     /// The largest frame the connection accepts.

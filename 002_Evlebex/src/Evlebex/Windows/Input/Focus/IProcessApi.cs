@@ -10,7 +10,7 @@ internal interface IProcessApi
     /// </summary>
     int OwnIntegrityRid { get; }
 
-    ProcessInfo Query(int processId);
+    ProcessInfo? Query(int processId);
 
     /// <summary>
     /// Null when the parent cannot be found.

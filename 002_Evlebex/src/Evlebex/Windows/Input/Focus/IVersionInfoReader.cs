@@ -8,5 +8,5 @@ internal interface IVersionInfoReader
     /// <summary>
     /// Takes the path of the file whose version resource is read.
     /// </summary>
-    VersionStrings Read(string path);
+    VersionStrings? Read(string path);
 }

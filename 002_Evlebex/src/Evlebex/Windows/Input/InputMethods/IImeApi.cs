@@ -10,7 +10,7 @@ internal interface IImeApi
     /// </summary>
     ImeTarget? GetTarget();
 
-    TsfProfile GetActiveProfile();
+    TsfProfile? GetActiveProfile();
 
     nint GetImeWindow(nint window);
 
