@@ -1,5 +1,5 @@
 // Stands in for the Microsoft.Windows.CsWin32 source generator's output (the package is not served):
-// the Windows.Win32.Foundation string pointers PCWSTR, PWSTR and PSTR, hand-written in its style. 002 declares its
+// the Windows.Win32.Foundation string pointers PCWSTR, PWSTR and PSTR, hand-written in its style. Evlebex.Windows.Input declares its
 // own copies in its first-commit files, so these are compiled into Evlebex.Windows.Platform only.
 
 using global::System;

@@ -1,5 +1,5 @@
 // Stands in for the Microsoft.Windows.CsWin32 source generator's output (the package is not served):
-// the calling (RCW) half of ITfInputProcessorProfiles, whose other half is 002_Evlebex/src/Windows/Win32/UI/TextServices/ITfInputProcessorProfiles.cs: a method per vtable slot that
+// the calling (RCW) half of ITfInputProcessorProfiles, whose other half is Evlebex.Windows.Input/src/Windows/Win32/UI/TextServices/ITfInputProcessorProfiles.cs: a method per vtable slot that
 // calls through the object's own vtable, IUnknown's QueryInterface/AddRef/Release, the IID and PopulateVTable.
 
 using System;
