@@ -180,8 +180,7 @@ public static class ProtocolInfo
 	{
 		// Sixteen hex digits come from the first eight bytes of the SHA-256 hash; the short form
 		// keeps only the first four digits, the first two bytes.
-		var fingerprint = Fingerprint(publicKey);
-		return fingerprint[..4];
+		return Fingerprint(publicKey)[..4];
 	}
 
 	/// <summary>

@@ -7,9 +7,10 @@ using Evlebex.Windows.Platform.Power;
 namespace Evlebex.Windows.Host;
 
 /// <summary>
-/// The native adapters the app model does not own: the Win32 keypsumer, the power and
-/// advertising wrappers, and the file system. Bundling them keeps <c>HostedReceiver</c>
-/// to the security, packaging, and telemetry roots.
+/// The native adapters the app model does not own: the Windows input services
+/// (<see cref="WindowsInputServices"/>), the power and advertising wrappers, and the file
+/// system. Bundling them keeps <c>WindowsAppHost</c> to the security, packaging, and
+/// telemetry roots.
 /// </summary>
 internal sealed record HostServices(
     WindowsInputServices Input,

@@ -243,13 +243,13 @@ public sealed class WindowsAppHost : IAsyncDisposable, IDisposable
         var hotKey = Own(new GlobalHotkey());
         var networkChange = Own(new NetworkChangeMonitor());
         // A resume from suspend is passed on to the model as a system event.
-        var power_resume = Own(new PowerResumeMonitor());
+        var powerResume = Own(new PowerResumeMonitor());
         var advertiser = Own(new DnsSdAdvertiser());
         // Not owned: it holds no resources to dispose.
         var systemEvents = new SystemEventsRelay();
         // The relay is created before this handler is added, so a resume is passed on only once
         // the relay exists.
-        power_resume.Resumed += (_, _) => systemEvents.RaiseResumed();
+        powerResume.Resumed += (_, _) => systemEvents.RaiseResumed();
         var advertising = new DnsSdAdvertiserAdapter(advertiser);
         var localNetwork = new LocalNetworkReader();
         var files = new DiskFileSystem();

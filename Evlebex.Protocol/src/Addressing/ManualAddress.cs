@@ -182,8 +182,7 @@ public static class ManualAddress
             // is allowed only as '-' or '_'.
             if ((uint)category > (uint)UnicodeCategory.OtherNumber)
             {
-                int value = rune.Value;
-                if (value is not (0x2D or 0x5F))
+                if (rune.Value is not ('-' or '_'))
                 {
                     return false;
                 }

@@ -23,9 +23,8 @@ public static class PeerFilter
         {
             return true;
         }
-        LocalInterface? match = null;
         // Each interface is checked against its own configured netmask.
-        HostAddress? local4 = local?.Unmapped;
+        HostAddress? unmappedLocal = local?.Unmapped;
         foreach (LocalInterface candidate in interfaces)
         {
             // Interfaces of the other address family are skipped, along with masks too short to
@@ -36,7 +35,7 @@ public static class PeerFilter
             }
             // When the local address is known, only the interface holding that exact address is
             // compared, so a peer cannot match through another interface's subnet.
-            if (local4 is not null && !local4.Bytes.SequenceEqual(candidate.Address.Bytes))
+            if (unmappedLocal is not null && !unmappedLocal.Bytes.SequenceEqual(candidate.Address.Bytes))
             {
                 // Only the interface the peer was reached through counts.
                 continue;

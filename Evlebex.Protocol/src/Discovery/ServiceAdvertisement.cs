@@ -39,7 +39,7 @@ public static class ServiceAdvertisement
             var bytes = Encoding.UTF8.GetByteCount(grapheme);
             // Stopping at the first grapheme that would pass 63 bytes keeps the name a prefix of
             // the original, never skipping a long grapheme to fit a later short one.
-            if (used + bytes > 63) break;
+            if (used + bytes > ProtocolInfo.MaxInstanceNameBytes) break;
             result.Append(grapheme);
             used += bytes;
         }

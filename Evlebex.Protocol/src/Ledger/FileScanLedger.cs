@@ -34,8 +34,8 @@ public sealed partial class FileScanLedger : IScanLedger, IDisposable
 
     /// <param name="directory">Where the ledger lives; it is created if it is not there.</param>
     /// <param name="capacityPerDevice">How many most-recent ScanIds a device keeps.</param>
-    public FileScanLedger(string directory, int capacityPerDevice = 5000)
-        : this(directory, capacityPerDevice, compactionThreshold: 2048) { }
+    public FileScanLedger(string directory, int capacityPerDevice = ProtocolInfo.LedgerCapacityPerDevice)
+        : this(directory, capacityPerDevice, compactionThreshold: ProtocolInfo.LedgerCompactionThreshold) { }
 
     internal FileScanLedger(string directory, int capacityPerDevice, int compactionThreshold)
     {

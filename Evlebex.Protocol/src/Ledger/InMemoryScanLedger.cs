@@ -14,7 +14,7 @@ public sealed class InMemoryScanLedger : IScanLedger
     private readonly LedgerBook _book;
     private readonly object _gate = new();
 
-    public InMemoryScanLedger(int capacityPerDevice = 5000) => _book = new LedgerBook(capacityPerDevice);
+    public InMemoryScanLedger(int capacityPerDevice = ProtocolInfo.LedgerCapacityPerDevice) => _book = new LedgerBook(capacityPerDevice);
 
     /// <summary>The decision for <paramref name="scanId" />, if this device already had one.</summary>
     public ScanDecision? Decision(string deviceId, Guid scanId)

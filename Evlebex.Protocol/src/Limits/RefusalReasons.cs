@@ -1,7 +1,7 @@
 namespace Evlebex.Protocol.Limits;
 
 /// <summary>
-/// The stable strings in the Funnel's refusal messages. The Receiver's
+/// The stable strings in the receiver's refusal messages. The Receiver's
 /// serving specification fixes them, the Sender compares them literally, and
 /// the case and spacing are part of the contract.
 /// </summary>

@@ -12,7 +12,7 @@ public sealed class PairingPayload : IEquatable<PairingPayload>
     /// <summary>
     /// This caps how many host candidates a parsed link can carry.
     /// </summary>
-    public const int MaxHosts = 8;
+    public const int MaxHosts = ProtocolInfo.MaxQrHosts;
 
     private readonly byte[] _computerKey;
     private readonly byte[] _secret;
@@ -89,7 +89,7 @@ public sealed class PairingPayload : IEquatable<PairingPayload>
             secret,
             FilterHosts(query.GetValueOrDefault("h", "")),
             port,
-            ProtocolInfo.SanitizeName(query.GetValueOrDefault("n", ""), 64));
+            ProtocolInfo.SanitizeName(query.GetValueOrDefault("n", ""), ProtocolInfo.MaxComputerNameLength));
         return true;
     }
 

@@ -22,8 +22,8 @@ public static class PublicKeyRules
     /// </summary>
     public static bool IsUsableX25519PublicKey(ReadOnlySpan<byte> key)
     {
-        if (key.Length != 32) return false;
-        Span<byte> masked = stackalloc byte[32];
+        if (key.Length != ProtocolInfo.KeyLength) return false;
+        Span<byte> masked = stackalloc byte[ProtocolInfo.KeyLength];
         key.CopyTo(masked);
         // The top bit of the last byte is ignored in X25519, so a key differing only there is the
         // same point; clearing it catches that variant.

@@ -8,7 +8,7 @@ public static class QrHostSelector
     /// Port passed to the phone-side check; it matches that check's expectations rather than being
     /// read from configuration.
     /// </summary>
-    private const int PairingPort = 52801;
+    private const int PairingPort = ProtocolInfo.DefaultPort;
 
     /// <summary>
     /// Order is IPv4 before IPv6 and primary before hotspot; within a group, interfaces sort
@@ -34,7 +34,7 @@ public static class QrHostSelector
         }
 
         // The cap is applied after ordering, so the preferred addresses are the ones kept.
-        return hosts.Take(8).ToList();
+        return hosts.Take(ProtocolInfo.MaxQrHosts).ToList();
     }
 
     public static bool IsQrCandidate(InterfaceAddress address)

@@ -8,7 +8,7 @@ public sealed record ReceiverConfiguration
 
     public required string AppVersion { get; init; }
 
-    public ushort Port { get; init; } = 52801;
+    public ushort Port { get; init; } = ProtocolInfo.DefaultPort;
 
     /// <summary>
     /// When true, connections from peers that are not on the local network are refused.
@@ -31,27 +31,27 @@ public sealed record ReceiverConfiguration
 
     public TimeSpan ThrottleWindow { get; init; } = ProtocolInfo.ThrottleWindow;
 
-    public int MaxSessions { get; init; } = 16;
+    public int MaxSessions { get; init; } = ProtocolInfo.MaxSessions;
 
-    public int MaxPendingConnections { get; init; } = 8;
+    public int MaxPendingConnections { get; init; } = ProtocolInfo.MaxPendingConnections;
 
     /// <summary>
     /// How many unverified connections one source address may hold at once.
     /// </summary>
-    public int MaxPendingPerSource { get; init; } = 2;
+    public int MaxPendingPerSource { get; init; } = ProtocolInfo.MaxPendingPerSource;
 
     /// <summary>
     /// How many refused connections one source may make in a minute.
     /// </summary>
-    public int MaxFailuresPerMinute { get; init; } = 5;
+    public int MaxFailuresPerMinute { get; init; } = ProtocolInfo.MaxFailuresPerMinute;
 
-    public int MaxCodeLength { get; init; } = 512;
+    public int MaxCodeLength { get; init; } = ProtocolInfo.DefaultMaxCodeLength;
 
     /// <summary>
     /// ScanRateBurst is how many scans may arrive at once; ScanRateRefillPerSecond then allows 5
     /// more each second, so after a burst of 20 the full allowance returns in 4 seconds.
     /// </summary>
-    public int ScanRateBurst { get; init; } = 20;
+    public int ScanRateBurst { get; init; } = ProtocolInfo.ScanRateBurst;
 
-    public double ScanRateRefillPerSecond { get; init; } = 5;
+    public double ScanRateRefillPerSecond { get; init; } = ProtocolInfo.ScanRateRefillPerSecond;
 }

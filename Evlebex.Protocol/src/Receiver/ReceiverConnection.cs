@@ -182,11 +182,11 @@ internal sealed class ReceiverConnection
     {
         // Fit the computer's name into the pre-authentication budget before the first frame is sent.
         _computerName = PreAuthBudget.FitComputerName(
-            ProtocolInfo.SanitizeName(configuration.ComputerName, 64),
+            ProtocolInfo.SanitizeName(configuration.ComputerName, ProtocolInfo.MaxComputerNameLength),
             _server.Identity.Fingerprint, configuration.AppVersion, WidestState);
         var response = new HandshakeResponse(
             _computerName, _server.Identity.Fingerprint, configuration.AppVersion,
-            1, 1);
+            ProtocolInfo.Version, ProtocolInfo.MinSupportedVersion);
         byte[]? chosenSecret = null;
         var (channel, request) = await SecureHandshake.RespondAsync(_framed, _server.StaticKey, response, (key, offered) =>
         {
@@ -215,7 +215,7 @@ internal sealed class ReceiverConnection
     {
         var configuration = _server.Configuration;
         var key = channel.RemoteStaticPublicKey;
-        var name = ProtocolInfo.SanitizeName(request.DeviceName, 40);
+        var name = ProtocolInfo.SanitizeName(request.DeviceName, ProtocolInfo.MaxDeviceNameLength);
         var pairing = new PairingRequest(
             name,
             key.ToArray(),
@@ -223,7 +223,7 @@ internal sealed class ReceiverConnection
             ProtocolInfo.ShortFingerprint(key.Span),
             ProtocolInfo.VerificationCode(channel.HandshakeHash.Span),
             _host,
-            ProtocolInfo.SanitizeName(request.Platform, 32),
+            ProtocolInfo.SanitizeName(request.Platform, ProtocolInfo.MaxPlatformLength),
             ProtocolInfo.SanitizeName(request.AppVersion, 32),
             _server.IsNameAlreadyPaired(name, key.Span));
         lock (_gate)
@@ -356,7 +356,7 @@ internal sealed class ReceiverConnection
         }
         // The larger frame limit applies only after authentication; the handshake ran under the
         // smaller pre-authentication limit.
-        _framed.FrameLimit = 65535;
+        _framed.FrameLimit = ProtocolInfo.MaxFrameLength;
         lock (_gate)
         {
             // Handshake is allowed because resume enters the session straight from it;

@@ -88,7 +88,7 @@ public sealed class ReceiverServer : IAsyncDisposable
         _handlers = handlers;
         _time = timeProvider ?? TimeProvider.System;
         _interfaces = interfaces ?? (static () => LocalInterfaces.Current());
-        _throttle = new SourceThrottle(_time, 16384);
+        _throttle = new SourceThrottle(_time, SourceThrottle.DefaultCapacity);
         _events = new ReceiverEventQueue(handlers.OnEvent);
     }
 
@@ -299,7 +299,7 @@ public sealed class ReceiverServer : IAsyncDisposable
             running = _isRunning && _port != 0;
             // If the receiver is stopped, the code advertises the configured port. If that is 0,
             // it advertises 52801. This may not match the port Start ends up binding.
-            port = running ? _port : (_configuration.Port == 0 ? (ushort)52801 : _configuration.Port);
+            port = running ? _port : (_configuration.Port == 0 ? ProtocolInfo.DefaultPort : _configuration.Port);
             name = _configuration.ComputerName;
         }
 
@@ -313,9 +313,9 @@ public sealed class ReceiverServer : IAsyncDisposable
         var payload = new PairingPayload(
             _identity.PublicKey.Span,
             secret.Secret.Span,
-            hosts.Take(8),
+            hosts.Take(ProtocolInfo.MaxQrHosts),
             port,
-            ProtocolInfo.SanitizeName(name, 64));
+            ProtocolInfo.SanitizeName(name, ProtocolInfo.MaxComputerNameLength));
 
         return new PairingOffer(payload, secret.ExpiresAt);
     }

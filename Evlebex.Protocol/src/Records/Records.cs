@@ -318,8 +318,7 @@ public sealed class DeviceStore
 
     private void Notify(IReadOnlyList<TrustedDevice> list)
     {
-        var handler = _changeHandler;
-        handler?.Invoke(list);
+        _changeHandler?.Invoke(list);
     }
 }
 
@@ -430,7 +429,7 @@ public sealed class FileDeviceStorage : IDeviceStorage
         {
             // Both keys must be exactly 32 bytes. A wrong length, a missing name or a missing
             // pairing time makes the whole file count as damaged.
-            if (Name is null || PublicKey is not { Length: 32 } || DeviceKey is not { Length: 32 } || PairedAt is null)
+            if (Name is null || PublicKey is not { Length: ProtocolInfo.KeyLength } || DeviceKey is not { Length: 32 } || PairedAt is null)
             {
                 throw new FormatException("A device record is incomplete.");
             }
@@ -448,7 +447,7 @@ public sealed class StaticIdentity
 
     public StaticIdentity(ReadOnlySpan<byte> privateKey, ReadOnlySpan<byte> publicKey)
     {
-        if (privateKey.Length != 32 || publicKey.Length != 32)
+        if (privateKey.Length != ProtocolInfo.KeyLength || publicKey.Length != ProtocolInfo.KeyLength)
         {
             throw new ArgumentException("Identity keys are 32 bytes.");
         }
@@ -470,13 +469,13 @@ public sealed class StaticIdentity
     public static StaticIdentity Generate(IPublicKeyDeriver deriver)
     {
         ArgumentNullException.ThrowIfNull(deriver);
-        return Restore(RandomNumberGenerator.GetBytes(32), deriver);
+        return Restore(RandomNumberGenerator.GetBytes(ProtocolInfo.KeyLength), deriver);
     }
 
     public static StaticIdentity Restore(ReadOnlySpan<byte> privateKey, IPublicKeyDeriver deriver)
     {
         ArgumentNullException.ThrowIfNull(deriver);
-        if (privateKey.Length != 32)
+        if (privateKey.Length != ProtocolInfo.KeyLength)
         {
             throw new ArgumentException("A private key is 32 bytes.", nameof(privateKey));
         }
@@ -520,7 +519,7 @@ public static class IdentityStore
     {
         // A stored key of the wrong length is reported as a storage fault rather than an argument
         // error.
-        if (privateKey.Length != 32)
+        if (privateKey.Length != ProtocolInfo.KeyLength)
         {
             throw new RecordStorageException("The stored identity key is not 32 bytes.");
         }

@@ -23,7 +23,7 @@ public sealed partial class FramedConnection : IFramedConnection, IAsyncDisposab
     private readonly Action? _shutdownSend;
     private readonly TimeProvider _time;
     private readonly object _gate = new();
-    private readonly FrameDecoder _decoder = new(2048);
+    private readonly FrameDecoder _decoder = new(ProtocolInfo.MaxPreAuthFrameLength);
     private readonly byte[] _readBuffer = new byte[ReadBufferSize];
 
     private readonly Channel<WriteRequest> _writes = Channel.CreateUnbounded<WriteRequest>(

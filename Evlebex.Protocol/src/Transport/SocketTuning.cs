@@ -23,11 +23,11 @@ public static class SocketTuning
 
         // Probe a silent peer within about half a minute of stalling.
         Try(() => socket.SetSocketOption(
-            SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveTime, 15));
+            SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveTime, ProtocolInfo.KeepAliveIdleSeconds));
         Try(() => socket.SetSocketOption(
-            SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveInterval, 5));
+            SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveInterval, ProtocolInfo.KeepAliveIntervalSeconds));
         Try(() => socket.SetSocketOption(
-            SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveRetryCount, 3));
+            SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveRetryCount, ProtocolInfo.KeepAliveProbeCount));
     }
 
     /// <summary>

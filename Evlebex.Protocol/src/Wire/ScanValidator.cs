@@ -14,10 +14,10 @@ public static class ScanValidator
         ArgumentNullException.ThrowIfNull(item);
         // Counting scalars means an emoji made of a surrogate pair uses one unit of maxCodeLength.
         if (CountScalars(item.Code) > maxCodeLength) return ScanDecision.TooLong;
-        if (item.ListName is { } listName && CountScalars(listName) > 64) return ScanDecision.TooLong;
+        if (item.ListName is { } listName && CountScalars(listName) > ProtocolInfo.MaxListNameLength) return ScanDecision.TooLong;
         // Malformed symbology and out-of-range quantity share the TooLong answer; no other
         // rejection reason is produced.
-        if (!IsValidSymbology(item.Symbology) || item.Quantity is < 1 or > 99_999) return ScanDecision.TooLong;
+        if (!IsValidSymbology(item.Symbology) || item.Quantity is < 1 or > ProtocolInfo.MaxQuantity) return ScanDecision.TooLong;
         return null;
     }
 
@@ -26,7 +26,7 @@ public static class ScanValidator
     {
         ArgumentNullException.ThrowIfNull(symbology);
         // Length guard before any scan of the characters.
-        if (symbology.Length is > 32 or 0) return false;
+        if (symbology.Length is > ProtocolInfo.MaxSymbologyLength or 0) return false;
         foreach (var value in symbology)
         {
             // Explicit ASCII ranges, since char.IsLetterOrDigit would also accept non-ASCII

@@ -12,7 +12,7 @@ public static class VersionGate
         ArgumentNullException.ThrowIfNull(request);
         // The desktop speaks only version 1, so the device's range must include 1. For example, v
         // = 3 with min_v = 1 passes, but min_v = 2 fails.
-        return request.ProtocolVersion >= 1 &&
-               request.MinProtocolVersion <= 1;
+        return request.ProtocolVersion >= ProtocolInfo.Version &&
+               request.MinProtocolVersion <= ProtocolInfo.Version;
     }
 }

@@ -5,8 +5,9 @@ namespace Evlebex.Windows.Host.Adapters;
 
 /// <summary>
 /// Bridges <see cref="GlobalHotkey"/>'s many-subscriber event to the single cancel action
-/// the model asks for. The model's pings are disposed before its keypsumer, so the first
-/// press after shutdown fires into nothing.
+/// the model asks for. <c>ReceiverController.Shutdown</c> calls <see cref="Unregister"/>
+/// before <c>WindowsAppHost</c> disposes the <see cref="GlobalHotkey"/>, so a press that
+/// arrives after shutdown finds no action and does nothing.
 /// </summary>
 internal sealed class HotKeyAdapter : IGlobalHotKey
 {
