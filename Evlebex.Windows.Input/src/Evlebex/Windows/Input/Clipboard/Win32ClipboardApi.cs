@@ -91,8 +91,7 @@ internal sealed class Win32ClipboardApi : IClipboardApi
         try
         {
             // The int cast cannot overflow, because LimitOf caps the size at Array.MaxLength.
-            ReadOnlySpan<byte> source = new Span<byte>(pointer, (int)size);
-            return source.ToArray();
+            return new ReadOnlySpan<byte>(pointer, (int)size).ToArray();
         }
         finally
         {

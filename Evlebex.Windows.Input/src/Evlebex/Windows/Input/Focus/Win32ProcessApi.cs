@@ -30,7 +30,7 @@ internal sealed partial class Win32ProcessApi : IProcessApi
         if (process is null)
         {
             // Access denied identifies another elevated process; invalid/exited PIDs remain indeterminate.
-            return error == 5 ? ProcessInfo.Inaccessible : null;
+            return error == (int)WIN32_ERROR.ERROR_ACCESS_DENIED ? ProcessInfo.Inaccessible : null;
         }
 
         return new ProcessInfo(ReadImagePath(process), ReadPackageFamilyName(process), ReadIntegrityRid(process));
@@ -132,7 +132,7 @@ internal sealed partial class Win32ProcessApi : IProcessApi
                 return new string(buffer, 0, (int)size);
             }
 
-            if (Marshal.GetLastPInvokeError() != 122 /* ERROR_INSUFFICIENT_BUFFER */)
+            if (Marshal.GetLastPInvokeError() != (int)WIN32_ERROR.ERROR_INSUFFICIENT_BUFFER)
             {
                 return null;
             }
@@ -147,7 +147,7 @@ internal sealed partial class Win32ProcessApi : IProcessApi
         var buffer = new char[PackageFamilyNameCapacity];
         // A nonzero result means no package identity or a failed query; a length of one or less
         // would leave an empty name.
-        if (PInvoke.GetPackageFamilyName(process, ref length, buffer) != 0 || length <= 1) return null; // includes terminator
+        if (PInvoke.GetPackageFamilyName(process, ref length, buffer) != WIN32_ERROR.ERROR_SUCCESS || length <= 1) return null; // includes terminator
         // The returned length counts the terminator, which is dropped here.
         return new string(buffer, 0, (int)length - 1);
     }

@@ -52,7 +52,7 @@ internal sealed class Win32WindowApi : IWindowApi
         GCHandle list = GCHandle.Alloc(children);
         try
         {
-            PInvoke.EnumChildWindows(new HWND(window), &AddChild, (nint)GCHandle.ToIntPtr(list));
+            PInvoke.EnumChildWindows(new HWND(window), &AddChild, GCHandle.ToIntPtr(list));
         }
         finally
         {

@@ -42,6 +42,6 @@ namespace Evlebex.Windows.Input.InputMethods
         }
 
         public static bool IsAsciiCapable(bool isInputMethod, ImeMode? mode) =>
-            !isInputMethod || mode is { } value && (!value.IsOpen || (value.Conversion & 0b11) == 0);
+            !isInputMethod || mode is { } value && (!value.IsOpen || (value.Conversion & (NativeMode | KatakanaMode)) == 0);
     }
 }

@@ -108,9 +108,9 @@ namespace Evlebex.Windows.Input.InputMethods
             }
 
             HKL[] buffer = new HKL[count];
-            fixed (HKL* span = buffer)
+            fixed (HKL* layouts = buffer)
             {
-                int written = PInvoke.GetKeyboardLayoutList(count, span);
+                int written = PInvoke.GetKeyboardLayoutList(count, layouts);
                 // The second call may write fewer entries if layouts change in between, so only
                 // the written ones are kept.
                 return [.. buffer.Take(written).Select(layout => (nint)layout.Value)];

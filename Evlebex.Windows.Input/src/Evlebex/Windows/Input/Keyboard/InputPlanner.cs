@@ -47,7 +47,7 @@ internal static class InputPlanner
 
         // Shift goes down before the key and comes up after it.
         var shift = new InputEvent(
-            VirtualKey: 0xA0, shiftScanCode, InputEventFlags.None);
+            VirtualKey: VirtualKeys.LeftShift, shiftScanCode, InputEventFlags.None);
         return [shift, press, press.Release(), shift.Release()];
     }
 
@@ -62,8 +62,8 @@ internal static class InputPlanner
     // Control down, V down, V up, Control up.
     public static InputEvent[] ForPasteChord(ushort controlScanCode, ushort vScanCode)
     {
-        var control = new InputEvent(0x11, controlScanCode, InputEventFlags.None);
-        var v = new InputEvent(0x56, vScanCode, InputEventFlags.None);
+        var control = new InputEvent(VirtualKeys.Control, controlScanCode, InputEventFlags.None);
+        var v = new InputEvent(VirtualKeys.V, vScanCode, InputEventFlags.None);
         return [control, v, v.Release(), control.Release()];
     }
 

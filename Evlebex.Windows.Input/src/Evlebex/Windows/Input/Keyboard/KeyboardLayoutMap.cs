@@ -102,7 +102,7 @@ internal sealed class KeyboardLayoutMap
         int modifierBits = (result >> 8) & 0xFF;
         // Zero and 0xFF mean no usable key, and 0x60 to 0x6F are numpad keys, whose output depends
         // on Num Lock and which are not used.
-        if (virtualKey == 0 || virtualKey == 0xFF || virtualKey is >= 0x60 and <= 0x6F) return null;
+        if (virtualKey == 0 || virtualKey == 0xFF || virtualKey is >= VirtualKeys.Numpad0 and <= VirtualKeys.Divide) return null;
         // Only plain and Shift levels are accepted; any Ctrl, Alt or other bit means a modifier
         // this code does not press.
         if (modifierBits is not (0 or ShiftState)) return null;
@@ -129,13 +129,13 @@ internal sealed class KeyboardLayoutMap
         {
             // Both the generic Shift and left Shift entries are set, so layouts that read either
             // see Shift down; 0x80 is the key-down bit.
-            state[0x10] = 0x80;
-            state[0xA0] = 0x80;
+            state[VirtualKeys.Shift] = 0x80;
+            state[VirtualKeys.LeftShift] = 0x80;
         }
         // Bit 1 is the toggle bit, marking Caps Lock and Num Lock as locked without holding them
         // down.
-        if (caps) state[0x14] = 1;
-        if (num) state[0x90] = 1;
+        if (caps) state[VirtualKeys.Capital] = 1;
+        if (num) state[VirtualKeys.NumLock] = 1;
 
         Span<char> buffer = stackalloc char[8];
         int written = _api.ToUnicodeKeepingState(virtualKey, scanCode, state, buffer, layout);
@@ -157,7 +157,7 @@ internal sealed class Win32LayoutApi : ILayoutApi
 
     /// <inheritdoc />
     public short VkKeyScan(char character, IntPtr layout)
-        => (short)PInvoke.VkKeyScanEx(character, new HKL(layout));
+        => PInvoke.VkKeyScanEx(character, new HKL(layout));
 
     /// <inheritdoc />
     public unsafe int ToUnicodeKeepingState(ushort virtualKey, ushort scanCode, ReadOnlySpan<byte> keyState, Span<char> buffer, IntPtr layout)
@@ -175,5 +175,5 @@ internal sealed class Win32LayoutApi : ILayoutApi
 
     /// <inheritdoc />
     public (bool CapsLock, bool NumLock) GetToggles()
-        => ((PInvoke.GetKeyState(0x14) & 0x0001) != 0, (PInvoke.GetKeyState(0x90) & 0x0001) != 0);
+        => ((PInvoke.GetKeyState(VirtualKeys.Capital) & 0x0001) != 0, (PInvoke.GetKeyState(VirtualKeys.NumLock) & 0x0001) != 0);
 }

@@ -8,7 +8,7 @@ namespace Evlebex.Windows.Input.Keyboard;
 internal sealed class Win32ModifierState : IModifierState
 {
     // Shift, Ctrl, Alt and both Windows keys.
-    private static readonly ushort[] Modifiers = [0x10, 0x11, 0x12, 0x5B, 0x5C];
+    private static readonly ushort[] Modifiers = [VirtualKeys.Shift, VirtualKeys.Control, VirtualKeys.Menu, VirtualKeys.LeftWindows, VirtualKeys.RightWindows];
 
     /// <inheritdoc />
     public bool IsAnyModifierDown()

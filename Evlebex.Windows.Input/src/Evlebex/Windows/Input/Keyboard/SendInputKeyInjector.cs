@@ -55,7 +55,7 @@ public sealed class SendInputKeyInjector : IKeyInjector
         // Unicode input.
         KeyStroke? stroke = grapheme.Length == 1 ? _layouts.Lookup(grapheme[0], layout) : null;
         InputEvent[] events = stroke is { } plan
-            ? InputPlanner.ForStroke(plan, _layouts.ScanCode(0xA0, layout, 0x2A))
+            ? InputPlanner.ForStroke(plan, _layouts.ScanCode(VirtualKeys.LeftShift, layout, VirtualKeys.LeftShiftScanCode))
             : InputPlanner.ForUnicode(grapheme);
         Send(events);
     }
@@ -74,7 +74,7 @@ public sealed class SendInputKeyInjector : IKeyInjector
         RequireNoHeldModifier();
         IntPtr layout = _foreground.GetKeyboardLayout();
         // Ctrl and V are read from the same layout, with 0x1D and 0x2F as the fallbacks for each.
-        Send(InputPlanner.ForPasteChord(_layouts.ScanCode(0x11, layout, 0x1D), _layouts.ScanCode(0x56, layout, 0x2F)));
+        Send(InputPlanner.ForPasteChord(_layouts.ScanCode(VirtualKeys.Control, layout, VirtualKeys.ControlScanCode), _layouts.ScanCode(VirtualKeys.V, layout, VirtualKeys.VScanCode)));
     }
 
     private void RequireNoHeldModifier()

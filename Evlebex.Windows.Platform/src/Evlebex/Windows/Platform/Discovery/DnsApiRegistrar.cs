@@ -95,7 +95,7 @@ internal sealed partial class DnsApiRegistrar(string? hostName = null) : IDnsSdR
 			_request->pServiceInstance = _instance;
 			_request->pRegisterCompletionCallback = &OnCompleted;
 			_request->pQueryContext = (void*)GCHandle.ToIntPtr(_self);
-			CallWindows(PInvoke.DnsServiceRegister(_request, _cancel));
+			QueueUnlessPending(PInvoke.DnsServiceRegister(_request, _cancel));
 		}
 
 		/// <inheritdoc />
@@ -103,7 +103,7 @@ internal sealed partial class DnsApiRegistrar(string? hostName = null) : IDnsSdR
 		{
 			_completed = completed;
 			_phase = Phase.Withdrawing;
-			CallWindows(PInvoke.DnsServiceDeRegister(_request, null));
+			QueueUnlessPending(PInvoke.DnsServiceDeRegister(_request, null));
 		}
 
 		/// <summary>
@@ -135,11 +135,11 @@ internal sealed partial class DnsApiRegistrar(string? hostName = null) : IDnsSdR
 		}
 
 		/// <summary>The native API reports synchronous failures as return codes.</summary>
-		private void CallWindows(uint result)
+		private void QueueUnlessPending(uint result)
 		{
 			// Any other code means the request never started and no callback will follow, so the
 			// result is queued here instead.
-			if (result != 9506) Queue((int)result, null);   // DNS_REQUEST_PENDING
+			if (result != PInvoke.DNS_REQUEST_PENDING) Queue((int)result, null);
 		}
 
 		/// <summary>The API may call back on its own thread; report on the pool.</summary>

@@ -52,9 +52,9 @@ internal static class FirewallPolicyEvaluator
             return new FirewallStatus(FirewallVerdict.CannotTell, FirewallProfiles.None,
                 false, false, false, 0);
 
-        var blockApplied = false;
-        var relaxed = false;
-        var blockExceptionApplied = false;
+        var anyEnabled = false;
+        var hasAllowRule = false;
+        var hasBlockRule = false;
         var allAllowIt = true;
 
         foreach (var profile in active)
@@ -70,9 +70,9 @@ internal static class FirewallPolicyEvaluator
             var blocks = applicable.Any(rule => !rule.Allow);
             var allows = applicable.Any(rule => rule.Allow);
 
-            blockApplied |= settings.Enabled;
-            blockExceptionApplied |= blocks;
-            relaxed |= allows;
+            anyEnabled |= settings.Enabled;
+            hasBlockRule |= blocks;
+            hasAllowRule |= allows;
 
             // A disabled profile lets everything through; otherwise block-all and any matching
             // block rule win over allows, and with no matching allow rule the profile's default
@@ -85,11 +85,11 @@ internal static class FirewallPolicyEvaluator
             allAllowIt &= allowsIt;
         }
 
-        FirewallProfiles Profile = active.Aggregate(FirewallProfiles.None, (all, profile) => all | profile);
+        FirewallProfiles activeProfiles = active.Aggregate(FirewallProfiles.None, (all, profile) => all | profile);
         return new FirewallStatus(allAllowIt 
             ? FirewallVerdict.Allowed 
-            : FirewallVerdict.NotAllowed, Profile, blockApplied, relaxed,
-            blockExceptionApplied, 0);
+            : FirewallVerdict.NotAllowed, activeProfiles, anyEnabled, hasAllowRule,
+            hasBlockRule, 0);
     }
 
     /// <summary>

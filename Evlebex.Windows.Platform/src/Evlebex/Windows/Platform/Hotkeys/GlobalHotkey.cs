@@ -15,7 +15,7 @@ public sealed class GlobalHotkey : IDisposable {
     /// <summary>
     /// The hotkey message value compared with each received message.
     /// </summary>
-    private const nuint HotkeyMessage = 0x0312;
+    private const nuint HotkeyMessage = PInvoke.WM_HOTKEY;
     private const int ErrorHotkeyAlreadyRegistered = 1409;
     private const int ErrorInvalidParameter = 87;
 
@@ -46,7 +46,7 @@ public sealed class GlobalHotkey : IDisposable {
                     return new HotkeyRegistration(HotkeyStatus.Failed, ErrorInvalidParameter);
                 }
                 if (PInvoke.RegisterHotKey(window, (int)Identifier,
-                        (global::Windows.Win32.UI.Input.KeyboardAndMouse.HOT_KEY_MODIFIERS)((uint)chord.Modifiers | 0x4000),
+                        (global::Windows.Win32.UI.Input.KeyboardAndMouse.HOT_KEY_MODIFIERS)((uint)chord.Modifiers | (uint)global::Windows.Win32.UI.Input.KeyboardAndMouse.HOT_KEY_MODIFIERS.MOD_NOREPEAT),
                         chord.VirtualKey)) {
                     _registered = chord;
                     return new HotkeyRegistration(HotkeyStatus.Registered);

@@ -19,7 +19,7 @@ internal sealed partial class MessageWindow : IDisposable {
     /// <summary>
     /// The first application-private message value, so it never collides with system messages.
     /// </summary>
-    private const uint WorkMessage = 0x8000;
+    private const uint WorkMessage = PInvoke.WM_APP;
 
     /// <summary>
     /// The session-change message a window registered with WTSRegisterSessionNotification receives.
@@ -131,7 +131,7 @@ internal sealed partial class MessageWindow : IDisposable {
                 };
                 // Every message window of the process shares the class, so ERROR_CLASS_ALREADY_EXISTS
                 // (1410) is not a failure.
-                if (PInvoke.RegisterClassEx(in windowClass) == 0 && Marshal.GetLastPInvokeError() != 1410) {
+                if (PInvoke.RegisterClassEx(in windowClass) == 0 && Marshal.GetLastPInvokeError() != (int)WIN32_ERROR.ERROR_CLASS_ALREADY_EXISTS) {
                     throw new Win32Exception(Marshal.GetLastPInvokeError());
                 }
                 _window = PInvoke.CreateWindowEx(default, className, className, default, 0, 0, 0, 0,

@@ -68,7 +68,7 @@ public sealed unsafe class PowerResumeMonitor : IDisposable {
     internal void Handle(uint eventType) {
         // Only power event types 7 and 18 are treated as resume; bursts are collapsed by the
         // debouncer.
-        if (eventType is 7 or 18) {
+        if (eventType is PInvoke.PBT_APMRESUMESUSPEND or PInvoke.PBT_APMRESUMEAUTOMATIC) {
             _debouncer.Signal();
         }
     }

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using Windows.Win32.System.Power;
 
 namespace Evlebex.Windows.Platform.Power;
 
@@ -17,7 +18,7 @@ internal static class PowerState
     /// Continuous keeps the request in force until replaced; without it SystemRequired only resets
     /// the idle timer once.
     /// </summary>
-    public const uint Continuous = 0x80000000u;
-    public const uint SystemRequired = 0x00000001u;
+    public const uint Continuous = (uint)EXECUTION_STATE.ES_CONTINUOUS;
+    public const uint SystemRequired = (uint)EXECUTION_STATE.ES_SYSTEM_REQUIRED;
     public const uint ContinuousSystemRequired = Continuous | SystemRequired;
 }

@@ -92,8 +92,8 @@ public sealed class DpapiSecretProtector : ISecretProtector
             // showing a prompt.
             if (!(protect
                 // Current user, with no prompt.
-                ? PInvoke.CryptProtectData(&data, default, &entropy, null, null, 1, &result)
-                : PInvoke.CryptUnprotectData(&data, null, &entropy, null, null, 1, &result)))
+                ? PInvoke.CryptProtectData(&data, default, &entropy, null, null, PInvoke.CRYPTPROTECT_UI_FORBIDDEN, &result)
+                : PInvoke.CryptUnprotectData(&data, null, &entropy, null, null, PInvoke.CRYPTPROTECT_UI_FORBIDDEN, &result)))
             {
                 throw new System.Security.Cryptography.CryptographicException(
                     ToHResult(Marshal.GetLastPInvokeError()));
@@ -201,12 +201,11 @@ public sealed partial class WindowsCsvFileSystem : ICsvFileSystem
             FILE_FLAGS_AND_ATTRIBUTES.FILE_ATTRIBUTE_NORMAL, out int error);
         if (handle.IsInvalid)
         {
-            // 5 is ERROR_ACCESS_DENIED, and 80 is ERROR_FILE_EXISTS.
-            if (error != 5 && error != 80)
+            if (error != (int)WIN32_ERROR.ERROR_ACCESS_DENIED && error != (int)WIN32_ERROR.ERROR_FILE_EXISTS)
             {
                 throw Failure(error);
             }
-            int alreadyExists = error;
+            int createError = error;
             created = false;
             // The second open uses backup semantics so that a directory opens as well, and it is
             // then refused as NotRegularFile instead of failing with an unclear error.
@@ -215,16 +214,14 @@ public sealed partial class WindowsCsvFileSystem : ICsvFileSystem
             if (handle.IsInvalid)
             {
                 // If the winner vanished before this preflight, retain ordinary race semantics.
-                throw Failure(error == 2 ? alreadyExists : error);
+                throw Failure(error == (int)WIN32_ERROR.ERROR_FILE_NOT_FOUND ? createError : error);
             }
         }
         using (handle)
         {
             if (!created)
             {
-                UnsafeFileReason? refusal =
-                    CsvFileRules.Refusal(_inspect(handle), _user, _administratorsEnabled);
-                if (refusal is { } reason)
+                if (CsvFileRules.Refusal(_inspect(handle), _user, _administratorsEnabled) is { } reason)
                 {
                     throw new UnsafeFileException(reason);
                 }
@@ -333,9 +330,9 @@ public sealed partial class WindowsCsvFileSystem : ICsvFileSystem
         string message = new System.ComponentModel.Win32Exception(error).Message;
         return error switch
         {
-            5 => new UnauthorizedAccessException(message),
-            2 => new FileNotFoundException(message),
-            3 => new DirectoryNotFoundException(message),
+            (int)WIN32_ERROR.ERROR_ACCESS_DENIED => new UnauthorizedAccessException(message),
+            (int)WIN32_ERROR.ERROR_FILE_NOT_FOUND => new FileNotFoundException(message),
+            (int)WIN32_ERROR.ERROR_PATH_NOT_FOUND => new DirectoryNotFoundException(message),
             _ => new IOException(message, unchecked((int)0x80070000) | (error & 0xFFFF)),
         };
     }
