@@ -28,10 +28,13 @@ public partial class App : global::System.Windows.Application
     // PURPOSE: appearance service alive; crash dialog failing cannot stop startup
     private ThemeService? _theme;
     /// <summary>
+    /// The demo's shell, set only when running the demo.
+    /// </summary>
+    private ShellController? _shell;
+    /// <summary>
     /// Only set when not running the demo; QuitAfterCrash and OnExit prefer it over _shell when
     /// both exist.
     /// </summary>
-    private ShellController? _shell;
     private LiveApp? _live;
     private CrashHandler? _crash;
 

@@ -1,4 +1,5 @@
 using System.Globalization;
+using Evlebex.Protocol.Receiver;
 
 namespace Evlebex.AppModel;
 
@@ -20,7 +21,7 @@ public sealed record ApprovalSnapshot(
     public string ShortId => DeviceId.Length > 4 ? DeviceId[..4] : DeviceId;
 
     /// <summary>Attempts remaining out of three — never negative.</summary>
-    public int AttemptsLeft => Math.Max(0, 3 - WrongAttempts);
+    public int AttemptsLeft => Math.Max(0, ApprovalCodeEntry.MaxWrongAttempts - WrongAttempts);
 
     /// <summary>Whether the typed code matches; set by whoever builds the snapshot.</summary>
     public bool CodeMatches { get; init; }

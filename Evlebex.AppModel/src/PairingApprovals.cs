@@ -123,8 +123,8 @@ internal sealed class ApprovalCenter
         var all = _queue.ToList();
         if (_current is not null)
             all.Insert(0, _current);
-        foreach (var request in all)
-            Resolve(request, false);
+        foreach (var approval in all)
+            Resolve(approval, false);
     }
 
     private void Enqueue(PendingApproval approval)

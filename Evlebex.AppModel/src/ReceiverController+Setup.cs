@@ -41,8 +41,8 @@ public sealed partial class ReceiverController
             // of failing to read it again, and the copy survives for support.
             _log.Record(DiagnosticEvent.SettingsUnreadable, ErrorCode(failure));
             try { _storage.Files.MoveAside(_paths.SettingsFile, _clock.UtcNow); }
-            catch (Exception failure2) when (failure2 is IOException or UnauthorizedAccessException)
-            { _log.Record(DiagnosticEvent.SettingsNotSaved, ErrorCode(failure2)); }
+            catch (Exception moveAsideFailure) when (moveAsideFailure is IOException or UnauthorizedAccessException)
+            { _log.Record(DiagnosticEvent.SettingsNotSaved, ErrorCode(moveAsideFailure)); }
             return new SettingsDocument();
         }
     }

@@ -8,6 +8,7 @@ using Evlebex.Core.Pipeline;
 using Evlebex.Core.Settings;
 using Evlebex.AppModel.Platform;
 using Evlebex.AppModel.Receiver;
+using Evlebex.Protocol;
 using Evlebex.Protocol.Ledger;
 using Evlebex.Protocol.Records;
 using Evlebex.Protocol.Receiver;
@@ -273,13 +274,13 @@ public sealed partial class ReceiverController
         IScanLedger? fileLedger = null;
         // Identity and devices load first; the ledger is opened only if both succeeded, and any
         // step the person declines to retry ends the launch.
-        var preferencesRead = await RetryingAsync(
+        var identityAndDevicesLoaded = await RetryingAsync(
                 AlertKind.StorageUnreadable,
                 () => identity = IdentityStore.LoadOrCreate(_storage.Identity, _storage.KeyDeriver))
             .ConfigureAwait(true) &&
             await RetryingAsync(AlertKind.StorageUnreadable, _deviceStore.Load)
             .ConfigureAwait(true);
-        var ledgerReady = preferencesRead && await RetryingAsync(
+        var ledgerReady = identityAndDevicesLoaded && await RetryingAsync(
             AlertKind.LedgerUnavailable,
             () => fileLedger = _storage.OpenLedger(_paths.LedgerDirectory))
             .ConfigureAwait(true);
@@ -346,7 +347,7 @@ public sealed partial class ReceiverController
     {
         ComputerName = _snapshot.ComputerName,
         AppVersion = _appVersion,
-        ScanRateBurst = 20,
+        ScanRateBurst = ProtocolInfo.ScanRateBurst,
         ScanRateRefillPerSecond = settings.MaxScansPerSecond,
         MaxCodeLength = settings.MaxCodeLength,
     };

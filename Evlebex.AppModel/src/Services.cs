@@ -44,7 +44,7 @@ public sealed record PlatformServices
     public required ISystemEvents SystemEvents { get; init; }
 }
 
-/// <summary>Everything an AppController is built from: one argument, in place of eight
+/// <summary>Everything a ReceiverController is built from: one argument, in place of eight
 /// loose ones, and a new dependency lands here rather than rippling through every caller.</summary>
 public sealed record ControllerServices
 {

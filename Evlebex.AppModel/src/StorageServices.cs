@@ -10,7 +10,7 @@ namespace Evlebex.AppModel;
 /// Everything the host supplies beyond the platform-agnostic services: the platform storage, how a device folder's key
 /// derivation reaches X25519, how a folder's ledger is opened, and how a support folder is created. The persistence
 /// adapters (file and CSV-backed name and group stores, reading and writing the record format) each live with the record
-/// they handle, so <see cref="ProductionBootstrapper"/> assembles them from these.
+/// they handle, so <c>WindowsAppHost</c> assembles them from these.
 /// </summary>
 public sealed record StorageServices
 {

@@ -45,7 +45,7 @@ public sealed class DemoContent
     public static IReadOnlyList<string> Addresses { get; } = ["192.168.1.20", "10.0.0.20"];
 
     /// <summary>32 distinct bytes derived from a seed.</summary>
-    public static byte[] Key(byte seed) => Enumerable.Range(0, 32).Select(index => (byte)(index * 7 + seed)).ToArray();
+    public static byte[] Key(byte seed) => Enumerable.Range(0, ProtocolInfo.KeyLength).Select(index => (byte)(index * 7 + seed)).ToArray();
 
     /// <summary>
     /// Each device's Id is the fingerprint of Key(seed), so it stays the same across calls. Log and

@@ -2,6 +2,7 @@ using Evlebex.App.Model;
 using Evlebex.Core.Log;
 using Evlebex.Core.Pipeline;
 using Evlebex.Core.Settings;
+using Evlebex.Protocol;
 
 namespace Evlebex.App.Demo;
 
@@ -38,7 +39,7 @@ public sealed class DemoDataSource : IAppStatusSource, IDeviceList, ILogSource, 
             Network = new NetworkStatus
             {
                 Receiver = quiet ? ReceiverState.Stopped : scenario == DemoScenario.ReceiverError ? ReceiverState.Failed : ReceiverState.Listening,
-                Port = quiet || scenario == DemoScenario.ReceiverError ? null : (ushort)52801,
+                Port = quiet || scenario == DemoScenario.ReceiverError ? null : ProtocolInfo.DefaultPort,
                 Addresses = DemoContent.Addresses,
                 ServiceName = "Evlebex-3fa2",
                 ComputerName = content.ComputerName,

@@ -91,7 +91,7 @@ public sealed class DemoPairingSession : ObservableObject, IPairingSession
             X25519PublicKeyDeriver.Instance.DerivePublicKey(DemoContent.Key(51)),
             secret.Secret.Span,
             DemoContent.Addresses,
-            52801,
+            ProtocolInfo.DefaultPort,
             _content.ComputerName);
         Link = payload.ToLink();
         Hosts = payload.Hosts;

@@ -19,11 +19,11 @@ public sealed class HudScanPresenter(
         ArgumentNullException.ThrowIfNull(presentation);
 
         // The hotkey is read when the result is handed over, before it is posted.
-        var everyday = hotkey();
+        var currentHotkey = hotkey();
         dispatcher.Post(() =>
         {
             // ForScan may return null, and then the HUD stays as it is.
-            if (HudMessages.ForScan(presentation, everyday) is { } content)
+            if (HudMessages.ForScan(presentation, currentHotkey) is { } content)
                 coordinator.Show(content);
         });
     }

@@ -223,7 +223,7 @@ internal sealed class LiveApp : IDisposable
         // skips the next, so an exception out of this method is the operating system's crash.
         // Each step's failure is tallied onto the state bag before the next runs, so a diagnostics read
         // after everything went wrong still names the ending that failed rather than losing it.
-        System.Collections.Concurrent.ConcurrentDictionary<string, byte> remaining = Controller.State;
+        System.Collections.Concurrent.ConcurrentDictionary<string, byte> state = Controller.State;
         foreach (Exception failure in Ending.Run(
             () => Controller.ShellRequested -= _requests.Handle,
             () => Controller.Changed -= OnControllerChanged,
@@ -238,8 +238,8 @@ internal sealed class LiveApp : IDisposable
             () => _sink?.Dispose(),
             () => _host?.Dispose(),
             () => _hudSurface.Dispose()))
-            remaining[Diagnostics.DisposalFailureTally] = remaining.TryGetValue(Diagnostics.DisposalFailureTally, out byte seen)
-                ? unchecked((byte)Math.Min(seen + 1, byte.MaxValue))
+            state[Diagnostics.DisposalFailureTally] = state.TryGetValue(Diagnostics.DisposalFailureTally, out byte failures)
+                ? unchecked((byte)Math.Min(failures + 1, byte.MaxValue))
                 : (byte)1;
     }
 }

@@ -17,16 +17,16 @@ internal static class ClipboardRetry
 
     internal static T Run<T>(Func<T> call)
     {
-        for (var done = 1; ; done++)
+        for (var attempt = 1; ; attempt++)
         {
             try
             {
                 return call();
             }
-            catch (COMException e) when (e.HResult == CantOpenClipboard && done < Attempts)
+            catch (COMException e) when (e.HResult == CantOpenClipboard && attempt < Attempts)
             {
                 // Pauses of 20, 40, 60 and 80 ms, 200 ms in all; the fifth failure is not caught.
-                Thread.Sleep(20 * done);
+                Thread.Sleep(20 * attempt);
             }
         }
     }

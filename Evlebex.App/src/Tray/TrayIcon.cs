@@ -149,7 +149,6 @@ internal sealed class TrayIcon : IDisposable
         // The shell may have dropped the icon or may still hold it; try the other message.
         if (!result)
         {
-            // The shell may have dropped the icon or may still hold it; try the other message.
             message = message == NOTIFY_ICON_MESSAGE.NIM_MODIFY ? NOTIFY_ICON_MESSAGE.NIM_ADD : NOTIFY_ICON_MESSAGE.NIM_MODIFY;
             result = PInvoke.Shell_NotifyIcon(message, data);
         }
@@ -158,7 +157,6 @@ internal sealed class TrayIcon : IDisposable
         // wParam.
         if (result && message == NOTIFY_ICON_MESSAGE.NIM_ADD)
         {
-            // Version 4: selections and context requests arrive with the anchor point packed in wParam.
             data.Anonymous.uVersion = 4;
             PInvoke.Shell_NotifyIcon(NOTIFY_ICON_MESSAGE.NIM_SETVERSION, data);
         }

@@ -160,17 +160,17 @@ public sealed class AppListViewModel : ObservableObject, IDisposable
             .Select(_catalog.Describe)
             .ToList();
 
-        var installedComparer = StringComparer.CurrentCultureIgnoreCase;
+        var nameComparer = StringComparer.CurrentCultureIgnoreCase;
 
         var rows = new List<AppRow>();
         // Installed apps come first, sorted by display name; uninstalled ones follow, sorted by
         // identifier because they have no display name. Sorting uses the current culture ignoring
         // case to match what the person reads.
         rows.AddRange(entries.Where(entry => entry.Installed)
-            .OrderBy(entry => entry.DisplayName, installedComparer)
+            .OrderBy(entry => entry.DisplayName, nameComparer)
             .Select(Row));
         rows.AddRange(entries.Where(entry => !entry.Installed)
-            .OrderBy(entry => entry.Identifier, installedComparer)
+            .OrderBy(entry => entry.Identifier, nameComparer)
             .Select(Row));
         Rows = rows;
 
@@ -221,12 +221,12 @@ public sealed class AppListViewModel : ObservableObject, IDisposable
         // Trailing ellipsis or dots are trimmed because the button label is reused as the dialog
         // title.
         var title = Strings.Get("safety.add_app").TrimEnd('…', '.');
-        var dialogResult = _files.PickPrograms(title);
-        if (dialogResult.Count > 0)
+        var pickedPaths = _files.PickPrograms(title);
+        if (pickedPaths.Count > 0)
         {
             // Only the file name is kept, so a program picked from any folder is matched by its
             // executable name wherever it runs from.
-            Add(dialogResult.Select(path => AppIdentifiers.Exe(Path.GetFileName(path))));
+            Add(pickedPaths.Select(path => AppIdentifiers.Exe(Path.GetFileName(path))));
         }
     }
 

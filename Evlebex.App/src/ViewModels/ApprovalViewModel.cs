@@ -153,7 +153,7 @@ public sealed class ApprovalViewModel : ObservableObject, IDisposable
 
         // The entry's answer means the request must be denied, so it is kept and acted on only
         // after the view has been told about every change.
-        bool revealed = _entry.SetTypedCode(text);
+        bool triesUsedUp = _entry.SetTypedCode(text);
 
         // Every property that reads the entry is raised by hand, because the entry itself raises
         // nothing; a new property derived from it must be added here as well.
@@ -166,7 +166,7 @@ public sealed class ApprovalViewModel : ObservableObject, IDisposable
         // Without this the Allow button keeps the enabled state it had before the text changed.
         AllowCommand.NotifyCanExecuteChanged();
 
-        if (revealed)
+        if (triesUsedUp)
         {
             _resolve(false);
         }

@@ -57,10 +57,9 @@ public sealed class GeneralSettingsViewModel : SettingsSectionViewModel
     {
         get
         {
-            StartupState state = _startup.State;
             // An entry still waiting for approval is shown as on, and NeedsApproval adds the note
             // explaining why.
-            return state is StartupState.Enabled or StartupState.RequiresApproval;
+            return _startup.State is StartupState.Enabled or StartupState.RequiresApproval;
         }
         set
         {

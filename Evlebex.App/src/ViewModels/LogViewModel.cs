@@ -241,7 +241,7 @@ public sealed class LogViewModel : ObservableObject, IDisposable
 
     private IEnumerable<LogRow> Sorted(IEnumerable<LogRow> rows)
     {
-        var culture = StringComparer.Create(AppFormats.Culture, ignoreCase: true);
+        var textComparer = StringComparer.Create(AppFormats.Culture, ignoreCase: true);
         // Any column without its own key, including time, sorts by the raw entry date rather than
         // the formatted time text.
         Func<LogRow, object?> key = SortColumn switch
@@ -254,7 +254,7 @@ public sealed class LogViewModel : ObservableObject, IDisposable
         // Strings compare case-insensitively in the app culture. Dates use the default comparer.
         // Mixed types are never compared because each key is a single type.
         var comparer = Comparer<object>.Create((left, right) => left is string text && right is string other
-            ? culture.Compare(text, other)
+            ? textComparer.Compare(text, other)
             : Comparer<object>.Default.Compare(left, right));
 
         // OrderBy is stable, so equal keys keep the model's log order.

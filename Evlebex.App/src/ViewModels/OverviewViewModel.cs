@@ -112,7 +112,7 @@ public sealed class OverviewViewModel : ObservableObject, IDisposable
         DailyTotals totals = model.Today;
         // Once any device has been paired the page switches to its regular layout: the intro hides
         // and the today, connected and recent sections always show, even at zero.
-        bool simpleMode = model.Devices.Count > 0;
+        bool hasPairedDevices = model.Devices.Count > 0;
 
         // Takes the first six log entries in the log's own order, so the newest-first ordering
         // must come from the log itself; an empty log yields an empty list.
@@ -125,10 +125,10 @@ public sealed class OverviewViewModel : ObservableObject, IDisposable
         {
             State = state,
             Action = ActionFor(model.State, hotkey),
-            ShowHowItWorks = !simpleMode,
-            ShowToday = simpleMode || totals.Typed + totals.NotTyped + totals.Rejected > 0,
-            ShowConnected = simpleMode,
-            ShowRecent = simpleMode || model.Log.Count > 0,
+            ShowHowItWorks = !hasPairedDevices,
+            ShowToday = hasPairedDevices || totals.Typed + totals.NotTyped + totals.Rejected > 0,
+            ShowConnected = hasPairedDevices,
+            ShowRecent = hasPairedDevices || model.Log.Count > 0,
             Today =
             [
                 new TileInfo(Strings.Get("overview.typed"), AppFormats.Number(totals.Typed),

@@ -332,10 +332,10 @@ public sealed class PairingViewModel : ObservableObject, IDisposable
         // Clamped at zero so a code whose expiry has passed but whose phase has not yet moved on
         // shows 0:00 rather than a negative time. For example, expiry 10:05:00 read at 10:05:03
         // gives minus three seconds, shown as zero.
-        return TimeSpanMax(expiresAt - _clock.UtcNow);
+        return AtLeastZero(expiresAt - _clock.UtcNow);
     }
 
-    private static TimeSpan TimeSpanMax(TimeSpan value) => value < TimeSpan.Zero ? TimeSpan.Zero : value;
+    private static TimeSpan AtLeastZero(TimeSpan value) => value < TimeSpan.Zero ? TimeSpan.Zero : value;
 
     /// <summary>
     /// Carries the countdown along while the code is on screen.

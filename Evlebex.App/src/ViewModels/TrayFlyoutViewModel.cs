@@ -259,7 +259,7 @@ public sealed class TrayFlyoutViewModel : ObservableObject, IDisposable
         // listed, so the selected segment is always in the list.
         if (preset is null) segments.Add(_custom);
 
-        var view = new TrayFlyoutSnapshot
+        return new TrayFlyoutSnapshot
         {
             State = state,
             Subtitle = state.TraySubtitle(model.Connected.Count),
@@ -280,7 +280,6 @@ public sealed class TrayFlyoutViewModel : ObservableObject, IDisposable
             Footer = Strings.Format("tray.pauses_or_resumes_typing_from_anywhere", hotkey),
             CanOpenSettings = _navigator.IsAvailable(ShellPageId.Settings),
         };
-        return view;
     }
 
     private TrayScanRow Row(Core.Log.LogEntry entry) => new(

@@ -33,7 +33,7 @@ public partial class HudWindow : Window
     /// Raised by every Present and Dismiss. A Dismiss timer hides the window only if no call came
     /// after it, and 0 means hidden.
     /// </summary>
-    private int _visibility;
+    private int _showGeneration;
 
     public HudWindow()
     {
@@ -49,7 +49,7 @@ public partial class HudWindow : Window
     /// <summary>
     /// Whether the viewer is on screen, for behavior tests.
     /// </summary>
-    internal bool IsShown => IsVisible && _visibility > 0;
+    internal bool IsShown => IsVisible && _showGeneration > 0;
 
     /// <summary>
     /// The Cancel button's click, as the presentation sees it.
@@ -61,10 +61,10 @@ public partial class HudWindow : Window
     /// </summary>
     internal void Present(HudContent content)
     {
-        // Read before _visibility is raised, because IsShown depends on it.
+        // Read before _showGeneration is raised, because IsShown depends on it.
         var wasShown = IsShown;
         Apply(content);
-        _visibility++;
+        _showGeneration++;
 
         // EnsureHandle gives a handle even before the first Show, for the native calls below.
         var handle = new WindowInteropHelper(this).EnsureHandle();
@@ -300,7 +300,7 @@ public partial class HudWindow : Window
         }
 
         // The captured generation lets a later Present or Dismiss cancel this hide.
-        var generation = ++_visibility;
+        var generation = ++_showGeneration;
 
         var time = SystemParameters.ClientAreaAnimation ? ExitTime : ReducedTime;
         Capsule.BeginAnimation(
@@ -312,9 +312,9 @@ public partial class HudWindow : Window
         timer.Tick += (_, _) =>
         {
             timer.Stop();
-            if (generation == _visibility)
+            if (generation == _showGeneration)
             {
-                _visibility = 0;
+                _showGeneration = 0;
                 Hide();
             }
         };

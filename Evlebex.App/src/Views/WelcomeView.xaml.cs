@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using ModernTextBox = Wpf.Ui.Controls.TextBox;
 using Evlebex.App.ViewModels;
 
 namespace Evlebex.App.Views;
@@ -17,7 +16,7 @@ public partial class WelcomeView : UserControl
     Window? _window;
 
     /// <summary>The try-it field.</summary>
-    internal ModernTextBox Field => TryItBox;
+    internal Wpf.Ui.Controls.TextBox Field => TryItBox;
 
     public WelcomeView()
     {

@@ -252,7 +252,7 @@ public static class CsvFormat
         if (history.Count == 0) return ',';
 
         var winner = -1;
-        var weight = default((int Unanimous, int Total));
+        var bestScore = default((int Unanimous, int Total));
 
         for (var candidate = 0; candidate < DetectableDelimiters.Length; candidate++)
         {
@@ -265,11 +265,11 @@ public static class CsvFormat
             // comma is returned.
             if (total <= 0) continue;
 
-            var tried = (unanimous ? 1 : 0, total);
+            var score = (unanimous ? 1 : 0, total);
 
             // Unanimity decides first, then the count; an equal score keeps the earlier candidate.
-            if (winner < 0 || tried.CompareTo(weight) > 0)
-                (winner, weight) = (candidate, tried);
+            if (winner < 0 || score.CompareTo(bestScore) > 0)
+                (winner, bestScore) = (candidate, score);
         }
 
         return winner < 0 ? ',' : DetectableDelimiters[winner];

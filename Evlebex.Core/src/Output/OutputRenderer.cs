@@ -131,7 +131,7 @@ public static class OutputRenderer
         // Tabs inside the scanned code count as line breaks, so they follow the LineBreaks option
         // like newlines do.
         var lines = SplitLines(code, atTabs: true);
-        OutputKey? modifier = null;
+        OutputKey? lineBreakKey = null;
         List<string> output;
         switch (options.LineBreaks)
         {
@@ -156,7 +156,7 @@ public static class OutputRenderer
                     output.RemoveAt(output.Count - 1);
                 }
 
-                modifier = options.LineBreaks == LineBreakHandling.Tab ? OutputKey.Tab : OutputKey.Enter;
+                lineBreakKey = options.LineBreaks == LineBreakHandling.Tab ? OutputKey.Tab : OutputKey.Enter;
                 break;
         }
 
@@ -199,7 +199,7 @@ public static class OutputRenderer
         for (var i = 0; i < output.Count; i++)
         {
             // An empty inner line still adds its key, which gives two keys in a row.
-            if (i > 0 && modifier is { } key)
+            if (i > 0 && lineBreakKey is { } key)
             {
                 actions.Add(OutputAction.Key(key));
             }

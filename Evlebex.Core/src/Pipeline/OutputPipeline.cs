@@ -258,11 +258,11 @@ public sealed class OutputPipeline
 
         // The text a history entry can show: the barcode alone, rendered
         // without the template's key actions.
-        var noActions = OutputRenderer.Render(OutputTemplate.BarcodeOnly, context, configuration.Options);
+        var barcodeOnly = OutputRenderer.Render(OutputTemplate.BarcodeOnly, context, configuration.Options);
         // A null result means the history entry gets no text. The item itself is still output with
         // the full template.
-        var typedText = noActions.Succeeded
-            ? OutputRenderer.Preview(noActions.Actions!)
+        var typedText = barcodeOnly.Succeeded
+            ? OutputRenderer.Preview(barcodeOnly.Actions!)
             : null;
 
         if (!_focus.IsInputAllowed())

@@ -34,7 +34,7 @@ public sealed record AppSettings
     public HudMode HudMode { get; init; } = HudMode.Always;
     /// <summary>Section 2: hold the power assertion while the device is connected (Windows keeps the display awake).</summary>
     public bool KeepAwakeWhileConnected { get; init; }
-    /// <summary>Section 2: Ctrl+Alt+Win+P, registered disabled until a scanner connects, retried at launch while empty (section 1 of the store plan).</summary>
+    /// <summary>Section 2: Ctrl+Alt+Win+P, registered disabled until a scanner connects, retried at launch while empty.</summary>
     public string PauseHotkey { get; init; } = WindowsDefaults.PauseHotkey;
 
     /// <summary>Section 3: barcode then enter, barcode then tab, or barcode alone.</summary>
@@ -58,7 +58,7 @@ public sealed record AppSettings
 
     /// <summary>Section 4.</summary>
     public NoticeMode Notice { get; init; } = NoticeMode.Batches;
-    /// <summary>Section 4: the macOS bundle IDs become Windows executable names (store plan section 1, divergence 8).</summary>
+    /// <summary>Section 4: the macOS bundle IDs become Windows executable names (divergence 8).</summary>
     public EquatableArray<string> BlockedApps { get; init; } = BlockListDefaults.Windows.Entries;
     public bool AllowlistMode { get; init; }
     /// <summary>
@@ -73,7 +73,7 @@ public sealed record AppSettings
     /// </summary>
     public const int RateBurst = 20;
     /// <summary>Section 4.</summary>
-    public int MaxCodeLength { get; init; } = 512;
+    public int MaxCodeLength { get; init; } = OutputOptions.DefaultMaxBarcodeLength;
 
     /// <summary>Section 5.</summary>
     public bool CsvEnabled { get; init; } = true;

@@ -56,7 +56,7 @@ public sealed class SettingsStore
     public AppSettings Load(SettingsDocument document)
     {
         var defaults = AppSettings.DefaultsWith(blockList);
-        var s = defaults with
+        var settings = defaults with
         {
             ShowInTaskbar = document.GetBool(Keys.ShowInTaskbar) ?? defaults.ShowInTaskbar,
             SoundStyle = Parsed<SoundStyle>(document, Keys.SoundStyle)
@@ -86,16 +86,15 @@ public sealed class SettingsStore
             CloseNoticeShown = document.GetBool(Keys.CloseNoticeShown) ?? defaults.CloseNoticeShown,
         };
 
-        var store = s;
         // The block list is taken as stored only through the migration; with no stored list the
         // defaults from the initial copy stay.
-        if (document.GetStringList(Keys.BlockedApps) is { } psList)
+        if (document.GetStringList(Keys.BlockedApps) is { } storedList)
         {
             // A stored list without a version number is treated as version 1.
             var version = document.GetInt(Keys.BlockedAppsDefaultsVersion) ?? 1;
-            store = store with
+            settings = settings with
             {
-                BlockedApps = new EquatableArray<string>(blockList.Migrate(psList, version)),
+                BlockedApps = new EquatableArray<string>(blockList.Migrate(storedList, version)),
             };
         }
 
@@ -103,15 +102,15 @@ public sealed class SettingsStore
         // yields a usable limit; a missing key keeps the default.
         if (document.GetInt(Keys.MaxScansPerSecond) is { } perSec)
         {
-            store = store with { MaxScansPerSecond = AppSettings.ScansPerSecondRange.Clamp(perSec) };
+            settings = settings with { MaxScansPerSecond = AppSettings.ScansPerSecondRange.Clamp(perSec) };
         }
 
         if (document.GetInt(Keys.MaxCodeLength) is { } maxLen)
         {
-            store = store with { MaxCodeLength = AppSettings.CodeLengthRange.Clamp(maxLen) };
+            settings = settings with { MaxCodeLength = AppSettings.CodeLengthRange.Clamp(maxLen) };
         }
 
-        return store;
+        return settings;
     }
 
     /// <summary>Saves <paramref name="settings"/> into <paramref name="document"/>.</summary>
