@@ -8,7 +8,7 @@ public interface ICsvFileSystem
     /// </summary>
     void EnsureLogFolder(string folder, bool isDefaultFolder);
 
-    /// <summary>Appends <paramref name="data"/> to the file and returns whether it did; a newly
-    /// created file gets <paramref name="prefixIfCreated"/> first.</summary>
+    /// <summary>Appends <paramref name="data"/> to the file and returns whether this call created
+    /// it; a newly created file gets <paramref name="prefixIfCreated"/> first. A failure throws.</summary>
     bool Append(string path, byte[] data, byte[] prefixIfCreated);
 }
